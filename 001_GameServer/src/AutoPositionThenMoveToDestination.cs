@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class AutoPositionThenMoveToDestination : AutoPosition
+{
+    [SerializeField]
+    private Transform destination;
+
+    protected override void Awake()
+    {
+        base.Awake();
+    }
+}

@@ -1,0 +1,93 @@
+using System;
+using UnityEngine;
+
+public class DuelCommand : MonoBehaviour
+{
+}
+
+public class DuelCommandAction : DuelCommand
+{
+	private DuelControllerBase manager = null;
+	private string methodName;
+	
+	public DuelCommandAction SetTarget(DuelControllerType target) {
+		switch (target) {
+		case DuelControllerType.Animation:
+			manager = DuelSceneControllers.Instance.animationController;
+			break;
+		case DuelControllerType.Camera:
+			manager = DuelSceneControllers.Instance.cameraController;
+			break;
+		case DuelControllerType.Effect:
+			manager = DuelSceneControllers.Instance.effectController;
+			break;
+		case DuelControllerType.Logic:
+			manager = DuelSceneControllers.Instance.logicController;
+			break;
+		case DuelControllerType.UI:
+			manager = DuelSceneControllers.Instance.uiController;
+			break;
+		}
+		
+		return this;
+	}
+	
+	public DuelCommandAction SetMethod(string method) {
+		methodName = method;
+		return this;
+	}
+	
+	public void Excute() {
+		manager.SendMessage(methodName);
+	}
+}
+
+public class DuelCommandWait : DuelCommand
+{
+	private ControllerEventType eventType; 
+	
+	public DuelCommandWait SetEventType(ControllerEventType type) {
+		eventType = type;
+		return this;
+	}
+	
+	public ControllerEventType EventType {
+		get {
+			return eventType;
+		}
+	}
+}
+
+public class DuelCommandWaitForSeconds : DuelCommandWait
+{
+	private float timeToWait;
+	
+	public DuelCommandWaitForSeconds SetTimeToWait (float time) {
+		timeToWait = time;
+		return this;
+	}
+	
+	public float TimeToWait {
+		get {
+			return timeToWait;
+		}
+	}
+}
+
+public class DuelCommandFactory
+{
+	public static DuelCommandAction CreateCommand(DuelControllerType target, string method) {
+		DuelCommandAction command = new GameObject(Enum.GetName(typeof(DuelControllerType), target) + "-" + method).AddComponent<DuelCommandAction>() as DuelCommandAction;
+		return command.SetTarget(target).SetMethod(method);
+	}
+	
+	public static DuelCommandWait CreateWaiter(ControllerEventType type) {
+		DuelCommandWait wait = new GameObject(Enum.GetName(typeof(ControllerEventType), type)).AddComponent<DuelCommandWait>() as DuelCommandWait;
+		return wait.SetEventType(type) as DuelCommandWait;	
+	}
+	
+	public static DuelCommandWaitForSeconds CreateWaiter(ControllerEventType type, float time) {
+		DuelCommandWaitForSeconds wait = new GameObject(Enum.GetName(typeof(ControllerEventType), type)).AddComponent<DuelCommandWaitForSeconds>() as DuelCommandWaitForSeconds;
+		return wait.SetTimeToWait(time).SetEventType(type) as DuelCommandWaitForSeconds;	
+	}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class SetMipmapBias : MonoBehaviour
+{
+
+	public float bias;
+	public bool ignoreForEditor = true;
+
+	void Start ()
+	{
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+	
+	}
+
+}

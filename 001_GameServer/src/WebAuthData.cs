@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// For web rest parsing
+/// </summary>
+public class WebAuthData
+{
+    public string userToken;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// For web purchase connection.
+/// </summary>
+public class WebPurchaseData
+{
+    public int runeAddition;
+}

@@ -1,0 +1,6 @@
+public enum GameCenterLeaderboardTimeScope
+{
+	Today,
+	Week, 
+	AllTime,
+}

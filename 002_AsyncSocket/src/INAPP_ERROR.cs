@@ -1,0 +1,9 @@
+public enum INAPP_ERROR
+{
+    SKErrorUnknown,
+    SKErrorClientInvalid,
+    SKErrorPaymentCancelled,
+    SKErrorPaymentInvalid,
+    SKErrorPaymentNotAllowed,
+    MAX,
+}
