@@ -1,0 +1,123 @@
+/*
+ * Stand-in for the phone: AndroidJavaClass/AndroidJavaObject reach the activity stand-in
+ * (UnityPlayer.currentActivity), whose Java methods are looked up by name in PhoneActivity.Methods.
+ * Device answers come from settings (PHONE_NUMBER, PHONE_DEVICE_ID, PHONE_ANDROID_ID, PHONE_STORE,
+ * PHONE_PREMIUM, PHONE_LANGUAGE); any other method is printed as "[phone] name(args)" and answers
+ * the default value. UnitySendMessage hands an answer back to a game object by name, as the Java
+ * side of the phone does.
+ */
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public static class PhoneActivity
+	{
+		static string Setting(string name, string fallback)
+		{
+			return Environment.GetEnvironmentVariable(name) ?? fallback;
+		}
+
+		/// <summary>The activity's Java methods by name; a later entry replaces an earlier one.</summary>
+		public static readonly Dictionary<string, Func<object[], object>> Methods = new Dictionary<string, Func<object[], object>>
+		{
+			{ "getPhoneNumber", a => Setting("PHONE_NUMBER", "01000000000") },
+			{ "getDeviceID", a => Setting("PHONE_DEVICE_ID", SystemInfo.deviceUniqueIdentifier) },
+			{ "getAndroidID", a => Setting("PHONE_ANDROID_ID", SystemInfo.deviceUniqueIdentifier) },
+			{ "getMacAddress", a => Setting("PHONE_MAC", "00:00:00:00:00:00") },
+			{ "targetPlatform", a => Setting("PHONE_STORE", "SK") },
+			{ "isPremium", a => Setting("PHONE_PREMIUM", "false") == "true" },
+			{ "getLanguage", a => Setting("PHONE_LANGUAGE", "en") },
+			{ "getDisplayLanguage", a => Setting("PHONE_LANGUAGE", "en") },
+		};
+
+		internal static object Call(string method, object[] args)
+		{
+			Func<object[], object> f;
+			if (Methods.TryGetValue(method, out f))
+				return f(args);
+			Console.WriteLine("[phone] " + method + "(" + string.Join(", ", args.Select(a => a == null ? "null" : a.ToString())) + ")");
+			return null;
+		}
+
+		/// <summary>Delivers a message to the named object on the main thread, as UnityPlayer.UnitySendMessage does.</summary>
+		public static void UnitySendMessage(string objectName, string method, string message)
+		{
+			PlayerLoop.RunOnMainThread(() =>
+			{
+				GameObject go = GameObject.Find(objectName);
+				if (go == null)
+					Debug.LogError("UnitySendMessage: no object " + objectName);
+				else
+					go.SendMessage(method, message);
+			});
+		}
+	}
+
+	public class AndroidJavaObject : IDisposable
+	{
+		protected readonly string className;
+
+		public AndroidJavaObject(string className, params object[] args)
+		{
+			this.className = className;
+		}
+
+		public void Call(string methodName, params object[] args)
+		{
+			PhoneActivity.Call(methodName, args);
+		}
+
+		public T Call<T>(string methodName, params object[] args)
+		{
+			return Convert<T>(PhoneActivity.Call(methodName, args));
+		}
+
+		public void CallStatic(string methodName, params object[] args)
+		{
+			PhoneActivity.Call(methodName, args);
+		}
+
+		public T CallStatic<T>(string methodName, params object[] args)
+		{
+			return Convert<T>(PhoneActivity.Call(methodName, args));
+		}
+
+		public T GetStatic<T>(string fieldName)
+		{
+			if (typeof(T) == typeof(AndroidJavaObject))
+				return (T)(object)new AndroidJavaObject(fieldName);
+			return Convert<T>(PhoneActivity.Call(fieldName, new object[0]));
+		}
+
+		public T Get<T>(string fieldName)
+		{
+			return GetStatic<T>(fieldName);
+		}
+
+		static T Convert<T>(object value)
+		{
+			if (value == null)
+				return default(T);
+			if (value is T)
+				return (T)value;
+			return (T)System.Convert.ChangeType(value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		public void Dispose()
+		{
+		}
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className)
+		{
+		}
+	}
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+}

@@ -1,0 +1,601 @@
+/*
+ * Stand-in for Unity's renderers, materials, textures, audio, animation, cameras, text meshes and
+ * colliders: they hold the state the game sets and reads and draw nothing. A collider's raycast
+ * hits only the object that the Player's "click NAME" names.
+ */
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field)]
+	public class SerializeField : Attribute
+	{
+	}
+
+	[AttributeUsage(AttributeTargets.Method)]
+	public class ContextMenu : Attribute
+	{
+		public ContextMenu(string name)
+		{
+		}
+	}
+
+	public class Shader : Object
+	{
+		public static Shader Find(string name)
+		{
+			return new Shader { name = name };
+		}
+	}
+
+	public class Texture : Object
+	{
+		public int width;
+		public int height;
+		public FilterMode filterMode;
+		public TextureWrapMode wrapMode;
+		public float mipMapBias;
+		public int anisoLevel;
+	}
+
+	public enum FilterMode
+	{
+		Point,
+		Bilinear,
+		Trilinear
+	}
+
+	public enum TextureWrapMode
+	{
+		Repeat,
+		Clamp
+	}
+
+	public enum TextureFormat
+	{
+		ARGB32,
+		RGB24,
+		RGBA32
+	}
+
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height)
+		{
+			this.width = width;
+			this.height = height;
+		}
+
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height)
+		{
+		}
+
+		/// <summary>Reads the size of a PNG or JPEG; the pixels are not kept.</summary>
+		public bool LoadImage(byte[] data)
+		{
+			if (data == null || data.Length < 24)
+				return false;
+			if (data[0] == 0x89 && data[1] == 'P')
+			{
+				width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
+				height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
+			}
+			return true;
+		}
+
+		public void Apply()
+		{
+		}
+
+		public void Compress(bool highQuality)
+		{
+		}
+	}
+
+	public class Material : Object
+	{
+		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+		public Shader shader;
+		public int renderQueue;
+
+		public Material(Shader shader)
+		{
+			this.shader = shader;
+		}
+
+		public Material(Material source)
+		{
+			shader = source.shader;
+			foreach (KeyValuePair<string, Texture> t in source.textures)
+				textures[t.Key] = t.Value;
+			foreach (KeyValuePair<string, Color> c in source.colors)
+				colors[c.Key] = c.Value;
+		}
+
+		public Material() : this((Shader)null)
+		{
+		}
+
+		public Color color
+		{
+			get { return GetColor("_Color"); }
+			set { SetColor("_Color", value); }
+		}
+
+		public Texture mainTexture
+		{
+			get { return GetTexture("_MainTex"); }
+			set { SetTexture("_MainTex", value); }
+		}
+
+		public void SetTexture(string property, Texture texture) { textures[property] = texture; }
+		public Texture GetTexture(string property) { Texture t; return textures.TryGetValue(property, out t) ? t : null; }
+		public void SetColor(string property, Color color) { colors[property] = color; }
+		public Color GetColor(string property) { Color c; return colors.TryGetValue(property, out c) ? c : Color.white; }
+		public bool HasProperty(string property) { return true; }
+	}
+
+	public class Mesh : Object
+	{
+		public Vector3[] vertices = new Vector3[0];
+		public Vector2[] uv = new Vector2[0];
+		public Color[] colors = new Color[0];
+		public int[] triangles = new int[0];
+
+		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
+		public void RecalculateBounds() { }
+		public void RecalculateNormals() { }
+	}
+
+	public class MeshFilter : Component
+	{
+		public Mesh mesh = new Mesh();
+		public Mesh sharedMesh;
+	}
+
+	public class Renderer : Component
+	{
+		Material[] mats = { new Material() };
+		public bool enabled = true;
+		public bool castShadows;
+		public bool receiveShadows;
+
+		/// <summary>Like Unity, reading material gives this renderer its own copy to change.</summary>
+		public Material material
+		{
+			get { return mats[0]; }
+			set { mats = new[] { value }; }
+		}
+
+		public Material sharedMaterial
+		{
+			get { return mats[0]; }
+			set { mats = new[] { value }; }
+		}
+
+		public Material[] materials
+		{
+			get { return mats; }
+			set { mats = value; }
+		}
+
+		public Material[] sharedMaterials
+		{
+			get { return mats; }
+			set { mats = value; }
+		}
+
+		public bool isVisible
+		{
+			get { return enabled && gameObject.active; }
+		}
+	}
+
+	public class MeshRenderer : Renderer
+	{
+	}
+
+	public class AudioClip : Object
+	{
+		public float length;
+	}
+
+	public class AudioSource : Behaviour
+	{
+		float startedAt = -1f;
+		public AudioClip clip;
+		public float volume = 1f;
+		public float pitch = 1f;
+		public bool loop;
+		public bool mute;
+		public bool playOnAwake = true;
+
+		public bool isPlaying
+		{
+			get { return clip != null && startedAt >= 0 && (loop || Time.time - startedAt < clip.length); }
+		}
+
+		public float time
+		{
+			get { return isPlaying ? Time.time - startedAt : 0f; }
+			set { if (startedAt >= 0) startedAt = Time.time - value; }
+		}
+
+		public void Play() { startedAt = Time.time; }
+		public void Play(ulong delay) { Play(); }
+		public void Stop() { startedAt = -1f; }
+		public void Pause() { startedAt = -1f; }
+		public void PlayOneShot(AudioClip clip) { }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
+	}
+
+	public class AudioListener : Behaviour
+	{
+		public static float volume = 1f;
+		public static bool pause;
+	}
+
+	public enum WrapMode
+	{
+		Default = 0,
+		Once = 1,
+		Clamp = 1,
+		Loop = 2,
+		PingPong = 4,
+		ClampForever = 8
+	}
+
+	public enum PlayMode
+	{
+		StopSameLayer = 0,
+		StopAll = 4
+	}
+
+	public enum QueueMode
+	{
+		CompleteOthers = 0,
+		PlayNow = 5
+	}
+
+	public class AnimationClip : Object
+	{
+		public float length = 1f;
+		public WrapMode wrapMode;
+	}
+
+	public class AnimationState
+	{
+		public string name;
+		public AnimationClip clip;
+		public float speed = 1f;
+		public float time;
+		public float weight;
+		public bool enabled;
+		public WrapMode wrapMode;
+		public int layer;
+
+		public float length
+		{
+			get { return clip != null ? clip.length : 1f; }
+		}
+
+		public float normalizedTime
+		{
+			get { return time / length; }
+			set { time = value * length; }
+		}
+	}
+
+	/// <summary>Holds named clips; a clip plays for its length (once) or until stopped (loop).</summary>
+	public class Animation : Behaviour, IEnumerable
+	{
+		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		readonly List<string> queue = new List<string>();
+		string playing;
+		float startedAt;
+		public AnimationClip clip;
+		public WrapMode wrapMode;
+		public bool playAutomatically = true;
+
+		public AnimationState this[string name]
+		{
+			get
+			{
+				AnimationState s;
+				if (!states.TryGetValue(name, out s))
+					states[name] = s = new AnimationState { name = name, clip = new AnimationClip { name = name } };
+				return s;
+			}
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return states.Values.ToList().GetEnumerator();
+		}
+
+		public int GetClipCount() { return states.Count; }
+
+		public void AddClip(AnimationClip clip, string name)
+		{
+			this[name].clip = clip;
+		}
+
+		public bool isPlaying
+		{
+			get { return playing != null && IsPlaying(playing); }
+		}
+
+		public bool IsPlaying(string name)
+		{
+			if (playing != name)
+				return false;
+			AnimationState s = this[name];
+			WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
+			if (mode == WrapMode.Loop || mode == WrapMode.PingPong || mode == WrapMode.ClampForever)
+				return true;
+			if (Time.time - startedAt < s.length / Mathf.Max(Mathf.Abs(s.speed), 0.0001f))
+				return true;
+			if (queue.Count > 0)
+			{
+				string next = queue[0];
+				queue.RemoveAt(0);
+				Play(next);
+			}
+			return false;
+		}
+
+		public bool Play() { return Play(clip != null ? clip.name : states.Keys.FirstOrDefault()); }
+		public bool Play(PlayMode mode) { return Play(); }
+		public bool Play(string name, PlayMode mode) { return Play(name); }
+
+		public bool Play(string name)
+		{
+			if (name == null)
+				return false;
+			playing = name;
+			startedAt = Time.time;
+			this[name].time = 0f;
+			return true;
+		}
+
+		public void CrossFade(string name) { Play(name); }
+		public void CrossFade(string name, float fadeLength) { Play(name); }
+		public void CrossFade(string name, float fadeLength, PlayMode mode) { Play(name); }
+
+		public AnimationState PlayQueued(string name) { return PlayQueued(name, QueueMode.CompleteOthers); }
+
+		public AnimationState PlayQueued(string name, QueueMode mode)
+		{
+			if (mode == QueueMode.PlayNow || !isPlaying)
+				Play(name);
+			else
+				queue.Add(name);
+			return this[name];
+		}
+
+		public AnimationState CrossFadeQueued(string name) { return PlayQueued(name); }
+		public AnimationState CrossFadeQueued(string name, float fade, QueueMode mode) { return PlayQueued(name, mode); }
+
+		public void Stop()
+		{
+			playing = null;
+			queue.Clear();
+		}
+
+		public void Stop(string name)
+		{
+			if (playing == name)
+				Stop();
+		}
+
+		public void Sample() { }
+	}
+
+	public enum TransparencySortMode
+	{
+		Default,
+		Perspective,
+		Orthographic
+	}
+
+	public enum CameraClearFlags
+	{
+		Skybox = 1,
+		SolidColor = 2,
+		Depth = 3,
+		Nothing = 4
+	}
+
+	public class Camera : Behaviour
+	{
+		static Camera current;
+		public float orthographicSize = 5f;
+		public bool orthographic;
+		public float fieldOfView = 60f;
+		public float depth;
+		public float nearClipPlane = 0.3f;
+		public float farClipPlane = 1000f;
+		public int cullingMask = -1;
+		public Color backgroundColor;
+		public CameraClearFlags clearFlags;
+		public TransparencySortMode transparencySortMode;
+		public Rect rect = new Rect(0, 0, 1, 1);
+
+		/// <summary>The enabled camera tagged MainCamera, else the first enabled camera.</summary>
+		public static Camera main
+		{
+			get
+			{
+				Camera[] all = Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToArray();
+				return all.FirstOrDefault(c => c.tag == "MainCamera") ?? all.FirstOrDefault();
+			}
+		}
+
+		public static Camera mainCamera
+		{
+			get { return main; }
+		}
+
+		public static Camera[] allCameras
+		{
+			get { return Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToArray(); }
+		}
+
+		public float aspect
+		{
+			get { return (float)Screen.width / Screen.height; }
+		}
+
+		public Ray ScreenPointToRay(Vector3 position)
+		{
+			return new Ray(transform.position, transform.forward);
+		}
+
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			return position;
+		}
+
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			return position;
+		}
+	}
+
+	public enum TextAnchor
+	{
+		UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight
+	}
+
+	public enum TextAlignment
+	{
+		Left, Center, Right
+	}
+
+	public class Font : Object
+	{
+	}
+
+	public class TextMesh : Component
+	{
+		public string text = "";
+		public Font font;
+		public int fontSize;
+		public float characterSize = 1f;
+		public TextAnchor anchor;
+		public TextAlignment alignment;
+		public Color color = Color.white;
+	}
+
+	public struct Ray
+	{
+		public Vector3 origin;
+		public Vector3 direction;
+
+		public Ray(Vector3 origin, Vector3 direction)
+		{
+			this.origin = origin;
+			this.direction = direction.normalized;
+		}
+
+		public Vector3 GetPoint(float distance)
+		{
+			return origin + direction * distance;
+		}
+	}
+
+	public struct RaycastHit
+	{
+		public Collider collider;
+		public Vector3 point;
+		public float distance;
+
+		public Transform transform
+		{
+			get { return collider != null ? collider.transform : null; }
+		}
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled = true;
+		public bool isTrigger;
+
+		/// <summary>Hits only while the Player's click names this object.</summary>
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
+		{
+			hitInfo = new RaycastHit();
+			if (!enabled || !gameObject.active || Input.clickTarget == null || Input.clickTarget != gameObject.name)
+				return false;
+			hitInfo.collider = this;
+			hitInfo.point = transform.position;
+			hitInfo.distance = Vector3.Distance(ray.origin, transform.position);
+			return true;
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center;
+		public Vector3 size = Vector3.one;
+	}
+
+	public class MeshCollider : Collider
+	{
+	}
+
+	public class SphereCollider : Collider
+	{
+		public float radius = 0.5f;
+	}
+
+	public static class Physics
+	{
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+		{
+			return Raycast(ray, out hitInfo, float.PositiveInfinity, -1);
+		}
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
+		{
+			return Raycast(ray, out hitInfo, distance, -1);
+		}
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
+		{
+			foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
+				if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.Raycast(ray, out hitInfo, distance))
+					return true;
+			hitInfo = new RaycastHit();
+			return false;
+		}
+
+		public static RaycastHit[] RaycastAll(Ray ray)
+		{
+			RaycastHit hit;
+			return Raycast(ray, out hit) ? new[] { hit } : new RaycastHit[0];
+		}
+	}
+
+	public struct LayerMask
+	{
+		static readonly List<string> layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water" };
+
+		/// <summary>A layer name the project uses gets the next free layer number.</summary>
+		public static int NameToLayer(string name)
+		{
+			int i = layers.IndexOf(name);
+			if (i >= 0)
+				return i;
+			layers.Add(name);
+			return layers.Count - 1;
+		}
+	}
+}
