@@ -120,4 +120,11 @@ namespace UnityEngine
 
 namespace UnityEngine.SocialPlatforms
 {
+	/// <summary>Only here so that the namespace the game imports exists.</summary>
+	public enum TimeScope
+	{
+		Today,
+		Week,
+		AllTime
+	}
 }

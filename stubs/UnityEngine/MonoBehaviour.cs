@@ -61,6 +61,7 @@ namespace UnityEngine
 		internal readonly string methodName;
 		internal object waitingOn;
 		internal bool done;
+		internal int lastFrame = -1;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
@@ -82,6 +83,7 @@ namespace UnityEngine
 		/// <summary>Runs the coroutine on to its next wait; false once it has finished.</summary>
 		internal bool Step()
 		{
+			lastFrame = PlayerLoop.frameCount;
 			while (!done)
 			{
 				if (waitingOn != null)
@@ -220,7 +222,7 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in coroutines.ToArray())
 			{
-				if (c.done || !coroutines.Contains(c))
+				if (c.done || !coroutines.Contains(c) || c.lastFrame == PlayerLoop.frameCount)
 					continue;
 				if (!c.Step())
 					coroutines.Remove(c);

@@ -1,0 +1,25 @@
+/*
+ * Stand-in for the SysFont plug-in (text drawn with the phone's fonts): SysFontText holds its text
+ * and style; SysFont measures a text's width from its length and font size.
+ */
+using UnityEngine;
+
+public class SysFontText : MonoBehaviour
+{
+	public string Text = "";
+	public string FontName = "";
+	public int FontSize = 20;
+	public bool IsBold;
+	public bool IsItalic;
+	public Color FontColor = Color.white;
+	public int MaxWidthPixels = 2048;
+}
+
+public static class SysFont
+{
+	/// <summary>An estimate: each character is half the font size wide, bold a tenth wider.</summary>
+	public static float GetBoundsWidth(string text, string fontName, int fontSize, bool isBold, bool isItalic)
+	{
+		return (text ?? "").Length * fontSize * 0.5f * (isBold ? 1.1f : 1f);
+	}
+}
