@@ -1,0 +1,10 @@
+/// <summary>
+/// Control effects; their names are matched against the effect scripts.
+/// </summary>
+public enum DuelEffectControlType{
+	None,
+	RandomFromHandMonsterCard,
+	RandomFromHandTacticsCard,
+	RandomMonster,
+	ReverseMonster
+}

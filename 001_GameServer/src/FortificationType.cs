@@ -1,0 +1,7 @@
+/// <summary>
+/// Fusion or evolvement, as the server names it.
+/// </summary>
+public enum FortificationType{
+	FUSION,
+	EVOLVE
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Card kind as the server names it in its JSON.
+/// </summary>
+public enum WebCardType{
+	Monster,
+	MonsterFire,
+	MonsterWater,
+	MonsterWoods,
+	TacticsMagic,
+	TacticsItem
+}

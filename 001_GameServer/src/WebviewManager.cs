@@ -1,0 +1,101 @@
+/*
+ * Shows the game's web pages (info, store, inventory, help, gift, avatar, login) in the phone's
+ * web view. A page lives at "<rpc base URL>webview/<page>" on the server that Settings chose. The
+ * web view is the phone's: the activity is asked by Java method name to open or close it, and
+ * reports back by name (OnWebViewClosed). Only one page shows at a time.
+ */
+using UnityEngine;
+using System;
+
+public class WebviewManager : MonoBehaviour {
+	public static event Action WebViewClosedWithE;
+	public static event Action<bool> CloseWebViewEvent;
+
+	public static WebviewManager Instance {
+		get {
+			if (instance == null) {
+				GameObject go = GameObject.Find("WebviewManager");
+				if (go == null) {
+					go = new GameObject("WebviewManager");
+					DontDestroyOnLoad(go);
+				}
+				instance = go.GetComponent<WebviewManager>();
+				if (instance == null) {
+					instance = go.AddComponent<WebviewManager>();
+				}
+			}
+			return instance;
+		}
+	}
+	private static WebviewManager instance;
+
+	public bool IsShowingWeb { get; private set; }
+	public bool HasShownAndHideBlankForInitiation { get; private set; }
+
+	/// <summary>
+	/// Loads a blank page once and hides it, so the web view is ready before the first real page.
+	/// </summary>
+	public void Init() {
+		if (HasShownAndHideBlankForInitiation) return;
+		CallWebView("openWebView", PageUrl("blank"));
+		CallWebView("closeWebView");
+		HasShownAndHideBlankForInitiation = true;
+	}
+
+	public void OpenAvatar() { Open("avatar"); }
+	public void OpenLogin() { Open("login"); }
+	public void OpenInfo() { Open("info"); }
+	public void OpenStore() { Open("store"); }
+	public void OpenInventory() { Open("inventory"); }
+	public void OpenHelp() { Open("help"); }
+	public void OpenGift() { Open("gift"); }
+	public void OpenInventoryWithRecentData() { Open("inventory?recent=1"); }
+	public void OpenStoreRune(int amount) { Open("store?tab=rune&amount=" + amount); }
+
+	/// <summary>
+	/// Hides the page. withE tells the page was left by its exit link (WebViewClosedWithE);
+	/// CloseWebViewEvent always follows with didFail.
+	/// </summary>
+	public void CloseWebview(bool didFail, bool withE) {
+		if (!IsShowingWeb) return;
+		IsShowingWeb = false;
+		CallWebView("closeWebView");
+		if (withE && WebViewClosedWithE != null) WebViewClosedWithE();
+		if (CloseWebViewEvent != null) CloseWebViewEvent(didFail);
+	}
+
+	/// <summary>
+	/// The phone's back key goes to the page shown, which decides what it means.
+	/// </summary>
+	public void SendBackButton() {
+		if (IsShowingWeb) CallWebView("webViewBack");
+	}
+
+	/// <summary>
+	/// The phone's web view reports that the user closed the page ("E" when by its exit link).
+	/// </summary>
+	void OnWebViewClosed(string how) {
+		CloseWebview(how == "fail", how == "E");
+	}
+
+	void Open(string page) {
+		IsShowingWeb = true;
+		CallWebView("openWebView", PageUrl(page));
+	}
+
+	string PageUrl(string page) {
+		Settings settings = InterScene.Instance.settings;
+		string baseUrl = settings.RealBaseUrl;
+		if (settings.ServerType == ServerType.Test) baseUrl = settings.TestBaseUrl;
+		else if (settings.ServerType == ServerType.Stage) baseUrl = settings.StageBaseUrl;
+		return baseUrl + "webview/" + page;
+	}
+
+	void CallWebView(string method, params object[] args) {
+		using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
+			using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity")) {
+				jo.Call(method, args);
+			}
+		}
+	}
+}

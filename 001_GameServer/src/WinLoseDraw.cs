@@ -1,0 +1,9 @@
+/// <summary>
+/// How a duel ended for this player.
+/// </summary>
+public enum WinLoseDraw{
+	Win,
+	Lose,
+	Draw,
+	Disconnect
+}
