@@ -320,7 +320,7 @@ public class DuelCardVisualization : MonoBehaviour {
 	
 	public void LoadBezelImages(bool shouldUpdateTexture)
 	{
-		if(cardType == CardType.Monster)
+		if(cardType == CardType.MonsterCard)
 		{
 			backboard.material = DuelSceneAssemblerCardVisualization.Instance.LoadImageForMaterial(backboard.material, "Back_Monster", shouldUpdateTexture);
 			
@@ -358,7 +358,7 @@ public class DuelCardVisualization : MonoBehaviour {
 	
 	public void LoadIllust(string illustName, bool shouldUpdateTexture)
 	{
-		if(cardType == CardType.Monster)
+		if(cardType == CardType.MonsterCard)
 		{
 			primaryVisual.material = DuelSceneAssemblerCardVisualization.Instance.LoadImageForMaterial(primaryVisual.material, "Card Illusts/Monster/" + illustName, shouldUpdateTexture);
 			secondaryVisual.material = DuelSceneAssemblerCardVisualization.Instance.LoadImageForMaterial(secondaryVisual.material, "Card Illusts/Monster/" + illustName.Substring(0, illustName.Length - 1) + "_BG", shouldUpdateTexture);
@@ -382,7 +382,7 @@ public class DuelCardVisualization : MonoBehaviour {
 		cardDescription = duelCard.DescriptionText;
 		cardName = duelCard.CardName;
 		
-		if(cardType == CardType.Monster)
+		if(cardType == CardType.MonsterCard)
 		{
 			cardPowerText.text = cardPower.ToString();
 			cardPowerText.Commit();
@@ -667,7 +667,7 @@ public class DuelCardVisualization : MonoBehaviour {
 		GameObject.Find("EffectSoundManager").GetComponent<SoundManager>().PlaySound("Sound_CardFriction");	
 	}
 	
-	public void MoveToCenterThenReturn(float startAfter)
+	public void MoveToCenterThenReturn(float startAfter = 0f)
 	{
 		HOTween.Kill(transform);
 		
@@ -822,7 +822,7 @@ public class DuelCardVisualization : MonoBehaviour {
 
 	public void OnCameraSeeingObjectChange()
 	{
-		if(DuelSequenceManager.Instance.cameraManager.currentViewMode != CameraManager.ViewMode.HAND && IsSomethingWithMagnifying)
+		if(DuelSequenceManager.Instance.cameraManager.currentViewMode != CameraViewMode.SeeMyHand && IsSomethingWithMagnifying)
 		{
 			MagnifyRetreating(0.0f);
 		}

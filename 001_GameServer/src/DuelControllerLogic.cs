@@ -229,7 +229,7 @@ DuelControllerLogic : DuelControllerBase
 				monsterSelectFinishedCount = 0;
 				controllers.SendEvent (ControllerEventType.UserInputFinished);
 				controllers.uiManager.CancelShowingTip ();
-			} else if (DuelUIManager.CardSelectionMode.SelectActor == controllers.uiManager.cardSelectionMode) {
+			} else if (CardSelectionAcceptMode.RetrieveHandInfo == controllers.uiManager.cardSelectionMode) {
 				controllers.uiManager.ShowTipForWaiting ();
 			}
 			break;
@@ -240,7 +240,7 @@ DuelControllerLogic : DuelControllerBase
 				tacticsSelectFinishedCount = 0;
 				controllers.SendEvent (ControllerEventType.UserInputFinished);
 				controllers.uiManager.CancelShowingTip ();
-			} else if (DuelUIManager.CardSelectionMode.SelectActor == controllers.uiManager.cardSelectionMode) {
+			} else if (CardSelectionAcceptMode.RetrieveHandInfo == controllers.uiManager.cardSelectionMode) {
 				controllers.uiManager.ShowTipForWaiting ();
 			}
 			break;
@@ -251,7 +251,7 @@ DuelControllerLogic : DuelControllerBase
 				retreatSelectFinishedCount = 0;
 				controllers.SendEvent (ControllerEventType.UserInputFinished);
 				controllers.uiManager.CancelShowingTip ();
-			} else if (DuelUIManager.CardSelectionMode.SelectActor == controllers.uiManager.cardSelectionMode) {
+			} else if (CardSelectionAcceptMode.RetrieveHandInfo == controllers.uiManager.cardSelectionMode) {
 				controllers.uiManager.ShowTipForWaiting ();
 			}
 			break;

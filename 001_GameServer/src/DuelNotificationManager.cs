@@ -85,9 +85,9 @@ public class DuelNotificationManager : MonoBehaviour {
 		}
 	}
 	
-	public void Fire(bool shouldSendNotificationWhenContentsAreFinished) {
+	public void Fire(bool waitAfterShowing = false) {
 		if(listOfCaptionBuffer == null || listOfCaptionBuffer.Count == 0) {
-			if(shouldSendNotificationWhenContentsAreFinished) {
+			if(waitAfterShowing) {
 				if(NotificationCaptionOneElementFinished != null) {
 					NotificationCaptionOneElementFinished.Invoke();
 				}
@@ -100,7 +100,7 @@ public class DuelNotificationManager : MonoBehaviour {
 			return;
 		}
 		
-		StartCoroutine(FireCoroutine(shouldSendNotificationWhenContentsAreFinished));
+		StartCoroutine(FireCoroutine(waitAfterShowing));
 	}
 	
 	private IEnumerator FireCoroutine(bool shouldSendNotificationWhenContentsAreFinished) {

@@ -232,7 +232,7 @@ public class DuelSceneAnimationManager : MonoBehaviour
 			// This is the items in foreach loop
 			var visual = moveCard.Visualization;
 		
-			DuelAnimationPositionSlot nextSlot = null;
+			DuelAnimationPostionSlot nextSlot = null;
 			if (moveCard.CardPositionOfCard != CardPosition.MyDeck 
 			    && moveCard.CardPositionOfCard != CardPosition.YourDeck) {
 				// Case 0 : Other
@@ -299,7 +299,7 @@ public class DuelSceneAnimationManager : MonoBehaviour
 		StartCoroutine(FireAnimationFinishedAfter(maxWaiting));
 	}
 	
-	public DuelAnimationPositionSlot GetSlotFromCardPosition(CardPosition cardPosition, DuelCardVisualization visualization) {
+	public DuelAnimationPostionSlot GetSlotFromCardPosition(CardPosition cardPosition, DuelCardVisualization visualization) {
 		switch (cardPosition) {
 		case CardPosition.CardsHome:
 			return whereCardVisualsAreBorn.GetAvailableSlot(visualization);

@@ -33,7 +33,7 @@ public class DuelSceneCardTimer : MonoBehaviour
         this.isTiming = false;
     }
 
-    public void StartWait(float timeOut, bool byUI)
+    public void StartWait(float timeOut, bool byUI = true)
     {
         StartCoroutine(StartWaitCoroutine(timeOut, byUI));
         this.isTiming = true;

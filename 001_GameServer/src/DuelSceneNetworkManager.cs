@@ -29,6 +29,26 @@ public class DuelSceneNetworkManager : Photon.MonoBehaviour {
 		timer.playerToRespond = thisPlayer;
 		cardSelectionMode = CardSelectionAcceptMode.None;
     }
+
+	private bool opponentLoadingSceneCompleted;
+
+	/// <summary>
+	/// Offline there is no one to wait for; online the opponent tells when its duel scene is loaded.
+	/// </summary>
+	public bool OpponentLoadingSceneCompleted {
+		get { return isOffline || opponentLoadingSceneCompleted; }
+	}
+
+	private void Start() {
+		if (!isOffline) {
+			photonView.RPC("SetOpponentLoadingSceneCompleted", PhotonTargets.OthersBuffered);
+		}
+	}
+
+	[RPC]
+	public void SetOpponentLoadingSceneCompleted() {
+		opponentLoadingSceneCompleted = true;
+	}
 	
 	#region Network Event Capture
 	

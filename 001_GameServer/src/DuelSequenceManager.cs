@@ -166,7 +166,7 @@ public class DuelSequenceManager : MonoBehaviour {
 	}
 	
 	public void OnEnemyDisconnection() {
-		SceneLoader.Instance.SetRecentWinLoseDrawDisconnectAndReportAndMoveToWinLoseScene( isWin: false, isDraw: false, isDisconnect: true );
+		SceneLoader.Instance.SetRecentWinLoseDrawDisconnectAndReportAndMoveToWinLoseScene( false, false, true );
 	}
 	
 	public void UpdateUserInformation() {
@@ -263,7 +263,7 @@ public class DuelSequenceManager : MonoBehaviour {
 					uiManager.CancelShowingTip();
 				}
 				else {
-					if ( uiManager.cardSelectionMode == CardSelectionMode.Retrieve ) {
+					if ( uiManager.cardSelectionMode == CardSelectionAcceptMode.RetrieveHandInfo ) {
 						uiManager.ShowTipForWaiting();
 					}
 				}
@@ -276,7 +276,7 @@ public class DuelSequenceManager : MonoBehaviour {
 					uiManager.CancelShowingTip();
 				}
 				else {
-					if ( uiManager.cardSelectionMode == CardSelectionMode.Retrieve ) {
+					if ( uiManager.cardSelectionMode == CardSelectionAcceptMode.RetrieveHandInfo ) {
 						uiManager.ShowTipForWaiting();
 					}
 				}
@@ -289,7 +289,7 @@ public class DuelSequenceManager : MonoBehaviour {
 					uiManager.CancelShowingTip();
 				}
 				else {
-					if ( uiManager.cardSelectionMode == CardSelectionMode.Retrieve ) {
+					if ( uiManager.cardSelectionMode == CardSelectionAcceptMode.RetrieveHandInfo ) {
 						uiManager.ShowTipForWaiting();
 					}
 				}
@@ -477,13 +477,13 @@ public class DuelSequenceManager : MonoBehaviour {
 		DebugText( "Finish the Game" );
 		
 		if ( DidDraw() ) {
-			SceneLoader.Instance.SetRecentWinLoseDrawDisconnectAndReportAndMoveToWinLoseScene( isWin: false, isDraw: true, isDisconnect: false );
+			SceneLoader.Instance.SetRecentWinLoseDrawDisconnectAndReportAndMoveToWinLoseScene( false, true, false );
 		}
 		else if ( DidWin() ) {
-			SceneLoader.Instance.SetRecentWinLoseDrawDisconnectAndReportAndMoveToWinLoseScene( isWin: false, isDraw: false, isDisconnect: true );
+			SceneLoader.Instance.SetRecentWinLoseDrawDisconnectAndReportAndMoveToWinLoseScene( false, false, true );
 		}
 		else {
-			SceneLoader.Instance.SetRecentWinLoseDrawDisconnectAndReportAndMoveToWinLoseScene( isWin: false, isDraw: false, isDisconnect: false );
+			SceneLoader.Instance.SetRecentWinLoseDrawDisconnectAndReportAndMoveToWinLoseScene( false, false, false );
 		}
 		
 		StopAllCoroutines();

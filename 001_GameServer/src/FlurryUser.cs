@@ -76,7 +76,7 @@ public class FlurryUser : MonoBehaviour
 		Log (isStart, eventName, null, timed);
 	}
 
-	public void Log (bool isStart, string eventName, Dictionary<string, string> dictionary, bool timed)
+	public void Log (bool isStart, string eventName, Dictionary<string, string> dictionary, bool timed = false)
 	{
 		Initiation ();
 

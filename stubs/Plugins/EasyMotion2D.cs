@@ -15,6 +15,17 @@ namespace EasyMotion2D
 
 	public class SpriteAnimation : Animation
 	{
+		public new SpriteAnimationClip clip;
+
+		/// <summary>Plays the whole default clip.</summary>
+		public new bool Play()
+		{
+			if (clip == null)
+				return false;
+			AddClip(clip, clip.name);
+			return Play(clip.name);
+		}
+
 		/// <summary>Adds the frames first..last of a clip under a name.</summary>
 		public void AddClip(SpriteAnimationClip clip, string name, int firstFrame, int lastFrame)
 		{

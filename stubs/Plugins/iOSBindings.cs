@@ -22,6 +22,11 @@ public static class FlurryBinding
 	public static void logEvent(string eventName, bool isTimed) { IOSCall.Print("Flurry.logEvent", eventName, isTimed); }
 	public static void endTimedEvent(string eventName) { IOSCall.Print("Flurry.endTimedEvent", eventName); }
 
+	public static void endTimedEvent(string eventName, Dictionary<string, string> parameters)
+	{
+		IOSCall.Print("Flurry.endTimedEvent", eventName, string.Join(";", parameters.Select(p => p.Key + "=" + p.Value)));
+	}
+
 	public static void logEventWithParameters(string eventName, Dictionary<string, string> parameters, bool isTimed)
 	{
 		IOSCall.Print("Flurry.logEventWithParameters", eventName, string.Join(";", parameters.Select(p => p.Key + "=" + p.Value)), isTimed);

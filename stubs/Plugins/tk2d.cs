@@ -98,6 +98,9 @@ public class tk2dButton : MonoBehaviour
 	protected tk2dBaseSprite sprite;
 	protected bool buttonDown;
 
+	/// <summary>Raised when a click lands on this button.</summary>
+	public event System.Action ClickHappendForThisObject;
+
 	public string ButtonUpSprite
 	{
 		get { return buttonUpSprite; }
@@ -158,6 +161,8 @@ public class tk2dButton : MonoBehaviour
 	protected virtual IEnumerator coHandleButtonPress()
 	{
 		buttonDown = true;
+		if (ClickHappendForThisObject != null)
+			ClickHappendForThisObject();
 		bool buttonPressed = true;
 		Vector3 defaultScale = transform.localScale;
 		yield return StartCoroutine(coScale(defaultScale, 1f, targetScale));

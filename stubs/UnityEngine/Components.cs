@@ -337,7 +337,7 @@ namespace UnityEngine
 			if (playing != name)
 				return false;
 			AnimationState s = this[name];
-			WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
+			WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : s.clip != null && s.clip.wrapMode != WrapMode.Default ? s.clip.wrapMode : wrapMode;
 			if (mode == WrapMode.Loop || mode == WrapMode.PingPong || mode == WrapMode.ClampForever)
 				return true;
 			if (Time.time - startedAt < s.length / Mathf.Max(Mathf.Abs(s.speed), 0.0001f))
@@ -545,6 +545,12 @@ namespace UnityEngine
 	{
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
+
+		public Vector3 extents
+		{
+			get { return size * 0.5f; }
+			set { size = value * 2f; }
+		}
 	}
 
 	public class MeshCollider : Collider

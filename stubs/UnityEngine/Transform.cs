@@ -210,6 +210,11 @@ namespace UnityEngine
 			LookAt(target.position);
 		}
 
+		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+		{
+			LookAt(worldPosition);
+		}
+
 		public void LookAt(Vector3 worldPosition)
 		{
 			Vector3 d = worldPosition - position;

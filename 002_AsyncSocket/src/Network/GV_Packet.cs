@@ -67,6 +67,14 @@ namespace Network
         public const sbyte ACK_EXCEED_DATA_PAY = -10;
 
         /// <summary>
+        /// The ack codes as a type; success is ACK_OK.
+        /// </summary>
+        public enum ACK_TYPE : sbyte
+        {
+            ACK_SUCCESS = ACK_OK
+        }
+
+        /// <summary>
         /// Byte widths of the two header fields, so a packet body always starts at offset 4.
         /// </summary>
         public const short HeaderLength = 2;

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Puts a list in random order in place (Fisher-Yates, with the engine's random numbers).
+/// </summary>
+public static class Shuffler {
+	public static void Shuffle<T>(List<T> list) {
+		for (int i = list.Count - 1; i > 0; i--) {
+			int j = UnityEngine.Random.Range(0, i + 1);
+			T tmp = list[i];
+			list[i] = list[j];
+			list[j] = tmp;
+		}
+	}
+}
