@@ -2,7 +2,8 @@
  * Shows the game's web pages (info, store, inventory, help, gift, avatar, login) in the phone's
  * web view. A page lives at "<rpc base URL>webview/<page>" on the server that Settings chose. The
  * web view is the phone's: the activity is asked by Java method name to open or close it, and
- * reports back by name (OnWebViewClosed). Only one page shows at a time.
+ * reports back by name (OnWebViewClosed). Only one page shows at a time. Init brings the web
+ * resources up to date first (WebResourceManager), then readies the web view with a blank page.
  */
 using UnityEngine;
 using System;
@@ -32,11 +33,19 @@ public class WebviewManager : MonoBehaviour {
 	public bool IsShowingWeb { get; private set; }
 	public bool HasShownAndHideBlankForInitiation { get; private set; }
 
+	private bool isInitStarted;
+
 	/// <summary>
-	/// Loads a blank page once and hides it, so the web view is ready before the first real page.
+	/// Updates the web resources, then loads a blank page once and hides it, so the web view is
+	/// ready before the first real page; the same whether or not the update succeeded.
 	/// </summary>
 	public void Init() {
-		if (HasShownAndHideBlankForInitiation) return;
+		if (isInitStarted) return;
+		isInitStarted = true;
+		WebResourceManager.Instance.WebResourceDownload(ShowAndHideBlank, ShowAndHideBlank);
+	}
+
+	void ShowAndHideBlank() {
 		CallWebView("openWebView", PageUrl("blank"));
 		CallWebView("closeWebView");
 		HasShownAndHideBlankForInitiation = true;

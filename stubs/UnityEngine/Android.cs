@@ -30,7 +30,46 @@ namespace UnityEngine
 			{ "isPremium", a => Setting("PHONE_PREMIUM", "false") == "true" },
 			{ "getLanguage", a => Setting("PHONE_LANGUAGE", "en") },
 			{ "getDisplayLanguage", a => Setting("PHONE_LANGUAGE", "en") },
+			{ "showAlert", ShowAlert },
+			{ "showProgressDialog", a => Print("[progress] " + a[0] + ": " + a[1]) },
+			{ "hideProgressDialog", a => Print("[progress] hidden") },
+			{ "openWebView", a => Print("[web] " + a[0]) },
+			{ "closeWebView", a => Print("[web] closed") },
 		};
+
+		/// <summary>The buttons of the alert shown and not yet answered; null when none is open.</summary>
+		public static string[] OpenAlert { get; private set; }
+
+		static object Print(string line)
+		{
+			Console.WriteLine(line);
+			return null;
+		}
+
+		static object ShowAlert(object[] args)
+		{
+			OpenAlert = args.Skip(2).Select(a => a.ToString()).ToArray();
+			return Print("[alert] " + args[0] + ": " + args[1] + " " + string.Join(" ", OpenAlert.Select(b => "[" + b + "]")));
+		}
+
+		/// <summary>
+		/// Answers the open alert as the user would: a button's text presses it, an empty text
+		/// cancels the alert (the back key). The answer goes to DOFMessageADManager by name.
+		/// </summary>
+		public static bool AnswerAlert(string button)
+		{
+			if (OpenAlert == null || (button != "" && !OpenAlert.Contains(button)))
+			{
+				Console.WriteLine("[alert] no open alert has the button '" + button + "'");
+				return false;
+			}
+			OpenAlert = null;
+			if (button == "")
+				UnitySendMessage("DOFMessageADManager", "alertCancelled", "");
+			else
+				UnitySendMessage("DOFMessageADManager", "alertButtonClicked", button);
+			return true;
+		}
 
 		internal static object Call(string method, object[] args)
 		{

@@ -2,7 +2,7 @@
  * Stand-in for Unity's Application, Screen, PlayerPrefs (kept in a file), Input (driven by the
  * Player's typed "click NAME" and "key NAME"), SystemInfo, Handheld and Debug (to standard
  * output). Settings come from environment variables: UNITY_PREFS_FILE, UNITY_SCREEN ("960x640"),
- * UNITY_DEVICE_ID, UNITY_DEVICE_MODEL, UNITY_DATA_PATH.
+ * UNITY_DEVICE_ID, UNITY_DEVICE_MODEL, UNITY_DATA_PATH, UNITY_NETWORK ("carrier" for mobile data).
  */
 using System;
 using System.Collections.Generic;
@@ -66,9 +66,10 @@ namespace UnityEngine
 			get { return quitRequested; }
 		}
 
+		/// <summary>Wi-Fi, or the carrier's mobile data when UNITY_NETWORK is "carrier".</summary>
 		public static NetworkReachability internetReachability
 		{
-			get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
+			get { return Environment.GetEnvironmentVariable("UNITY_NETWORK") == "carrier" ? NetworkReachability.ReachableViaCarrierDataNetwork : NetworkReachability.ReachableViaLocalAreaNetwork; }
 		}
 
 		public static string persistentDataPath

@@ -63,6 +63,10 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
+		Texture2D() : this(1, 1)
+		{
+		}
+
 		public Texture2D(int width, int height)
 		{
 			this.width = width;

@@ -63,7 +63,46 @@ namespace UnityEngine
 		public static void LoadFirstScene(string name)
 		{
 			Application.loadedLevelName = name;
-			Build(() => SceneBuilder(name));
+			Console.WriteLine("[scene] " + name);
+			BuildScene(name);
+		}
+
+		/// <summary>
+		/// Builds a scene from the scene table, then fills each serialized reference its behaviours
+		/// left null: with the scene's component of that type, else a blank placeholder object
+		/// named after the field (always a placeholder for a Transform or GameObject field).
+		/// </summary>
+		static void BuildScene(string name)
+		{
+			Build(() =>
+			{
+				HashSet<GameObject> before = new HashSet<GameObject>(GameObject.all);
+				SceneBuilder(name);
+				GameObject[] built = GameObject.all.Where(go => !before.Contains(go)).ToArray();
+				foreach (GameObject go in built)
+					foreach (Component c in go.components.ToArray())
+						FillReferences(c, built);
+			});
+		}
+
+		static void FillReferences(Component c, GameObject[] scene)
+		{
+			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+				foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+				{
+					bool serialized = f.IsPublic ? !f.IsNotSerialized : f.IsDefined(typeof(SerializeField), false);
+					Type ft = f.FieldType;
+					if (!serialized || !(typeof(Component).IsAssignableFrom(ft) || ft == typeof(GameObject)) || (Object)f.GetValue(c) != null)
+						continue;
+					Component existing = ft == typeof(Transform) || ft == typeof(GameObject) ? null
+						: c.gameObject.components.Concat(scene.SelectMany(go => go.components)).FirstOrDefault(x => ft.IsInstanceOfType(x) && x != c);
+					if (existing == null)
+					{
+						GameObject placeholder = new GameObject(f.Name);
+						existing = ft == typeof(GameObject) || ft == typeof(Transform) ? placeholder.transform : placeholder.AddComponent(ft);
+					}
+					f.SetValue(c, ft == typeof(GameObject) ? (object)existing.gameObject : existing);
+				}
 		}
 
 		/// <summary>Queues work for the main thread (the next frame), as callbacks from other threads need.</summary>
@@ -157,7 +196,7 @@ namespace UnityEngine
 					Application.loadedLevelName = level;
 				}
 				Console.WriteLine("[scene] " + level);
-				Build(() => SceneBuilder(level));
+				BuildScene(level);
 				foreach (Behaviour b in Live())
 					b.Message("OnLevelWasLoaded");
 			}

@@ -71,6 +71,11 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Hashtable headers)
 		{
 			address = url;
+			if (url.StartsWith("file://") || url.StartsWith("jar:file://"))
+			{
+				Task.Run(() => ReadLocal(url));
+				return;
+			}
 			HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
 			string contentType = "application/x-www-form-urlencoded";
 			if (postData != null)
@@ -117,6 +122,38 @@ namespace UnityEngine
 			catch (Exception e)
 			{
 				failure = e.InnerException != null ? e.InnerException.Message : e.Message;
+				body = new byte[0];
+			}
+			done = true;
+		}
+
+		/// <summary>
+		/// A file of the app: "jar:file://APP!/assets/NAME" is NAME under Assets/StreamingAssets (a
+		/// folder there is read as a zip of its files, the asset bundle form); "file://PATH" a file.
+		/// </summary>
+		void ReadLocal(string url)
+		{
+			try
+			{
+				int assets = url.IndexOf("!/assets/");
+				string path = assets >= 0
+					? Path.Combine(Resources.Root, "..", "StreamingAssets", url.Substring(assets + "!/assets/".Length))
+					: url.Substring("file://".Length);
+				if (Directory.Exists(path))
+				{
+					using (MemoryStream m = new MemoryStream())
+					{
+						System.IO.Compression.ZipFile.CreateFromDirectory(path, m);
+						body = m.ToArray();
+					}
+				}
+				else
+					body = File.ReadAllBytes(path);
+				received = expected = body.Length;
+			}
+			catch (Exception e)
+			{
+				failure = e.Message;
 				body = new byte[0];
 			}
 			done = true;
