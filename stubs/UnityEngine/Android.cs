@@ -40,6 +40,15 @@ namespace UnityEngine
 		/// <summary>The buttons of the alert shown and not yet answered; null when none is open.</summary>
 		public static string[] OpenAlert { get; private set; }
 
+		/// <summary>The text of the last alert shown.</summary>
+		public static string AlertText { get; private set; }
+
+		internal static void Reset()
+		{
+			OpenAlert = null;
+			AlertText = null;
+		}
+
 		static object Print(string line)
 		{
 			Console.WriteLine(line);
@@ -49,6 +58,7 @@ namespace UnityEngine
 		static object ShowAlert(object[] args)
 		{
 			OpenAlert = args.Skip(2).Select(a => a.ToString()).ToArray();
+			AlertText = args[1].ToString();
 			return Print("[alert] " + args[0] + ": " + args[1] + " " + string.Join(" ", OpenAlert.Select(b => "[" + b + "]")));
 		}
 

@@ -236,6 +236,7 @@ namespace UnityEngine
 			Input.Reset();
 			Application.loadedLevelName = "";
 			Application.quitRequested = false;
+			PhoneActivity.Reset();
 		}
 	}
 

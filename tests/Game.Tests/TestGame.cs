@@ -1,0 +1,91 @@
+/*
+ * Runs the game as the Player joins it, in simulated time: the engine loop, the Player's scene
+ * table, the phone stand-in, and the web stand-in on a free loopback port that every web request
+ * reaches (as the Player's proxy setting does). Each Boot starts from a fresh data folder.
+ */
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Threading;
+using Servers;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class TestGame
+{
+	public static readonly WebServer Web;
+	public static readonly List<string> Requests = new List<string>();
+	/// <summary>Replaces the web stand-in's answer for a path, where a test needs another.</summary>
+	public static Func<HttpRequest, HttpReply> Override;
+
+	static TestGame()
+	{
+		Web = Servers.Program.CreateWeb(new string[0]);
+		HttpServer http = new HttpServer(0, r =>
+		{
+			lock (Requests)
+				Requests.Add(r.Host + r.Path);
+			return (Override != null ? Override(r) : null) ?? Web.Handle(r);
+		});
+		http.Start();
+		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + http.Port);
+		WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + http.Port);
+	}
+
+	/// <summary>Forgets the last run and starts the first scene with a new data folder (or the one given).</summary>
+	public static string Boot(string dataPath = null)
+	{
+		PlayerLoop.Reset();
+		ForgetStatics();
+		Web.ServerCode = "3";
+		Web.Notice = null;
+		Override = null;
+		lock (Requests)
+			Requests.Clear();
+		dataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", dataPath);
+		PlayerPrefs.Reload();
+		Player.Scenes.Start();
+		return dataPath;
+	}
+
+	/// <summary>
+	/// Steps frames of 1/30 s until the condition holds; fails past the simulated limit once 15 real
+	/// seconds have passed too (the web stand-in answers in real time).
+	/// </summary>
+	public static void RunUntil(Func<bool> condition, float maxSeconds = 30f)
+	{
+		float limit = Time.time + maxSeconds;
+		System.Diagnostics.Stopwatch real = System.Diagnostics.Stopwatch.StartNew();
+		while (!condition())
+		{
+			Assert.True(Time.time < limit || real.Elapsed.TotalSeconds < 15, "condition not met within " + maxSeconds + " simulated seconds");
+			PlayerLoop.Step(1f / 30f);
+			Thread.Sleep(1);
+		}
+	}
+
+	public static void Run(float seconds)
+	{
+		float until = Time.time + seconds;
+		RunUntil(() => Time.time >= until, seconds + 1f);
+	}
+
+	public static bool Requested(string hostAndPath)
+	{
+		lock (Requests)
+			return Requests.Contains(hostAndPath);
+	}
+
+	/// <summary>Boots and runs until the notice has been fetched and shown.</summary>
+	public static void BootToNotice()
+	{
+		Boot();
+		RunUntil(() => Requested("notice.example/notice_en"));
+		Run(0.5f);
+	}
+}
