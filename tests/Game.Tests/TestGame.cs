@@ -54,6 +54,17 @@ static class TestGame
 	}
 
 	/// <summary>
+	/// Clears the game's static events and cached instances, as a new process starts without them.
+	/// </summary>
+	static void ForgetStatics()
+	{
+		foreach (Type t in typeof(InterScene).Assembly.GetTypes())
+			foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+				if (!f.IsLiteral && !f.IsInitOnly && !t.ContainsGenericParameters && (typeof(Delegate).IsAssignableFrom(f.FieldType) || typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)))
+					f.SetValue(null, null);
+	}
+
+	/// <summary>
 	/// Steps frames of 1/30 s until the condition holds; fails past the simulated limit once 15 real
 	/// seconds have passed too (the web stand-in answers in real time).
 	/// </summary>
