@@ -2,7 +2,7 @@
  * Shows the game's web pages (info, store, inventory, help, gift, avatar, login) in the phone's
  * web view. A page lives at "<rpc base URL>webview/<page>" on the server that Settings chose. The
  * web view is the phone's: the activity is asked by Java method name to open or close it, and
- * reports back by name (OnWebViewClosed). Only one page shows at a time. Init brings the web
+ * hands on what the page sends by name (OnWebMessage). Only one page shows at a time. Init brings the web
  * resources up to date first (WebResourceManager), then readies the web view with a blank page.
  */
 using UnityEngine;
@@ -81,10 +81,16 @@ public class WebviewManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The phone's web view reports that the user closed the page ("E" when by its exit link).
+	/// A message from the page shown: "close" (closed), "closeE" (left by its exit link) or "fail"
+	/// (the page could not load).
 	/// </summary>
-	void OnWebViewClosed(string how) {
-		CloseWebview(how == "fail", how == "E");
+	void OnWebMessage(string message) {
+		switch (message) {
+		case "close": CloseWebview(false, false); break;
+		case "closeE": CloseWebview(false, true); break;
+		case "fail": CloseWebview(true, false); break;
+		default: Debug.Log("Unknown web page message: " + message); break;
+		}
 	}
 
 	void Open(string page) {

@@ -2,7 +2,8 @@
  * The stand-in for the game's servers, on 127.0.0.1: the web server (HTTP). Settings, from
  * arguments "--name value" or environment variables: --web-port / WEB_PORT (18080), --server-code /
  * WEB_SERVER_CODE (the initialize reply, "0" to "3"; "3" the real server), --notice / WEB_NOTICE
- * (the notice text; else data/notice_LANG.txt), --data / SERVERS_DATA (the data folder).
+ * (the notice text; else data/notice_LANG.txt), --data / SERVERS_DATA (the data folder), --blocked /
+ * WEB_BLOCKED (a device id whose account is blocked).
  */
 using System;
 using System.IO;
@@ -34,13 +35,17 @@ namespace Servers
 
 		public static WebServer CreateWeb(string[] args)
 		{
-			return new WebServer
+			WebServer web = new WebServer
 			{
 				ServerCode = Setting(args, "server-code", "WEB_SERVER_CODE", "3"),
 				Notice = Setting(args, "notice", "WEB_NOTICE", null),
 				DataDir = Setting(args, "data", "SERVERS_DATA", Path.Combine(Root, "stubs", "Servers", "data")),
 				StreamingAssetsDir = Path.Combine(Root, "Assets", "StreamingAssets"),
 			};
+			string blocked = Setting(args, "blocked", "WEB_BLOCKED", null);
+			if (blocked != null)
+				web.State.BlockedDevices.Add(blocked);
+			return web;
 		}
 
 		public static void Main(string[] args)

@@ -20,6 +20,7 @@ namespace Servers
 		public string Notice;
 		public string DataDir;
 		public string StreamingAssetsDir;
+		public GameState State = new GameState();
 
 		public HttpReply Handle(HttpRequest r)
 		{
@@ -43,6 +44,9 @@ namespace Servers
 			}
 			if (path.StartsWith("/bundles/"))
 				return BundleFile(path.Substring("/bundles/".Length));
+			if (path.StartsWith("/rpc/"))
+				lock (State)
+					return Rpc.Handle(State, path.Substring("/rpc/".Length), r);
 			return HttpReply.NotFound(path);
 		}
 

@@ -35,10 +35,15 @@ namespace UnityEngine
 			{ "hideProgressDialog", a => Print("[progress] hidden") },
 			{ "openWebView", a => Print("[web] " + a[0]) },
 			{ "closeWebView", a => Print("[web] closed") },
+			{ "webViewBack", a => Print("[web] back") },
+			{ "isUserAcceptC2dm", a => pushAccepted },
+			{ "setUserAcceptC2dm", a => { pushAccepted = (bool)a[0]; return Print("[phone] push notifications " + (pushAccepted ? "on" : "off")); } },
 		};
 
 		/// <summary>The buttons of the alert shown and not yet answered; null when none is open.</summary>
 		public static string[] OpenAlert { get; private set; }
+
+		static bool pushAccepted;
 
 		/// <summary>The text of the last alert shown.</summary>
 		public static string AlertText { get; private set; }
@@ -47,6 +52,7 @@ namespace UnityEngine
 		{
 			OpenAlert = null;
 			AlertText = null;
+			pushAccepted = false;
 		}
 
 		static object Print(string line)

@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Linq;
 using System.Net.Http;
 using System.Threading;
 using Servers;
@@ -19,6 +20,9 @@ static class TestGame
 {
 	public static readonly WebServer Web;
 	public static readonly List<string> Requests = new List<string>();
+	public static readonly Dictionary<string, HttpRequest> LastRequest = new Dictionary<string, HttpRequest>();
+	/// <summary>What the phone's web view was asked to do: the pages opened, "back", "closed".</summary>
+	public static readonly List<string> WebView = new List<string>();
 	/// <summary>Replaces the web stand-in's answer for a path, where a test needs another.</summary>
 	public static Func<HttpRequest, HttpReply> Override;
 
@@ -28,10 +32,16 @@ static class TestGame
 		HttpServer http = new HttpServer(0, r =>
 		{
 			lock (Requests)
+			{
 				Requests.Add(r.Host + r.Path);
+				LastRequest[r.Path] = r;
+			}
 			return (Override != null ? Override(r) : null) ?? Web.Handle(r);
 		});
 		http.Start();
+		PhoneActivity.Methods["openWebView"] = a => { WebView.Add(a[0].ToString()); return null; };
+		PhoneActivity.Methods["webViewBack"] = a => { WebView.Add("back"); return null; };
+		PhoneActivity.Methods["closeWebView"] = a => { WebView.Add("closed"); return null; };
 		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + http.Port);
 		WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + http.Port);
 	}
@@ -45,7 +55,13 @@ static class TestGame
 		Web.Notice = null;
 		Override = null;
 		lock (Requests)
+		{
 			Requests.Clear();
+			LastRequest.Clear();
+			WebView.Clear();
+		}
+		if (dataPath == null)
+			Web.State = new GameState();
 		dataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", dataPath);
 		PlayerPrefs.Reload();
@@ -92,11 +108,29 @@ static class TestGame
 			return Requests.Contains(hostAndPath);
 	}
 
-	/// <summary>Boots and runs until the notice has been fetched and shown.</summary>
-	public static void BootToNotice()
+	/// <summary>Boots, taps the notice and runs until the main menu has the user's profile.</summary>
+	public static void BootToMain(string dataPath = null)
 	{
-		Boot();
-		RunUntil(() => Requested("notice.example/notice_en"));
-		Run(0.5f);
+		Boot(dataPath);
+		TapNoticeAndLogin();
+	}
+
+	public static void TapNoticeAndLogin()
+	{
+		RunUntil(() => GameObject.Find("Instruction") != null && GameObject.Find("Instruction").renderer.enabled);
+		Input.Click("");
+		RunUntil(() => Application.loadedLevelName == "MainScene" && UnityEngine.Object.FindObjectsOfType(typeof(GameObject)).Any(o => o.name.StartsWith("Avatar_")));
+	}
+
+	/// <summary>The user the web stand-in keeps for this phone.</summary>
+	public static User ThisUser
+	{
+		get { return Web.State.UserForDevice(RalratiaADBinding.getAndroidID()); }
+	}
+
+	public static void Click(string name, float seconds = 1f)
+	{
+		Input.Click(name);
+		Run(seconds);
 	}
 }
