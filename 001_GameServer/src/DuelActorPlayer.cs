@@ -177,7 +177,7 @@ public class DuelActorPlayer : DuelActor {
 	}
 
 	void CountUpSelectionMonster (int id1, int id2) {
-		sequenceManager.WaitForUsersFinished (WaitUserReason.TacticsSelect);
+		sequenceManager.WaitForUsersFinished (WaitUserReason.MonsterSelect);
 	}
 
 	public void SetSelectionTacticsByNetwork (int id1, int id2) {

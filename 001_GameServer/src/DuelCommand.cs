@@ -7,25 +7,25 @@ public class DuelCommand : MonoBehaviour
 
 public class DuelCommandAction : DuelCommand
 {
-	private DuelControllerBase manager = null;
+	private MonoBehaviour manager = null;
 	private string methodName;
 	
 	public DuelCommandAction SetTarget(DuelControllerType target) {
 		switch (target) {
 		case DuelControllerType.Animation:
-			manager = DuelSceneControllers.Instance.animationController;
+			manager = DuelSequenceManager.Instance;
 			break;
 		case DuelControllerType.Camera:
-			manager = DuelSceneControllers.Instance.cameraController;
+			manager = DuelSequenceManager.Instance;
 			break;
 		case DuelControllerType.Effect:
-			manager = DuelSceneControllers.Instance.effectController;
+			manager = DuelSequenceManager.Instance;
 			break;
 		case DuelControllerType.Logic:
-			manager = DuelSceneControllers.Instance.logicController;
+			manager = DuelSequenceManager.Instance;
 			break;
 		case DuelControllerType.UI:
-			manager = DuelSceneControllers.Instance.uiController;
+			manager = DuelSequenceManager.Instance;
 			break;
 		}
 		

@@ -52,7 +52,7 @@ public class DuelPhaseManager : MonoBehaviour {
 
 		yield return StartCoroutine(this.initPhase.ExcuteCommands());
 
-		while (!DuelSceneControllers.Instance.networkManager.OpponentLoadingSceneCompleted) {
+		while (!DuelSequenceManager.Instance.networkManager.OpponentLoadingSceneCompleted) {
 			yield return 1;
 		}
 
@@ -67,7 +67,7 @@ public class DuelPhaseManager : MonoBehaviour {
 			this.currentPhase ++;
 			
 			if(this.currentPhase == this.phases.Count){
-				if(DuelSceneControllers.Instance.logicController.CheckGameFinish()){         						
+				if(!DuelSequenceManager.Instance.DoesEveryHandHaveEnoughCards() || DuelSequenceManager.Instance.IsThereAnyPlayerDead()){         						
 					
 					if(InterScene.Instance.settings.showLog){
 						Debug.Log("-------------- Start Phase: End -------------------");

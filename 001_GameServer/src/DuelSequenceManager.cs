@@ -104,6 +104,7 @@ public class DuelSequenceManager : MonoBehaviour {
 			stateFSM = this.gameObject.GetComponent< PlayMakerFSM >();
 		}
 		InitOpponent();
+		GetComponent< DuelPhaseManager >().ExecutePhases();
 	}
 		
 	// Update is called once per frame
@@ -165,6 +166,13 @@ public class DuelSequenceManager : MonoBehaviour {
 		}	
 	}
 	
+	public void TurnEnemyDisconnectionCheckOn() {
+		EnemyDisconnectionCheck( true );
+	}
+	public void TurnEnemyDisconnectionCheckOff() {
+		EnemyDisconnectionCheck( false );
+	}
+
 	public void OnEnemyDisconnection() {
 		SceneLoader.Instance.SetRecentWinLoseDrawDisconnectAndReportAndMoveToWinLoseScene( false, false, true );
 	}
@@ -693,6 +701,7 @@ public class DuelSequenceManager : MonoBehaviour {
 	}
 	
 	public void SendEvent( FSMEventType eventType ) {
+		GetComponent< DuelPhaseManager >().FireEvent( eventType );
 		switch ( eventType ) {
 			case FSMEventType.AnimationFinished:
 				stateFSM.Fsm.Event( "Animation Finished" );

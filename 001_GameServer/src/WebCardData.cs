@@ -18,10 +18,10 @@ public class WebCardData
     public List<WebEffectData> effectsList = new List<WebEffectData>();
     
     public bool IsMonsterCard() {
-        return (webCardType == WebCardType.Monster || webCardType == WebCardType.MonsterWater || webCardType == WebCardType.MonsterWoods)? true: false;
+        return (webCardType == WebCardType.Monster || webCardType == WebCardType.MonsterFire || webCardType == WebCardType.MonsterWater || webCardType == WebCardType.MonsterWoods)? true: false;
     }
     
     public bool IsTacticsCard() {
-        return (webCardType == WebCardType.Monster || webCardType == WebCardType.MonsterWater || webCardType == WebCardType.MonsterWoods)? false: true;
+        return (webCardType == WebCardType.Monster || webCardType == WebCardType.MonsterFire || webCardType == WebCardType.MonsterWater || webCardType == WebCardType.MonsterWoods)? false: true;
     }
 }
