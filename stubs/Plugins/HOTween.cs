@@ -2,7 +2,8 @@
  * Stand-in for the HOTween plug-in (Holoville.HOTween): HOTween.To animates named fields or
  * properties of a target (float, int, Vector2, Vector3, Color, Quaternion; a Vector3 given for a
  * Quaternion is Euler angles) over time with an ease, delay and loops, calling OnStart, OnUpdate
- * and OnComplete. Tweens advance each frame from a hidden engine object, by Time.deltaTime.
+ * and OnComplete. Tweens advance each frame from a hidden engine object, by Time.deltaTime; a
+ * tween whose target object is destroyed ends.
  */
 using System;
 using System.Collections.Generic;
@@ -285,7 +286,7 @@ namespace Holoville.HOTween
 		/// <summary>Advances the tween; true once it is complete.</summary>
 		internal bool Advance(float deltaTime)
 		{
-			if (isComplete || killed)
+			if (isComplete || killed || (target is UnityEngine.Object && !(UnityEngine.Object)target))
 				return true;
 			if (isPaused)
 				return false;

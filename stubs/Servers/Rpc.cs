@@ -22,12 +22,15 @@ namespace Servers
 		public int wincount;
 		public string notification = "";
 		public string lastExtraDay;
+		public List<Dictionary<string, object>> deck;
 	}
 
 	public class GameState
 	{
 		public readonly Dictionary<string, User> UsersByDevice = new Dictionary<string, User>();
 		public readonly Dictionary<string, User> UsersByToken = new Dictionary<string, User>();
+		/// <summary>Battles started and not yet reported: battle token to the user who plays it.</summary>
+		public readonly Dictionary<string, User> Battles = new Dictionary<string, User>();
 		/// <summary>Devices whose accounts are blocked: auth answers result 4.</summary>
 		public readonly HashSet<string> BlockedDevices = new HashSet<string>();
 
@@ -78,6 +81,13 @@ namespace Servers
 				return HttpReply.Text(Envelope(11, "unknown user token", null));
 			switch (name)
 			{
+				case "checkPlayable":
+					// A single player's random duel needs the tutorial done; a network duel needs an avatar.
+					if (form.ContainsKey("isSingle") && form["isSingle"] == "1" ? user.playedTutorialLevel < 1 : string.IsNullOrEmpty(user.avatarId) || user.avatarId == "Default")
+						return HttpReply.Text(Envelope(5, "tutorial not finished", null));
+					return HttpReply.Text(Envelope(0, "", new Dictionary<string, string> { { "level", user.level.ToString() }, { "nickname", user.nickName } }));
+				case "retrieveUserAndCardData":
+					return HttpReply.Text(Envelope(0, "", DuelData(state, user, form)));
 				case "getUserInfo":
 					string note = user.notification;
 					user.notification = "";
@@ -92,6 +102,63 @@ namespace Servers
 					}));
 			}
 			return HttpReply.NotFound("/rpc/" + name);
+		}
+
+		static Dictionary<string, object> Profile(User u)
+		{
+			return new Dictionary<string, object>
+			{
+				{ "nickName", u.nickName }, { "level", u.level }, { "playedTutorialLevel", u.playedTutorialLevel },
+				{ "wincount", u.wincount }, { "HP", 20 }, { "avatarId", u.avatarId }, { "signiture", u.signiture }, { "notification", "" }
+			};
+		}
+
+		static Dictionary<string, object> Card(string name, string type, int power, string illust)
+		{
+			return new Dictionary<string, object>
+			{
+				{ "cardName", name }, { "description", name + ", power " + power + "." }, { "webCardType", type },
+				{ "monsterAnimation", type.StartsWith("Monster") ? illust : "" }, { "cardPower", power }, { "unique_id", Guid.NewGuid().ToString("N") },
+				{ "imageList", new Dictionary<string, string> { { "Illust", "Illust_" + illust }, { "AnimationResourceName", "Anim_" + illust } } },
+				{ "soundList", new Dictionary<string, string> { { "Idle", "Sound_Idle" }, { "Attack", "Sound_Attack" }, { "Hit", "Sound_Hit" } } },
+				{ "effectsList", new List<object>() }
+			};
+		}
+
+		/// <summary>The starting deck every user gets: nine monsters, three of each element, and three tactics cards.</summary>
+		public static List<Dictionary<string, object>> StartingDeck()
+		{
+			List<Dictionary<string, object>> deck = new List<Dictionary<string, object>>();
+			string[] elements = { "Fire", "Water", "Woods" };
+			for (int i = 0; i < 9; i++)
+				deck.Add(Card(elements[i % 3] + " Beast " + (i / 3 + 1), "Monster" + elements[i % 3], 3 + i / 3 * 2, elements[i % 3] + "Beast"));
+			for (int i = 0; i < 3; i++)
+				deck.Add(Card("Scroll " + (i + 1), i == 2 ? "TacticsItem" : "TacticsMagic", 1 + i, "Scroll"));
+			return deck;
+		}
+
+		/// <summary>
+		/// Both players and their decks for a duel. Against the computer (a token-less opponent) the
+		/// opponent is the teacher of that tutorial level (opponentType), or a rival for 1.
+		/// </summary>
+		static Dictionary<string, object> DuelData(GameState state, User user, Dictionary<string, string> form)
+		{
+			string opponentToken;
+			form.TryGetValue("opponentToken", out opponentToken);
+			User opponent;
+			if (string.IsNullOrEmpty(opponentToken) || !state.UsersByToken.TryGetValue(opponentToken, out opponent))
+			{
+				int type;
+				int.TryParse(form.ContainsKey("opponentType") ? form["opponentType"] : "1", out type);
+				opponent = new User { nickName = type >= 10 ? "Teacher " + (type - 9) : "Rival", level = Math.Max(1, type - 9), avatarId = "Witch" };
+			}
+			string battle = Guid.NewGuid().ToString("N");
+			state.Battles[battle] = user;
+			return new Dictionary<string, object>
+			{
+				{ "battleToken", battle }, { "myUserData", Profile(user) }, { "yourUserData", Profile(opponent) },
+				{ "myCardData", user.deck ?? (user.deck = StartingDeck()) }, { "yourCardData", opponent.deck ?? StartingDeck() }
+			};
 		}
 	}
 }

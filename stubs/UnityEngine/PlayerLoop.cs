@@ -69,8 +69,9 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Builds a scene from the scene table, then fills each serialized reference its behaviours
-		/// left null: with the scene's component of that type, else a blank placeholder object
-		/// named after the field (always a placeholder for a Transform or GameObject field).
+		/// left null: with the scene's component of that type, else, for an engine or plug-in type, a
+		/// blank placeholder object named after the field (always a placeholder for a Transform or
+		/// GameObject field). A field of the game's own type with no such component stays null.
 		/// </summary>
 		static void BuildScene(string name)
 		{
@@ -96,6 +97,8 @@ namespace UnityEngine
 						continue;
 					Component existing = ft == typeof(Transform) || ft == typeof(GameObject) ? null
 						: c.gameObject.components.Concat(scene.SelectMany(go => go.components)).FirstOrDefault(x => ft.IsInstanceOfType(x) && x != c);
+					if (existing == null && ft.Assembly != typeof(Object).Assembly && ft.Assembly.GetName().Name != "Plugins")
+						continue;
 					if (existing == null)
 					{
 						GameObject placeholder = new GameObject(f.Name);
