@@ -92,11 +92,17 @@ namespace Player
 			}
 		}
 
-		/// <summary>The active objects, each with the texts it shows.</summary>
+		/// <summary>
+		/// What a person sees: the active objects that show a text, and those that can be tapped
+		/// (with a collider; marked "[tap]", by the name a click takes, with the texts they hold).
+		/// </summary>
 		public static string[] Screen()
 		{
 			return UnityEngine.Object.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>()
-				.Select(go => go.name + string.Concat(go.GetComponents<Component>().Select(Text).Where(t => t != null).Select(t => " \"" + t + "\"")))
+				.Where(go => go.collider != null || go.GetComponents<Component>().Any(c => Text(c) != null))
+				.Select(go => go.collider != null
+					? "[tap] " + Collider.ClickName(go) + string.Concat(go.GetComponentsInChildren<Component>().Select(Text).Where(t => !string.IsNullOrEmpty(t)).Select(t => " \"" + t.Trim() + "\""))
+					: go.name + string.Concat(go.GetComponents<Component>().Select(Text).Where(t => t != null).Select(t => " \"" + t.Trim() + "\"")))
 				.ToArray();
 		}
 

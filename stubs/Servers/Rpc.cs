@@ -23,6 +23,21 @@ namespace Servers
 		public string notification = "";
 		public string lastExtraDay;
 		public List<Dictionary<string, object>> deck;
+		public int gold;
+	}
+
+	public class Battle
+	{
+		public User user;
+		public int opponentType;
+	}
+
+	public class Package
+	{
+		public User owner;
+		public string packageType;
+		public string packageSize;
+		public List<Dictionary<string, object>> cards;
 	}
 
 	public class GameState
@@ -30,7 +45,9 @@ namespace Servers
 		public readonly Dictionary<string, User> UsersByDevice = new Dictionary<string, User>();
 		public readonly Dictionary<string, User> UsersByToken = new Dictionary<string, User>();
 		/// <summary>Battles started and not yet reported: battle token to the user who plays it.</summary>
-		public readonly Dictionary<string, User> Battles = new Dictionary<string, User>();
+		public readonly Dictionary<string, Battle> Battles = new Dictionary<string, Battle>();
+		/// <summary>Card packs not yet opened, by package id.</summary>
+		public readonly Dictionary<string, Package> Packages = new Dictionary<string, Package>();
 		/// <summary>Devices whose accounts are blocked: auth answers result 4.</summary>
 		public readonly HashSet<string> BlockedDevices = new HashSet<string>();
 
@@ -88,6 +105,16 @@ namespace Servers
 					return HttpReply.Text(Envelope(0, "", new Dictionary<string, string> { { "level", user.level.ToString() }, { "nickname", user.nickName } }));
 				case "retrieveUserAndCardData":
 					return HttpReply.Text(Envelope(0, "", DuelData(state, user, form)));
+				case "reportWinLose":
+					return HttpReply.Text(Report(state, user, form));
+				case "checkUnpackCards":
+					Package pack;
+					if (!form.ContainsKey("packageId") || !state.Packages.TryGetValue(form["packageId"], out pack) || pack.owner != user)
+						return HttpReply.Text(Envelope(6, "no such package", null));
+					state.Packages.Remove(form["packageId"]);
+					user.deck.AddRange(pack.cards);
+					return HttpReply.Text(Envelope(0, "", new Dictionary<string, object>
+						{ { "unPackedCardsList", pack.cards }, { "packageType", pack.packageType }, { "packageSize", pack.packageSize } }));
 				case "getUserInfo":
 					string note = user.notification;
 					user.notification = "";
@@ -102,6 +129,41 @@ namespace Servers
 					}));
 			}
 			return HttpReply.NotFound("/rpc/" + name);
+		}
+
+		/// <summary>
+		/// Records a duel's result (0 win, 1 lose, 2 draw, 3 the opponent left) once per battle. A win
+		/// earns gold and a level-up; the first win over the tutorial's teacher finishes the tutorial
+		/// and gives a small card pack.
+		/// </summary>
+		static string Report(GameState state, User user, Dictionary<string, string> form)
+		{
+			Battle battle;
+			if (!form.ContainsKey("battleToken") || !state.Battles.TryGetValue(form["battleToken"], out battle) || battle.user != user)
+				return Envelope(7, "unknown battle", null);
+			state.Battles.Remove(form["battleToken"]);
+			int result = int.Parse(form["result"]);
+			bool won = result == 0 || result == 3;
+			int gold = won ? 100 : result == 2 ? 50 : 20;
+			user.gold += gold;
+			string package = "";
+			if (won)
+			{
+				user.wincount++;
+				user.level++;
+				if (battle.opponentType >= 10 && user.playedTutorialLevel < 1)
+				{
+					user.playedTutorialLevel = 1;
+					package = Guid.NewGuid().ToString("N");
+					List<Dictionary<string, object>> deck = StartingDeck();
+					state.Packages[package] = new Package { owner = user, packageType = "Normal", packageSize = "Small", cards = new List<Dictionary<string, object>> { deck[6], deck[8], deck[10] } };
+				}
+			}
+			return Envelope(0, "", new Dictionary<string, object>
+			{
+				{ "resultScore", user.wincount * 10 }, { "rewardImageList", new List<string> { "Reward_Gold" } },
+				{ "rewardTextList", new List<string> { "You earned " + gold + " gold." } }, { "packageID", package }
+			});
 		}
 
 		static Dictionary<string, object> Profile(User u)
@@ -153,7 +215,9 @@ namespace Servers
 				opponent = new User { nickName = type >= 10 ? "Teacher " + (type - 9) : "Rival", level = Math.Max(1, type - 9), avatarId = "Witch" };
 			}
 			string battle = Guid.NewGuid().ToString("N");
-			state.Battles[battle] = user;
+			int opponentType;
+			int.TryParse(form.ContainsKey("opponentType") ? form["opponentType"] : "0", out opponentType);
+			state.Battles[battle] = new Battle { user = user, opponentType = opponentType };
 			return new Dictionary<string, object>
 			{
 				{ "battleToken", battle }, { "myUserData", Profile(user) }, { "yourUserData", Profile(opponent) },

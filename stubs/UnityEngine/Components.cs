@@ -532,11 +532,22 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isTrigger;
 
-		/// <summary>Hits only while the Player's click names this object.</summary>
+		/// <summary>
+		/// The object's name, with "#k" when k-1 active objects before it share the name (the first
+		/// of several is "NAME#1").
+		/// </summary>
+		public static string ClickName(GameObject go)
+		{
+			GameObject[] same = GameObject.all.Where(o => o.active && o.name == go.name).ToArray();
+			return same.Length < 2 ? go.name : go.name + "#" + (Array.IndexOf(same, go) + 1);
+		}
+
+		/// <summary>Hits only while the Player's click names this object ("NAME", or "NAME#k" for one of several).</summary>
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
 		{
 			hitInfo = new RaycastHit();
-			if (!enabled || !gameObject.active || Input.clickTarget == null || Input.clickTarget != gameObject.name)
+			string target = Input.clickTarget;
+			if (!enabled || !gameObject.active || target == null || (target != gameObject.name && target != ClickName(gameObject)))
 				return false;
 			hitInfo.collider = this;
 			hitInfo.point = transform.position;
