@@ -132,7 +132,7 @@ namespace Servers
 		}
 
 		/// <summary>
-		/// Records a duel's result (0 win, 1 lose, 2 draw, 3 the opponent left) once per battle. A win
+		/// Records a duel's result (0 win, 1 lose, 2 draw, 3 the player left) once per battle. A win
 		/// earns gold and a level-up; the first win over the tutorial's teacher finishes the tutorial
 		/// and gives a small card pack.
 		/// </summary>
@@ -143,7 +143,7 @@ namespace Servers
 				return Envelope(7, "unknown battle", null);
 			state.Battles.Remove(form["battleToken"]);
 			int result = int.Parse(form["result"]);
-			bool won = result == 0 || result == 3;
+			bool won = result == 0;
 			int gold = won ? 100 : result == 2 ? 50 : 20;
 			user.gold += gold;
 			string package = "";

@@ -63,3 +63,40 @@ public class DuelPlayTests
 		Assert.Equal(picks.Select(c => c.identification).OrderBy(i => i), DuelSequenceManager.Instance.myBattleZone.CardList.Select(c => c.identification).OrderBy(i => i));
 	}
 }
+
+public class DuelFlowTests
+{
+	[Fact]
+	public void QuittingMidDuelIsReportedAsADisconnect()
+	{
+		TestGame.BootToMain();
+		TestGame.Click("SingleplayButton");
+		TestGame.Click("NextButton");
+		TestGame.Click("NextButton");
+		TestGame.RunUntil(() => Application.loadedLevelName == "DuelScene");
+		TestGame.Run(2f);
+		TestGame.Click("QuitButton");
+		Assert.Equal(InterScene.Instance.LocalizedText.SystemTextWithIndex(15), PhoneActivity.AlertText);
+		PhoneActivity.AnswerAlert("Yes");
+		TestGame.RunUntil(() => TestGame.Requested("w.dof.server.example/rpc/reportWinLose"));
+		Assert.Equal("3", TestGame.LastRequest["/rpc/reportWinLose"].Form["result"]);
+		TestGame.RunUntil(() => GameObject.Find("DisconnectedText") != null);
+	}
+
+	[Fact]
+	public void AfterTheTutorialARandomDuelShowsBothPlayersFirst()
+	{
+		TestGame.Boot();
+		TestGame.ThisUser.playedTutorialLevel = 1;
+		TestGame.ThisUser.avatarId = "Knight";
+		TestGame.TapNoticeAndLogin();
+		TestGame.Click("SingleplayButton");
+		Assert.Equal("Fire beats Woods, Woods beats Water, Water beats Fire.", GameObject.Find("Caption").GetComponent<SysFontText>().Text);
+		TestGame.Click("NextButton");
+		TestGame.RunUntil(() => Application.loadedLevelName == "UNIScene");
+		Assert.Equal("1", TestGame.LastRequest["/rpc/checkPlayable"].Form["isSingle"]);
+		TestGame.RunUntil(() => GameObject.Find("YourName") != null && GameObject.Find("YourName").GetComponent<SysFontText>().Text == "Rival");
+		Assert.Equal(TestGame.ThisUser.nickName, GameObject.Find("MyName").GetComponent<SysFontText>().Text);
+		TestGame.RunUntil(() => Application.loadedLevelName == "DuelScene", 4f);
+	}
+}
