@@ -196,6 +196,8 @@ namespace Servers
 				deck.Add(Card(elements[i % 3] + " Beast " + (i / 3 + 1), "Monster" + elements[i % 3], 3 + i / 3 * 2, elements[i % 3] + "Beast"));
 			for (int i = 0; i < 3; i++)
 				deck.Add(Card("Scroll " + (i + 1), i == 2 ? "TacticsItem" : "TacticsMagic", 1 + i, "Scroll"));
+			deck[9]["effectsList"] = new List<object> { new Dictionary<string, object>
+				{ { "effectPower", 3 }, { "effectDuration", 1 }, { "resourceName", "Heal" }, { "name", "Heal" }, { "description", "Heals 3 HP while your HP is 15 or less." } } };
 			return deck;
 		}
 

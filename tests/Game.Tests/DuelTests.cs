@@ -36,6 +36,7 @@ public class DuelPlayTests
 	{
 		ToTutorialDuel();
 		TestGame.RunUntil(() => Application.loadedLevelName == "WinLoseDrawDisconnectScene", 2000f);
+		TestGame.RunUntil(() => TestGame.Requested("w.dof.server.example/rpc/reportWinLose"));
 		string result = TestGame.LastRequest["/rpc/reportWinLose"].Form["result"];
 		Assert.Contains(result, new[] { "0", "1", "2" });
 		TestGame.RunUntil(() => GameObject.Find(result == "0" ? "WinText" : result == "1" ? "LoseText" : "DrawText") != null, 1f);
@@ -61,6 +62,23 @@ public class DuelPlayTests
 		TestGame.Click("PhaseButton");
 		TestGame.RunUntil(() => DuelSequenceManager.Instance.myBattleZone.CardList.Count == 2, 10f);
 		Assert.Equal(picks.Select(c => c.identification).OrderBy(i => i), DuelSequenceManager.Instance.myBattleZone.CardList.Select(c => c.identification).OrderBy(i => i));
+	}
+
+	[Fact]
+	public void ACardsEffectScriptIsReadWithItsConditions()
+	{
+		TestGame.Boot();
+		WebEffectData heal = new WebEffectData { resourceName = "Heal", effectPower = 3, name = "Heal" };
+		WebCardData data = new WebCardData { cardName = "Scroll 1", webCardType = WebCardType.TacticsMagic, cardPower = 1 };
+		data.effectsList.Add(heal);
+		ExecutableScript script = DuelCardFactory.MakeCard(data).GetExecutableScript(heal);
+		Assert.Equal(XMLDuelEffectType.Actor, script.targetEffectType);
+		Assert.Equal("Heal", script.targetEffectName);
+		Assert.Equal(XMLDuelActorType.Player, script.targetActorType);
+		Assert.True(script.always);
+		Assert.Equal(15, script.myHpMax);
+		Assert.Equal(int.MinValue, script.myHPMin);
+		Assert.Equal("{0} HP healed.", InterScene.Instance.LocalizedText.EffectTexts.NotificationForEffect("Heal"));
 	}
 }
 
