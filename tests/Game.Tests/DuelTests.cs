@@ -53,6 +53,8 @@ public class DuelPlayTests
 	{
 		ToTutorialDuel();
 		TestGame.RunUntil(() => DuelSequenceManager.Instance.uiManager.cardSelectionMode == CardSelectionAcceptMode.MonsterSelect);
+		Assert.Equal(6, DuelSequenceManager.Instance.myHand.CardList.Count);
+		Assert.True(DuelSequenceManager.Instance.myHand.NumberOfMonsterCards >= 2);
 		DuelCard[] picks = DuelSequenceManager.Instance.myHand.CardList.Where(c => c is DuelCardMonster).Take(2).ToArray();
 		foreach (DuelCard card in picks)
 		{
