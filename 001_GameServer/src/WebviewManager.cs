@@ -81,14 +81,33 @@ public class WebviewManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A message from the page shown: "close" (closed), "closeE" (left by its exit link) or "fail"
-	/// (the page could not load).
+	/// A message from the page shown: "close" (closed), "closeE" (left by its exit link), "fail"
+	/// (the page could not load), "cardopen PACKAGEID" (open a bought card pack), "fortify SID"
+	/// (fortify a card) or "rpc PATH?K=V&..." (an RPC the page asks for; its contents or its failure
+	/// go back to the page).
 	/// </summary>
 	void OnWebMessage(string message) {
-		switch (message) {
+		string command = message.Split(' ')[0];
+		string argument = message.Length > command.Length ? message.Substring(command.Length + 1) : string.Empty;
+		switch (command) {
 		case "close": CloseWebview(false, false); break;
 		case "closeE": CloseWebview(false, true); break;
 		case "fail": CloseWebview(true, false); break;
+		case "cardopen":
+			CloseWebview(false, false);
+			SceneLoader.Instance.MoveToCardOpen(argument, true);
+			break;
+		case "fortify":
+			CloseWebview(false, false);
+			InterScene.Instance.fortificationID = argument;
+			SceneLoader.Instance.MoveToFortification();
+			break;
+		case "rpc":
+			RPCWebviewProxy rpc = RPCFactory.NewRPC(DOFRPCType.WebviewProxy) as RPCWebviewProxy;
+			rpc.RPCWebviewProxyComplete += (path, contents) => CallWebView("webViewResult", path, contents);
+			rpc.RPCWebviewProxyFailed += (path, result, error) => CallWebView("webViewFailure", path, result, error);
+			rpc.CallWebviewProxyRPC(argument);
+			break;
 		default: Debug.Log("Unknown web page message: " + message); break;
 		}
 	}

@@ -17,7 +17,7 @@ namespace Servers
 		public string nickName;
 		public int level = 1;
 		public int playedTutorialLevel;
-		public string avatarId = "";
+		public string avatarId = "Default";
 		public string signiture = "";
 		public int wincount;
 		public string notification = "";
@@ -112,9 +112,32 @@ namespace Servers
 					if (!form.ContainsKey("packageId") || !state.Packages.TryGetValue(form["packageId"], out pack) || pack.owner != user)
 						return HttpReply.Text(Envelope(6, "no such package", null));
 					state.Packages.Remove(form["packageId"]);
-					user.deck.AddRange(pack.cards);
+					(user.deck ?? (user.deck = StartingDeck())).AddRange(pack.cards);
 					return HttpReply.Text(Envelope(0, "", new Dictionary<string, object>
 						{ { "unPackedCardsList", pack.cards }, { "packageType", pack.packageType }, { "packageSize", pack.packageSize } }));
+				case "destroyCard":
+					Dictionary<string, object> gone = user.deck == null ? null : user.deck.Find(c => (string)c["unique_id"] == form["id"]);
+					if (gone == null)
+						return HttpReply.Text(Envelope(6, "no such card", null));
+					user.deck.Remove(gone);
+					user.gold += 10 * int.Parse(form["power"]);
+					return HttpReply.Text(Envelope(0, "", new Dictionary<string, int> { { "gold", user.gold } }));
+				case "getUpgradeInfo":
+					return HttpReply.Text(Upgrade(user, form.ContainsKey("sid") ? form["sid"] : ""));
+				case "buyPackage":
+					// A small pack of three cards for 100 gold, a large one of five for 150.
+					bool large = form.ContainsKey("size") && form["size"] == "Large";
+					if (user.gold < (large ? 150 : 100))
+						return HttpReply.Text(Envelope(8, "not enough gold", null));
+					user.gold -= large ? 150 : 100;
+					string id = Guid.NewGuid().ToString("N");
+					List<Dictionary<string, object>> cards = StartingDeck().GetRange(large ? 4 : 6, large ? 5 : 3);
+					state.Packages[id] = new Package { owner = user, packageType = "Normal", packageSize = large ? "Large" : "Small", cards = cards };
+					return HttpReply.Text(Envelope(0, "", new Dictionary<string, object> { { "packageId", id }, { "gold", user.gold } }));
+				case "getUserDeck":
+					return HttpReply.Text(Envelope(0, "", user.deck ?? (user.deck = StartingDeck())));
+				case "getUserWallet":
+					return HttpReply.Text(Envelope(0, "", new Dictionary<string, int> { { "gold", user.gold } }));
 				case "getUserInfo":
 					string note = user.notification;
 					user.notification = "";
@@ -128,7 +151,7 @@ namespace Servers
 						{ "runePurchasedEver", false }, { "notification", note }
 					}));
 			}
-			return HttpReply.NotFound("/rpc/" + name);
+			return HttpReply.Text(Envelope(9, "unknown rpc " + name, null));
 		}
 
 		/// <summary>
@@ -163,6 +186,38 @@ namespace Servers
 			{
 				{ "resultScore", user.wincount * 10 }, { "rewardImageList", new List<string> { "Reward_Gold" } },
 				{ "rewardTextList", new List<string> { "You earned " + gold + " gold." } }, { "packageID", package }
+			});
+		}
+
+		static readonly string[] upgradeResults = { "UPGRADE_SUCCESS", "UPGRADE_FAILURE", "UPGRADE_FAILURE_DECREASE", "UPGRADE_FAILURE_DESTROY" };
+
+		/// <summary>
+		/// Fortifies the user's card with that unique id. The outcome follows from the card's power
+		/// (power mod 4: success +2, failure, decrease -2 or at power 2 or less the minimum, destroyed);
+		/// a monster's success evolves it.
+		/// </summary>
+		static string Upgrade(User user, string sid)
+		{
+			Dictionary<string, object> card = user.deck == null ? null : user.deck.Find(c => (string)c["unique_id"] == sid);
+			if (card == null)
+				return Envelope(0, "", new Dictionary<string, object> { { "type", "FUSION" }, { "result", "UPGRADE_ERROR_SID" }, { "rank", 0 } });
+			int power = (int)card["cardPower"];
+			string result = upgradeResults[power % 4];
+			if (result == "UPGRADE_FAILURE_DECREASE" && power <= 2)
+				result = "UPGRADE_FAILURE_MIN";
+			Dictionary<string, object> after = new Dictionary<string, object>(card);
+			if (result == "UPGRADE_SUCCESS")
+				after["cardPower"] = power + 2;
+			else if (result == "UPGRADE_FAILURE_DECREASE")
+				after["cardPower"] = power - 2;
+			if (result == "UPGRADE_FAILURE_DESTROY")
+				user.deck.Remove(card);
+			else
+				user.deck[user.deck.IndexOf(card)] = after;
+			return Envelope(0, "", new Dictionary<string, object>
+			{
+				{ "type", ((string)card["webCardType"]).StartsWith("Monster") && result == "UPGRADE_SUCCESS" ? "EVOLVE" : "FUSION" }, { "result", result }, { "rank", power },
+				{ "prevCardInfo", card }, { "currentCardInfo", result == "UPGRADE_FAILURE_DESTROY" ? null : after }
 			});
 		}
 

@@ -36,6 +36,8 @@ namespace UnityEngine
 			{ "openWebView", a => Print("[web] " + a[0]) },
 			{ "closeWebView", a => Print("[web] closed") },
 			{ "webViewBack", a => Print("[web] back") },
+			{ "webViewResult", a => Print("[web] result " + a[0] + ": " + a[1]) },
+			{ "webViewFailure", a => Print("[web] failure " + a[0] + ": " + a[1] + " " + a[2]) },
 			{ "isUserAcceptC2dm", a => pushAccepted },
 			{ "setUserAcceptC2dm", a => { pushAccepted = (bool)a[0]; return Print("[phone] push notifications " + (pushAccepted ? "on" : "off")); } },
 		};

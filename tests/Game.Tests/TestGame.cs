@@ -42,6 +42,8 @@ static class TestGame
 		PhoneActivity.Methods["openWebView"] = a => { WebView.Add(a[0].ToString()); return null; };
 		PhoneActivity.Methods["webViewBack"] = a => { WebView.Add("back"); return null; };
 		PhoneActivity.Methods["closeWebView"] = a => { WebView.Add("closed"); return null; };
+		PhoneActivity.Methods["webViewResult"] = a => { WebView.Add("result " + a[0] + " " + a[1]); return null; };
+		PhoneActivity.Methods["webViewFailure"] = a => { WebView.Add("failure " + a[0] + " " + a[1]); return null; };
 		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + http.Port);
 		WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + http.Port);
 	}
