@@ -244,11 +244,11 @@ public class NetworkGO : MonoBehaviour
 			else if (_vendor == Vendor.iOS)
 				port = IOS_Port;
 			if(!InterScene.Instance.settings.IsForRalratiaBuild) {
-				UnityEngine.Debug.Log(_appID+":"+TestIP+":"+port);
-				_sock.Connect(_appID, TestIP, (Int32)port);
+				UnityEngine.Debug.Log(_appID+":"+Gateway(TestIP)+":"+port);
+				_sock.Connect(_appID, Gateway(TestIP), (Int32)port);
 			} else {
-				UnityEngine.Debug.Log(_appID+":"+RealIP+":"+port);
-				_sock.Connect(_appID, RealIP, (Int32)port);
+				UnityEngine.Debug.Log(_appID+":"+Gateway(RealIP)+":"+port);
+				_sock.Connect(_appID, Gateway(RealIP), (Int32)port);
 			}
 		}
 	}
@@ -257,6 +257,14 @@ public class NetworkGO : MonoBehaviour
 	/// Hooks all five socket events to this object and records the id as current, which OnError
 	/// compares against.
 	/// </summary>
+	/// <summary>
+	/// The gateway's address: the setting BILLING_GATEWAY where it is given (127.0.0.1 for runs and
+	/// tests, where the billing stand-in listens), else the fixed one.
+	/// </summary>
+	static string Gateway(string fixedIP) {
+		return Environment.GetEnvironmentVariable("BILLING_GATEWAY") ?? fixedIP;
+	}
+
 	void CreateSocket(Int32 id) {
 		_sock = new AsyncSocketClient(id);
 		((AsyncSocketClass)_sock).OnConnet += new AsyncSocketConnectEventHandler(OnConnet);

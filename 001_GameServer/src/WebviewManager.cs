@@ -83,8 +83,8 @@ public class WebviewManager : MonoBehaviour {
 	/// <summary>
 	/// A message from the page shown: "close" (closed), "closeE" (left by its exit link), "fail"
 	/// (the page could not load), "cardopen PACKAGEID" (open a bought card pack), "fortify SID"
-	/// (fortify a card) or "rpc PATH?K=V&..." (an RPC the page asks for; its contents or its failure
-	/// go back to the page).
+	/// (fortify a card), "buy TOKEN TIER [BIMILBUNHO]" (buy runes) or "rpc PATH?K=V&..." (an RPC the
+	/// page asks for; its contents or its failure go back to the page).
 	/// </summary>
 	void OnWebMessage(string message) {
 		string command = message.Split(' ')[0];
@@ -101,6 +101,12 @@ public class WebviewManager : MonoBehaviour {
 			CloseWebview(false, false);
 			InterScene.Instance.fortificationID = argument;
 			SceneLoader.Instance.MoveToFortification();
+			break;
+		case "buy":
+			// "buy TOKEN TIER [BIMILBUNHO]": the store page's purchase of runes.
+			string[] parts = argument.Split(' ');
+			if (parts.Length > 2) DOFPurchaseManager.Instance.recentBimilBunho = parts[2];
+			DOFPurchaseManager.Instance.TryPurchase(parts[0], int.Parse(parts[1]));
 			break;
 		case "rpc":
 			RPCWebviewProxy rpc = RPCFactory.NewRPC(DOFRPCType.WebviewProxy) as RPCWebviewProxy;

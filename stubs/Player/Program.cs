@@ -2,7 +2,8 @@
  * The start: plays the Unity player's part. It builds the first scene, runs the frame loop in
  * real time (FRAME_RATE frames a second, 30) and takes a person's commands, one a line, on
  * standard input: click NAME, key NAME, wait SECONDS, alert BUTTONTEXT, web MESSAGE, screen,
- * quit. Web requests go through the web stand-in, at http_proxy (default http://127.0.0.1:18080).
+ * quit. Web requests go through the web stand-in, at http_proxy (default http://127.0.0.1:18080);
+ * the billing gateway is BILLING_GATEWAY (default 127.0.0.1).
  */
 using System;
 using System.Collections.Concurrent;
@@ -24,6 +25,8 @@ namespace Player
 			string proxy = Environment.GetEnvironmentVariable("http_proxy") ?? "http://127.0.0.1:18080";
 			HttpClient.DefaultProxy = new WebProxy(proxy);
 			WebRequest.DefaultWebProxy = new WebProxy(proxy);
+			if (Environment.GetEnvironmentVariable("BILLING_GATEWAY") == null)
+				Environment.SetEnvironmentVariable("BILLING_GATEWAY", "127.0.0.1");
 			int frameRate = int.Parse(Environment.GetEnvironmentVariable("FRAME_RATE") ?? "30");
 
 			new Thread(ReadCommands) { IsBackground = true }.Start();

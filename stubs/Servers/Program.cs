@@ -1,5 +1,6 @@
 /*
- * The stand-in for the game's servers, on 127.0.0.1: the web server (HTTP). Settings, from
+ * The stand-in for the game's servers, on 127.0.0.1: the web server (HTTP) and the billing gateways
+ * and server (TCP, Billing.cs; --billing-port / BILLING_PORT, 17090, the server's port). Settings, from
  * arguments "--name value" or environment variables: --web-port / WEB_PORT (18080), --server-code /
  * WEB_SERVER_CODE (the initialize reply, "0" to "3"; "3" the real server), --notice / WEB_NOTICE
  * (the notice text; else data/notice_LANG.txt), --data / SERVERS_DATA (the data folder), --blocked /
@@ -50,9 +51,12 @@ namespace Servers
 
 		public static void Main(string[] args)
 		{
-			HttpServer http = new HttpServer(int.Parse(Setting(args, "web-port", "WEB_PORT", "18080")), CreateWeb(args).Handle);
+			WebServer web = CreateWeb(args);
+			HttpServer http = new HttpServer(int.Parse(Setting(args, "web-port", "WEB_PORT", "18080")), web.Handle);
 			http.Start();
 			Console.WriteLine("web server stand-in on 127.0.0.1:" + http.Port);
+			new BillingServer { LastPrice = web.State.LastPrice }.Start(int.Parse(Setting(args, "billing-port", "BILLING_PORT", "17090")));
+			Console.WriteLine("billing stand-in on 127.0.0.1: gateways 17080-17084");
 			Thread.Sleep(Timeout.Infinite);
 		}
 	}

@@ -24,6 +24,8 @@ namespace Servers
 		public string lastExtraDay;
 		public List<Dictionary<string, object>> deck;
 		public int gold;
+		public int rune;
+		public int lastRuneAddition;
 	}
 
 	public class Battle
@@ -48,6 +50,8 @@ namespace Servers
 		public readonly Dictionary<string, Battle> Battles = new Dictionary<string, Battle>();
 		/// <summary>Card packs not yet opened, by package id.</summary>
 		public readonly Dictionary<string, Package> Packages = new Dictionary<string, Package>();
+		/// <summary>The last price each phone number asked the billing server for (filled by the billing stand-in).</summary>
+		public readonly Dictionary<string, int> LastPrice = new Dictionary<string, int>();
 		/// <summary>Devices whose accounts are blocked: auth answers result 4.</summary>
 		public readonly HashSet<string> BlockedDevices = new HashSet<string>();
 
@@ -136,8 +140,40 @@ namespace Servers
 					return HttpReply.Text(Envelope(0, "", new Dictionary<string, object> { { "packageId", id }, { "gold", user.gold } }));
 				case "getUserDeck":
 					return HttpReply.Text(Envelope(0, "", user.deck ?? (user.deck = StartingDeck())));
+				case "purchaseRune":
+					// Runes for the price the billing server last saw from this phone: 110 a rune. A Play
+					// store purchase is registered with billing as the rune request comes, so it may wait
+					// up to two seconds for it.
+					string phone;
+					int price = 0;
+					r.Headers.TryGetValue("Dof-phone", out phone);
+					for (int wait = 0; wait < 20 && phone != null; wait++)
+					{
+						lock (state.LastPrice)
+							if (state.LastPrice.ContainsKey(phone))
+								break;
+						System.Threading.Thread.Sleep(100);
+					}
+					lock (state.LastPrice)
+					{
+						if (phone == null || !state.LastPrice.TryGetValue(phone, out price) || !form.ContainsKey("purchaseToken"))
+							return HttpReply.Text(Envelope(8, "no purchase to add", null));
+						state.LastPrice.Remove(phone);
+					}
+					user.lastRuneAddition = price / 110;
+					user.rune += user.lastRuneAddition;
+					return HttpReply.Text(Envelope(0, "", new Dictionary<string, int> { { "runeAddition", user.lastRuneAddition } }));
+				case "cancelLastPurchase":
+					user.rune -= user.lastRuneAddition;
+					user.lastRuneAddition = 0;
+					return HttpReply.Text(Envelope(0, "", new Dictionary<string, int> { { "rune", user.rune } }));
+				case "putuserwallet":
+					int rune = int.Parse(form["rune"]), gold = int.Parse(form["gold"]);
+					user.rune += rune;
+					user.gold += gold;
+					return HttpReply.Text(Envelope(0, "", new Dictionary<string, int> { { "rune", rune }, { "gold", gold } }));
 				case "getUserWallet":
-					return HttpReply.Text(Envelope(0, "", new Dictionary<string, int> { { "gold", user.gold } }));
+					return HttpReply.Text(Envelope(0, "", new Dictionary<string, int> { { "gold", user.gold }, { "rune", user.rune } }));
 				case "getUserInfo":
 					string note = user.notification;
 					user.notification = "";

@@ -2,8 +2,9 @@
  * Stand-in for the phone: AndroidJavaClass/AndroidJavaObject reach the activity stand-in
  * (UnityPlayer.currentActivity), whose Java methods are looked up by name in PhoneActivity.Methods.
  * Device answers come from settings (PHONE_NUMBER, PHONE_DEVICE_ID, PHONE_ANDROID_ID, PHONE_STORE,
- * PHONE_PREMIUM, PHONE_LANGUAGE); any other method is printed as "[phone] name(args)" and answers
- * the default value. UnitySendMessage hands an answer back to a game object by name, as the Java
+ * PHONE_PREMIUM, PHONE_LANGUAGE); alerts, progress dialogs and the web view are printed; a store's
+ * payment dialog always answers unpaid (cancelled); any other method is printed as
+ * "[phone] name(args)" and answers the default value. UnitySendMessage hands an answer back to a game object by name, as the Java
  * side of the phone does.
  */
 using System;
@@ -36,6 +37,11 @@ namespace UnityEngine
 			{ "openWebView", a => Print("[web] " + a[0]) },
 			{ "closeWebView", a => Print("[web] closed") },
 			{ "webViewBack", a => Print("[web] back") },
+			{ "requestRalratiaGift", RequestGift },
+			{ "PopPurchaseTStore", a => Unpaid(a, "onDlgPurchaseCancel", "cancelled") },
+			{ "popPurchaseDlg", a => Unpaid(a, "onRequestPurchaseCallback", "-1,cancelled") },
+			{ "popPurchaseLGU", a => Unpaid(a, "onLGUPurchaseCancel", "") },
+			{ "popPurchaseKT", a => Unpaid(a, "OnKTError", "I001,cancelled") },
 			{ "webViewResult", a => Print("[web] result " + a[0] + ": " + a[1]) },
 			{ "webViewFailure", a => Print("[web] failure " + a[0] + ": " + a[1] + " " + a[2]) },
 			{ "isUserAcceptC2dm", a => pushAccepted },
@@ -55,6 +61,32 @@ namespace UnityEngine
 			OpenAlert = null;
 			AlertText = null;
 			pushAccepted = false;
+			giftGiven = false;
+		}
+
+		/// <summary>
+		/// The offer wall's gift check: the gift waiting in the setting PHONE_GIFT ("VC1=runes|VC2=gold")
+		/// is given once; with none the check fails.
+		/// </summary>
+		static object RequestGift(object[] args)
+		{
+			string gift = Setting("PHONE_GIFT", "");
+			if (gift == "" || giftGiven)
+				UnitySendMessage(args[0].ToString(), "onGetGiftFailed", "no gift");
+			else
+				UnitySendMessage(args[0].ToString(), "onGetGift", gift);
+			giftGiven = gift != "";
+			return Print("[phone] gift check: " + (gift == "" ? "none" : gift));
+		}
+
+		static bool giftGiven;
+
+		/// <summary>A store's payment dialog: the person never pays here, so it answers cancelled.</summary>
+		static object Unpaid(object[] args, string callback, string answer)
+		{
+			Print("[store] payment asked for " + string.Join(" ", args.Skip(1)) + ": not paid");
+			UnitySendMessage(args[0].ToString(), callback, answer);
+			return null;
 		}
 
 		static object Print(string line)

@@ -19,6 +19,7 @@ using Xunit;
 static class TestGame
 {
 	public static readonly WebServer Web;
+	public static readonly BillingServer Billing = new BillingServer();
 	public static readonly List<string> Requests = new List<string>();
 	public static readonly Dictionary<string, HttpRequest> LastRequest = new Dictionary<string, HttpRequest>();
 	/// <summary>What the phone's web view was asked to do: the pages opened, "back", "closed".</summary>
@@ -39,6 +40,8 @@ static class TestGame
 			return (Override != null ? Override(r) : null) ?? Web.Handle(r);
 		});
 		http.Start();
+		Billing.Start(17090);
+		Environment.SetEnvironmentVariable("BILLING_GATEWAY", "127.0.0.1");
 		PhoneActivity.Methods["openWebView"] = a => { WebView.Add(a[0].ToString()); return null; };
 		PhoneActivity.Methods["webViewBack"] = a => { WebView.Add("back"); return null; };
 		PhoneActivity.Methods["closeWebView"] = a => { WebView.Add("closed"); return null; };
@@ -63,7 +66,10 @@ static class TestGame
 			WebView.Clear();
 		}
 		if (dataPath == null)
+		{
 			Web.State = new GameState();
+			Billing.LastPrice = Web.State.LastPrice;
+		}
 		dataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", dataPath);
 		PlayerPrefs.Reload();
