@@ -71,14 +71,6 @@ public class Room
 	}
 }
 
-public class RoomInfo
-{
-	public string name;
-	public int playerCount;
-	public bool open;
-	public int maxPlayers;
-}
-
 public class NetworkingPeer
 {
 	public int SentCountAllowance = 5;
@@ -151,11 +143,6 @@ public static class PhotonNetwork
 	public static PhotonPlayer[] otherPlayers
 	{
 		get { return playerList.Where(p => p != localPlayer).ToArray(); }
-	}
-
-	public static RoomInfo[] GetRoomList()
-	{
-		return new RoomInfo[0];
 	}
 
 	public static int GetPing()

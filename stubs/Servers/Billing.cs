@@ -15,7 +15,6 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading.Tasks;
 using Network;
 
 namespace Servers
@@ -23,7 +22,6 @@ namespace Servers
 	public class BillingServer
 	{
 		public static readonly int[] GatewayPorts = { 17080, 17081, 17082, 17083, 17084 };
-		readonly List<TcpListener> listeners = new List<TcpListener>();
 		readonly Dictionary<string, int> buysToday = new Dictionary<string, int>();
 		int nextBuySeq = 0x31;
 		public int ServerPort;
@@ -42,33 +40,11 @@ namespace Servers
 				Listen(port, request => Reply(265, Ascii("127.0.0.1", 16), BitConverter.GetBytes((short)ServerPort)));
 		}
 
-		public void Stop()
-		{
-			foreach (TcpListener l in listeners)
-				l.Stop();
-		}
-
 		TcpListener Listen(int port, Func<byte[], byte[]> answer)
 		{
 			TcpListener listener = new TcpListener(IPAddress.Loopback, port);
 			listener.Start();
-			listeners.Add(listener);
-			Task.Run(async () =>
-			{
-				while (true)
-				{
-					TcpClient client;
-					try
-					{
-						client = await listener.AcceptTcpClientAsync();
-					}
-					catch (Exception)
-					{
-						return;
-					}
-					_ = Task.Run(() => Exchange(client, answer));
-				}
-			});
+			HttpServer.AcceptAll(listener, client => Exchange(client, answer));
 			return listener;
 		}
 

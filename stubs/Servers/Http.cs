@@ -84,6 +84,12 @@ namespace Servers
 		public void Start()
 		{
 			listener.Start();
+			AcceptAll(listener, Serve);
+		}
+
+		/// <summary>Serves each connection a started listener accepts on its own task, until it stops.</summary>
+		public static void AcceptAll(TcpListener listener, Action<TcpClient> serve)
+		{
 			Task.Run(async () =>
 			{
 				while (true)
@@ -93,18 +99,13 @@ namespace Servers
 					{
 						client = await listener.AcceptTcpClientAsync();
 					}
-					catch (ObjectDisposedException)
+					catch (Exception)
 					{
 						return;
 					}
-					_ = Task.Run(() => Serve(client));
+					_ = Task.Run(() => serve(client));
 				}
 			});
-		}
-
-		public void Stop()
-		{
-			listener.Stop();
 		}
 
 		static string ReadLine(Stream s)
