@@ -67,6 +67,24 @@ public class DuelPlayTests
 	}
 
 	[Fact]
+	public void TheDuelEndsAtNoHPOrTooFewMonstersAndTheHigherHPWins()
+	{
+		ToTutorialDuel();
+		TestGame.RunUntil(() => DuelSequenceManager.Instance.myHand.CardList.Count == 6);
+		DuelSequenceManager duel = DuelSequenceManager.Instance;
+		Assert.True(duel.DoesEveryHandHaveEnoughCards());
+		Assert.False(duel.IsThereAnyPlayerDead());
+		duel.yourBattleZone.damage = 25;
+		duel.ApplyDamage();
+		Assert.Equal(0, duel.myPlayer.HP);
+		Assert.True(duel.IsThereAnyPlayerDead());
+		Assert.False(duel.DidWin());
+		foreach (DuelCard card in duel.myDeck.CardList.Concat(duel.myHand.CardList).Where(c => c is DuelCardMonster).Skip(1).ToList())
+			card.ownerActor.CardList.Remove(card);
+		Assert.False(duel.DoesEveryHandHaveEnoughCards());
+	}
+
+	[Fact]
 	public void ACardsEffectScriptIsReadWithItsConditions()
 	{
 		TestGame.Boot();

@@ -34,5 +34,6 @@ public class JudgeTests
 		Assert.Same(woods8, judge.JudgeEvenWin(fire3, woods8));
 		Assert.Null(judge.JudgeOddWin(fire3, water5));
 		Assert.Same(woods8, judge.JudgeWithOutType(fire3, woods8, fire3.OwnerPlayer, 10));
+		Assert.Null(judge.StopFight(fire3, woods8));
 	}
 }
