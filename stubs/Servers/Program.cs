@@ -1,6 +1,7 @@
 /*
  * The stand-in for the game's servers, on 127.0.0.1: the web server (HTTP) and the billing gateways
- * and server (TCP, Billing.cs; --billing-port / BILLING_PORT, 17090, the server's port). Settings, from
+ * and server (TCP, Billing.cs; --billing-port / BILLING_PORT, 17090, the server's port), the
+ * multiplayer relay (TCP, Relay.cs; --relay-port / RELAY_PORT, 5055). Settings, from
  * arguments "--name value" or environment variables: --web-port / WEB_PORT (18080), --server-code /
  * WEB_SERVER_CODE (the initialize reply, "0" to "3"; "3" the real server), --notice / WEB_NOTICE
  * (the notice text; else data/notice_LANG.txt), --data / SERVERS_DATA (the data folder), --blocked /
@@ -57,6 +58,9 @@ namespace Servers
 			Console.WriteLine("web server stand-in on 127.0.0.1:" + http.Port);
 			new BillingServer { LastPrice = web.State.LastPrice }.Start(int.Parse(Setting(args, "billing-port", "BILLING_PORT", "17090")));
 			Console.WriteLine("billing stand-in on 127.0.0.1: gateways 17080-17084");
+			RelayServer relay = new RelayServer();
+			relay.Start(int.Parse(Setting(args, "relay-port", "RELAY_PORT", "5055")));
+			Console.WriteLine("multiplayer relay stand-in on 127.0.0.1:" + relay.Port);
 			Thread.Sleep(Timeout.Infinite);
 		}
 	}
