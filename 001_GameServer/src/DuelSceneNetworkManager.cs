@@ -23,6 +23,7 @@ public class DuelSceneNetworkManager : Photon.MonoBehaviour {
 			sequenceManager.gameObject.active = true;
         } else {		
 			PhotonNetwork.isMessageQueueRunning = true;
+			sequenceManager.gameObject.active = true;
 		}
 		
 		timer.OnTimeOver += OnTimeOver;

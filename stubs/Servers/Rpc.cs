@@ -172,6 +172,9 @@ namespace Servers
 					user.rune += rune;
 					user.gold += gold;
 					return HttpReply.Text(Envelope(0, "", new Dictionary<string, int> { { "rune", rune }, { "gold", gold } }));
+				case "setAvatar":
+					user.avatarId = form["avatarId"];
+					return HttpReply.Text(Envelope(0, "", new Dictionary<string, string> { { "avatarId", user.avatarId } }));
 				case "getUserWallet":
 					return HttpReply.Text(Envelope(0, "", new Dictionary<string, int> { { "gold", user.gold }, { "rune", user.rune } }));
 				case "getUserInfo":

@@ -20,10 +20,14 @@ static class TestGame
 {
 	public static readonly WebServer Web;
 	public static readonly BillingServer Billing = new BillingServer();
+	public static readonly RelayServer Relay = new RelayServer();
+	public static readonly int WebPort;
 	public static readonly List<string> Requests = new List<string>();
 	public static readonly Dictionary<string, HttpRequest> LastRequest = new Dictionary<string, HttpRequest>();
 	/// <summary>What the phone's web view was asked to do: the pages opened, "back", "closed".</summary>
 	public static readonly List<string> WebView = new List<string>();
+	/// <summary>Frames take their real time, for a test that plays with another process.</summary>
+	public static bool RealTime;
 	/// <summary>Replaces the web stand-in's answer for a path, where a test needs another.</summary>
 	public static Func<HttpRequest, HttpReply> Override;
 
@@ -40,6 +44,9 @@ static class TestGame
 			return (Override != null ? Override(r) : null) ?? Web.Handle(r);
 		});
 		http.Start();
+		WebPort = http.Port;
+		Relay.Start(0);
+		Environment.SetEnvironmentVariable("PHOTON_RELAY", "127.0.0.1:" + Relay.Port);
 		Billing.Start(17090);
 		Environment.SetEnvironmentVariable("BILLING_GATEWAY", "127.0.0.1");
 		PhoneActivity.Methods["openWebView"] = a => { WebView.Add(a[0].ToString()); return null; };
@@ -56,6 +63,7 @@ static class TestGame
 	{
 		PlayerLoop.Reset();
 		ForgetStatics();
+		PhotonNetwork.isMessageQueueRunning = true;
 		Web.ServerCode = "3";
 		Web.Notice = null;
 		Override = null;
@@ -92,15 +100,15 @@ static class TestGame
 	/// Steps frames of 1/30 s until the condition holds; fails past the simulated limit once 15 real
 	/// seconds have passed too (the web stand-in answers in real time).
 	/// </summary>
-	public static void RunUntil(Func<bool> condition, float maxSeconds = 30f)
+	public static void RunUntil(Func<bool> condition, float maxSeconds = 30f, double realSeconds = 15)
 	{
 		float limit = Time.time + maxSeconds;
 		System.Diagnostics.Stopwatch real = System.Diagnostics.Stopwatch.StartNew();
 		while (!condition())
 		{
-			Assert.True(Time.time < limit || real.Elapsed.TotalSeconds < 15, "condition not met within " + maxSeconds + " simulated seconds");
+			Assert.True(Time.time < limit || real.Elapsed.TotalSeconds < realSeconds, "condition not met within " + maxSeconds + " simulated seconds");
 			PlayerLoop.Step(1f / 30f);
-			Thread.Sleep(1);
+			Thread.Sleep(RealTime ? 33 : 1);
 		}
 	}
 
