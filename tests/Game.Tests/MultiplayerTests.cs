@@ -36,7 +36,7 @@ public class MultiplayerTests
 	}
 
 	[Fact]
-	public void TwoPlayersMeetThroughTheRelayAndStartOneDuel()
+	public void TwoPlayersMeetThroughTheRelayAndTheOneWhoStaysWins()
 	{
 		TestGame.Boot();
 		TestGame.ThisUser.avatarId = "Knight";
@@ -54,6 +54,12 @@ public class MultiplayerTests
 			TestGame.RunUntil(() => Saw(output, "[scene] DuelScene"), 60f, 60);
 			TestGame.RunUntil(() => DuelSequenceManager.Instance.yourPlayer.nickName == TestGame.Web.State.UserForDevice("other-phone").nickName, 20f, 20);
 			Assert.False(DuelSequenceManager.Instance.networkManager.isOffline);
+
+			// The opponent leaves mid-duel: the one who stays wins.
+			TestGame.RunUntil(() => DuelSequenceManager.Instance.shouldCheckOtherUserDisconnection, 60f, 60);
+			other.Kill();
+			TestGame.RunUntil(() => TestGame.Requested("w.dof.server.example/rpc/reportWinLose"), 30f, 30);
+			Assert.Equal("0", TestGame.LastRequest["/rpc/reportWinLose"].Form["result"]);
 		}
 		finally
 		{
