@@ -17,12 +17,12 @@ public class DuelSceneNetworkManager : Photon.MonoBehaviour {
 	// offline or not 
 	// for offline mode, use fake data  
     public void Awake() {
+		PhotonNetwork.isMessageQueueRunning = true;
         if (!PhotonNetwork.connected || PhotonNetwork.offlineMode) {
             PhotonNetwork.offlineMode = true;
 			isOffline = true;
 			sequenceManager.gameObject.active = true;
         } else {		
-			PhotonNetwork.isMessageQueueRunning = true;
 			sequenceManager.gameObject.active = true;
 		}
 		

@@ -63,7 +63,6 @@ static class TestGame
 	{
 		PlayerLoop.Reset();
 		ForgetStatics();
-		PhotonNetwork.isMessageQueueRunning = true;
 		Web.ServerCode = "3";
 		Web.Notice = null;
 		Override = null;
