@@ -98,13 +98,15 @@ namespace Player
 		/// <summary>
 		/// What a person sees: the active objects that show a text, and those that can be tapped
 		/// (with a collider; marked "[tap]", by the name a click takes, with the texts they hold).
+		/// A text turned away from the camera (on a card lying face down) is not seen.
 		/// </summary>
 		public static string[] Screen()
 		{
+			Vector3 view = Camera.main != null ? Camera.main.transform.forward : Vector3.forward;
 			return UnityEngine.Object.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>()
-				.Where(go => go.collider != null || go.GetComponents<Component>().Any(c => Text(c) != null))
+				.Where(go => go.collider != null || (Vector3.Dot(go.transform.forward, view) > -0.5f && go.GetComponents<Component>().Any(c => Text(c) != null)))
 				.Select(go => go.collider != null
-					? "[tap] " + Collider.ClickName(go) + string.Concat(go.GetComponentsInChildren<Component>().Select(Text).Where(t => !string.IsNullOrEmpty(t)).Select(t => " \"" + t.Trim() + "\""))
+					? "[tap] " + Collider.ClickName(go) + string.Concat(go.GetComponentsInChildren<Component>().Where(c => Vector3.Dot(c.transform.forward, view) > -0.5f).Select(Text).Where(t => !string.IsNullOrEmpty(t)).Select(t => " \"" + t.Trim() + "\""))
 					: go.name + string.Concat(go.GetComponents<Component>().Select(Text).Where(t => t != null).Select(t => " \"" + t.Trim() + "\"")))
 				.ToArray();
 		}

@@ -54,15 +54,16 @@ public class DuelPlayTests
 		ToTutorialDuel();
 		TestGame.RunUntil(() => DuelSequenceManager.Instance.uiManager.cardSelectionMode == CardSelectionAcceptMode.MonsterSelect);
 		Assert.Equal(6, DuelSequenceManager.Instance.myHand.CardList.Count);
-		Assert.True(DuelSequenceManager.Instance.myHand.NumberOfMonsterCards >= 2);
-		DuelCard[] picks = DuelSequenceManager.Instance.myHand.CardList.Where(c => c is DuelCardMonster).Take(2).ToArray();
+		Assert.True(DuelSequenceManager.Instance.myHand.NumberOfMonsterCards >= 3);
+		// The last two, where the timer would take the first two.
+		DuelCard[] picks = DuelSequenceManager.Instance.myHand.CardList.Where(c => c is DuelCardMonster).Reverse().Take(2).ToArray();
 		foreach (DuelCard card in picks)
 		{
 			TestGame.Click(Collider.ClickName(card.cardVisualization.gameObject));
 			TestGame.Click(Collider.ClickName(card.cardVisualization.gameObject));
 		}
 		TestGame.Click("PhaseButton");
-		TestGame.RunUntil(() => DuelSequenceManager.Instance.myBattleZone.CardList.Count == 2, 10f);
+		TestGame.RunUntil(() => DuelSequenceManager.Instance.myBattleZone.CardList.Count == 2, 10f, 0);
 		Assert.Equal(picks.Select(c => c.identification).OrderBy(i => i), DuelSequenceManager.Instance.myBattleZone.CardList.Select(c => c.identification).OrderBy(i => i));
 	}
 
