@@ -77,7 +77,9 @@ public class PurchaseTests
 				Page("buy page-token 1");
 				TestGame.RunUntil(() => TestGame.Billing.Received.Count(r => r.StartsWith("534")) == i + 1);
 				TestGame.RunUntil(() => NetworkGO.instance.currentProcess == NetworkGO.Process.Close);
-				System.Threading.Thread.Sleep(700);
+				// The closed socket's last error comes about 0.7 s after the reply; a purchase started
+				// before it would be ended by it (both sockets have id 1), as a person never buys that fast.
+				System.Threading.Thread.Sleep(1500);
 				TestGame.Run(0.2f);
 			}
 			Page("buy page-token 1");
