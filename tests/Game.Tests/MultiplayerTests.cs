@@ -110,22 +110,18 @@ public class MultiplayerTests
 		other.StandardInput.Flush();
 	}
 
-	[Fact]
-	public void TwoPlayersTapThroughANetworkedDuelToOppositeResultsThenPlayAgainOrGoBack()
+	/// <summary>
+	/// This user and a second Player (fed its commands after its own way to Multiplay) meet through
+	/// the relay; once this one's duel scene is loaded the duel goes on as given. The Player is
+	/// stopped at the end.
+	/// </summary>
+	static void InANetworkedDuel(string otherCommands, Action<Process, List<string>> duel)
 	{
 		TestGame.Boot();
 		TestGame.ThisUser.avatarId = "Knight";
 		TestGame.Web.State.UserForDevice("other-phone").avatarId = "Witch";
-		Dictionary<string, string> results = new Dictionary<string, string>();
-		TestGame.Override = r =>
-		{
-			if (r.Path == "/rpc/reportWinLose")
-				lock (results)
-					results[TestGame.Web.State.Battles[r.Form["battleToken"]].user.deviceId] = r.Form["result"];
-			return null;
-		};
 		List<string> output = new List<string>();
-		Process other = OtherPlayer("other-phone", "wait 10\nclick anywhere\nwait 4\nclick MultiplayButton\n", output);
+		Process other = OtherPlayer("other-phone", "wait 10\nclick anywhere\nwait 4\nclick MultiplayButton\n" + otherCommands, output);
 		TestGame.RealTime = true;
 		try
 		{
@@ -133,6 +129,30 @@ public class MultiplayerTests
 			TestGame.RunUntil(() => Saw(output, "Now waiting in matchmaking room"), 90f, 90);
 			TestGame.Click("MultiplayButton");
 			TestGame.RunUntil(() => Application.loadedLevelName == "DuelScene", 90f, 90);
+			duel(other, output);
+		}
+		finally
+		{
+			TestGame.RealTime = false;
+			if (!other.HasExited)
+				other.Kill();
+			PhotonNetwork.Disconnect();
+		}
+	}
+
+	[Fact]
+	public void TwoPlayersTapThroughANetworkedDuelToOppositeResultsThenPlayAgainOrGoBack()
+	{
+		InANetworkedDuel("", (other, output) =>
+		{
+			Dictionary<string, string> results = new Dictionary<string, string>();
+			TestGame.Override = r =>
+			{
+				if (r.Path == "/rpc/reportWinLose")
+					lock (results)
+						results[TestGame.Web.State.Battles[r.Form["battleToken"]].user.deviceId] = r.Form["result"];
+				return null;
+			};
 			string asked = null;
 			int turn = -1;
 			List<string> picks = null;
@@ -165,31 +185,14 @@ public class MultiplayerTests
 			TestGame.Click("BackButton");
 			TestGame.RunUntil(() => Application.loadedLevelName == "MainScene", 10f, 10);
 			Assert.False(PhotonNetwork.connected);
-		}
-		finally
-		{
-			TestGame.RealTime = false;
-			if (!other.HasExited)
-				other.Kill();
-			PhotonNetwork.Disconnect();
-		}
+		});
 	}
 
 	[Fact]
 	public void TwoPlayersMeetThroughTheRelayAndTheOneWhoStaysWins()
 	{
-		TestGame.Boot();
-		TestGame.ThisUser.avatarId = "Knight";
-		TestGame.Web.State.UserForDevice("other-phone").avatarId = "Witch";
-		List<string> output = new List<string>();
-		Process other = OtherPlayer("other-phone", "wait 10\nclick anywhere\nwait 4\nclick MultiplayButton\nwait 90\nquit\n", output);
-		TestGame.RealTime = true;
-		try
+		InANetworkedDuel("wait 90\nquit\n", (other, output) =>
 		{
-			TestGame.TapNoticeAndLogin();
-			TestGame.RunUntil(() => Saw(output, "Now waiting in matchmaking room"), 90f, 90);
-			TestGame.Click("MultiplayButton");
-			TestGame.RunUntil(() => Application.loadedLevelName == "DuelScene", 90f, 90);
 			Assert.Equal("0", TestGame.LastRequest["/rpc/checkPlayable"].Form["isSingle"]);
 			TestGame.RunUntil(() => Saw(output, "[scene] DuelScene"), 60f, 60);
 			TestGame.RunUntil(() => DuelSequenceManager.Instance.yourPlayer.nickName == TestGame.Web.State.UserForDevice("other-phone").nickName, 20f, 20);
@@ -200,13 +203,6 @@ public class MultiplayerTests
 			other.Kill();
 			TestGame.RunUntil(() => TestGame.Requested("w.dof.server.example/rpc/reportWinLose"), 30f, 30);
 			Assert.Equal("0", TestGame.LastRequest["/rpc/reportWinLose"].Form["result"]);
-		}
-		finally
-		{
-			TestGame.RealTime = false;
-			if (!other.HasExited)
-				other.Kill();
-			PhotonNetwork.Disconnect();
-		}
+		});
 	}
 }
