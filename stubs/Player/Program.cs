@@ -103,10 +103,11 @@ namespace Player
 		public static string[] Screen()
 		{
 			Vector3 view = Camera.main != null ? Camera.main.transform.forward : Vector3.forward;
+			Func<Component, bool> seen = c => Vector3.Dot(c.transform.forward, view) > -0.5f;
 			return UnityEngine.Object.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>()
-				.Where(go => go.collider != null || (Vector3.Dot(go.transform.forward, view) > -0.5f && go.GetComponents<Component>().Any(c => Text(c) != null)))
+				.Where(go => go.collider != null || (seen(go.transform) && go.GetComponents<Component>().Any(c => Text(c) != null)))
 				.Select(go => go.collider != null
-					? "[tap] " + Collider.ClickName(go) + string.Concat(go.GetComponentsInChildren<Component>().Where(c => Vector3.Dot(c.transform.forward, view) > -0.5f).Select(Text).Where(t => !string.IsNullOrEmpty(t)).Select(t => " \"" + t.Trim() + "\""))
+					? "[tap] " + Collider.ClickName(go) + string.Concat(go.GetComponentsInChildren<Component>().Where(seen).Select(Text).Where(t => !string.IsNullOrEmpty(t)).Select(t => " \"" + t.Trim() + "\""))
 					: go.name + string.Concat(go.GetComponents<Component>().Select(Text).Where(t => t != null).Select(t => " \"" + t.Trim() + "\"")))
 				.ToArray();
 		}
