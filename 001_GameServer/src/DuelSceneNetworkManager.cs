@@ -34,7 +34,9 @@ public class DuelSceneNetworkManager : Photon.MonoBehaviour {
 	private bool opponentLoadingSceneCompleted;
 
 	/// <summary>
-	/// Offline there is no one to wait for; online the opponent tells when its duel scene is loaded.
+	/// Offline there is no one to wait for; online the opponent tells when its duel scene is loaded,
+	/// and the first time it tells, this side tells again: its own word may have come before the
+	/// opponent's scene was there to hear it.
 	/// </summary>
 	public bool OpponentLoadingSceneCompleted {
 		get { return isOffline || opponentLoadingSceneCompleted; }
@@ -48,6 +50,8 @@ public class DuelSceneNetworkManager : Photon.MonoBehaviour {
 
 	[RPC]
 	public void SetOpponentLoadingSceneCompleted() {
+		if (!opponentLoadingSceneCompleted)
+			photonView.RPC("SetOpponentLoadingSceneCompleted", PhotonTargets.Others);
 		opponentLoadingSceneCompleted = true;
 	}
 	
