@@ -21,10 +21,8 @@ public class DuelSceneNetworkManager : Photon.MonoBehaviour {
         if (!PhotonNetwork.connected || PhotonNetwork.offlineMode) {
             PhotonNetwork.offlineMode = true;
 			isOffline = true;
-			sequenceManager.gameObject.active = true;
-        } else {		
-			sequenceManager.gameObject.active = true;
-		}
+        }
+		sequenceManager.gameObject.active = true;
 		
 		timer.OnTimeOver += OnTimeOver;
 		timer.playerToRespond = thisPlayer;

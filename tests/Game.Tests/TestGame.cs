@@ -96,8 +96,8 @@ static class TestGame
 	}
 
 	/// <summary>
-	/// Steps frames of 1/30 s until the condition holds; fails past the simulated limit once 15 real
-	/// seconds have passed too (the web stand-in answers in real time).
+	/// Steps frames of 1/30 s until the condition holds; fails past the simulated limit once the real
+	/// seconds (15) have passed too (the web stand-in answers in real time).
 	/// </summary>
 	public static void RunUntil(Func<bool> condition, float maxSeconds = 30f, double realSeconds = 15)
 	{
