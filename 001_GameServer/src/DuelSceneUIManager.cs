@@ -196,6 +196,8 @@ public class DuelSceneUIManager : MonoBehaviour {
             passed += Time.deltaTime;
             yield return 1;
         }
+        myLifeText.IntValue = (int)myLifeDestination;
+        yourLifeText.IntValue = (int)yourLifeDestination;
     }
 	
 	////////////////////////////////

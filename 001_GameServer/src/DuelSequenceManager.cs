@@ -271,7 +271,7 @@ public class DuelSequenceManager : MonoBehaviour {
 					uiManager.CancelShowingTip();
 				}
 				else {
-					if ( uiManager.cardSelectionMode == CardSelectionAcceptMode.RetrieveHandInfo ) {
+					if ( uiManager.cardSelectionMode == CardSelectionAcceptMode.None ) {
 						uiManager.ShowTipForWaiting();
 					}
 				}
@@ -284,7 +284,7 @@ public class DuelSequenceManager : MonoBehaviour {
 					uiManager.CancelShowingTip();
 				}
 				else {
-					if ( uiManager.cardSelectionMode == CardSelectionAcceptMode.RetrieveHandInfo ) {
+					if ( uiManager.cardSelectionMode == CardSelectionAcceptMode.None ) {
 						uiManager.ShowTipForWaiting();
 					}
 				}
@@ -297,7 +297,7 @@ public class DuelSequenceManager : MonoBehaviour {
 					uiManager.CancelShowingTip();
 				}
 				else {
-					if ( uiManager.cardSelectionMode == CardSelectionAcceptMode.RetrieveHandInfo ) {
+					if ( uiManager.cardSelectionMode == CardSelectionAcceptMode.None ) {
 						uiManager.ShowTipForWaiting();
 					}
 				}

@@ -254,10 +254,6 @@ public class NetworkGO : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Hooks all five socket events to this object and records the id as current, which OnError
-	/// compares against.
-	/// </summary>
-	/// <summary>
 	/// The gateway's address: the setting BILLING_GATEWAY where it is given (127.0.0.1 for runs and
 	/// tests, where the billing stand-in listens), else the fixed one.
 	/// </summary>
@@ -265,6 +261,10 @@ public class NetworkGO : MonoBehaviour
 		return Environment.GetEnvironmentVariable("BILLING_GATEWAY") ?? fixedIP;
 	}
 
+	/// <summary>
+	/// Hooks all five socket events to this object and records the id as current, which OnError
+	/// compares against.
+	/// </summary>
 	void CreateSocket(Int32 id) {
 		_sock = new AsyncSocketClient(id);
 		((AsyncSocketClass)_sock).OnConnet += new AsyncSocketConnectEventHandler(OnConnet);

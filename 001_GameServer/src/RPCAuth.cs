@@ -36,7 +36,7 @@ public class RPCAuth : RPCTemplate
 		}
 		else if(response.result==4)
 		{
-			DOFMessageAD.showAlert("DOF", InterScene.Instance.LocalizedText.SystemTextWithIndex(20), InterScene.Instance.LocalizedText.SystemTextWithIndex(21));
+			DOFMessageAD.showAlert("DOF", InterScene.Instance.LocalizedText.SystemTextWithIndex(21), InterScene.Instance.LocalizedText.SystemTextWithIndex(20));
 		}
 		else
 		{

@@ -215,7 +215,8 @@ public class UnpackManager : MonoBehaviour {
 	
 	void AskDiscard(){
 		
-        // A new subscription is made on every ask, and the handler removes it on any click.
+        // Unsubscribed first, so an earlier ask that was cancelled leaves no second handler.
+        DOFMessageADManager.alertButtonClickedEvent -= OnAlertButtonClicked;
         DOFMessageADManager.alertButtonClickedEvent += OnAlertButtonClicked;
         DOFMessageAD.showAlert("DOF", 
 								string.Format(InterScene.Instance.LocalizedText.SystemTextWithIndex(14), recentDuelCardList[index].CardName), 

@@ -75,6 +75,7 @@ public class WebResourceDownloader {
                             if (this.canceled)
                             {
                                 request.Abort();
+                                throw new WebException("The download was canceled.", WebExceptionStatus.RequestCanceled);
                             }
                         }
                     }

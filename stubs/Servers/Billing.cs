@@ -29,7 +29,7 @@ namespace Servers
 		public readonly Dictionary<string, int> Gifts = new Dictionary<string, int>();
 		/// <summary>What the server was sent, one line a request.</summary>
 		public readonly List<string> Received = new List<string>();
-		/// <summary>The last price each phone number paid or asked for (the web stand-in's, which adds the runes).</summary>
+		/// <summary>The last price each phone number paid or asked for, cleared by a failed buy result (the web stand-in's, which adds the runes).</summary>
 		public Dictionary<string, int> LastPrice = new Dictionary<string, int>();
 
 		public void Start(int serverPort)
@@ -143,6 +143,9 @@ namespace Servers
 						}
 					case GV_Packet.PG_CS_BUY_ITEM_ANDROID_RESULT_V3:
 						Console.WriteLine("[billing] buy result BuySeq " + BitConverter.ToInt32(request, 200) + ": result " + request[204] + " error " + BitConverter.ToInt32(request, 205));
+						if (request[204] != 1)
+							lock (LastPrice)
+								LastPrice.Remove(Text(request, 68, 64));
 						return Reply(GV_Packet.PG_SC_BUY_ITEM_ANDROID_RESULT_V3, new byte[] { 0x31 });
 					case GV_Packet.PG_CS_BUY_ITEM_REG_V3:
 						lock (LastPrice)

@@ -5,7 +5,8 @@
  * arguments "--name value" or environment variables: --web-port / WEB_PORT (18080), --server-code /
  * WEB_SERVER_CODE (the initialize reply, "0" to "3"; "3" the real server), --notice / WEB_NOTICE
  * (the notice text; else data/notice_LANG.txt), --data / SERVERS_DATA (the data folder), --blocked /
- * WEB_BLOCKED (a device id whose account is blocked).
+ * WEB_BLOCKED (a device id whose account is blocked), --notification / WEB_NOTIFICATION (the server
+ * notification each new user is shown once).
  */
 using System;
 using System.IO;
@@ -47,6 +48,7 @@ namespace Servers
 			string blocked = Setting(args, "blocked", "WEB_BLOCKED", null);
 			if (blocked != null)
 				web.State.BlockedDevices.Add(blocked);
+			web.State.Notification = Setting(args, "notification", "WEB_NOTIFICATION", "");
 			return web;
 		}
 

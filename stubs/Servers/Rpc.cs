@@ -26,6 +26,8 @@ namespace Servers
 		public int gold;
 		public int rune;
 		public int lastRuneAddition;
+		/// <summary>How many times each card, by unique id, was fortified.</summary>
+		public Dictionary<string, int> fortifications = new Dictionary<string, int>();
 	}
 
 	public class Battle
@@ -54,13 +56,15 @@ namespace Servers
 		public readonly Dictionary<string, int> LastPrice = new Dictionary<string, int>();
 		/// <summary>Devices whose accounts are blocked: auth answers result 4.</summary>
 		public readonly HashSet<string> BlockedDevices = new HashSet<string>();
+		/// <summary>The server notification each new user is given (shown once at its profile).</summary>
+		public string Notification = "";
 
 		public User UserForDevice(string deviceId)
 		{
 			User u;
 			if (!UsersByDevice.TryGetValue(deviceId, out u))
 			{
-				u = new User { deviceId = deviceId, token = Guid.NewGuid().ToString("N"), nickName = "Player" + (UsersByDevice.Count + 1) };
+				u = new User { deviceId = deviceId, token = Guid.NewGuid().ToString("N"), nickName = "Player" + (UsersByDevice.Count + 1), notification = Notification };
 				UsersByDevice[deviceId] = u;
 				UsersByToken[u.token] = u;
 			}
@@ -228,12 +232,12 @@ namespace Servers
 			});
 		}
 
-		static readonly string[] upgradeResults = { "UPGRADE_SUCCESS", "UPGRADE_FAILURE", "UPGRADE_FAILURE_DECREASE", "UPGRADE_FAILURE_DESTROY" };
+		static readonly string[] upgradeResults = { "UPGRADE_FAILURE_DECREASE", "UPGRADE_SUCCESS", "UPGRADE_FAILURE", "UPGRADE_FAILURE_DESTROY" };
 
 		/// <summary>
-		/// Fortifies the user's card with that unique id. The outcome follows from the card's power
-		/// (power mod 4: success +2, failure, decrease -2 or at power 2 or less the minimum, destroyed);
-		/// a monster's success evolves it.
+		/// Fortifies the user's card with that unique id. The outcome follows from how many times the
+		/// card was fortified before (mod 4: decrease -2 or at power 2 or less the minimum, success +2,
+		/// failure, destroyed); a monster's success evolves it.
 		/// </summary>
 		static string Upgrade(User user, string sid)
 		{
@@ -241,7 +245,10 @@ namespace Servers
 			if (card == null)
 				return Envelope(0, "", new Dictionary<string, object> { { "type", "FUSION" }, { "result", "UPGRADE_ERROR_SID" }, { "rank", 0 } });
 			int power = (int)card["cardPower"];
-			string result = upgradeResults[power % 4];
+			int fortified;
+			user.fortifications.TryGetValue(sid, out fortified);
+			user.fortifications[sid] = fortified + 1;
+			string result = upgradeResults[fortified % 4];
 			if (result == "UPGRADE_FAILURE_DECREASE" && power <= 2)
 				result = "UPGRADE_FAILURE_MIN";
 			Dictionary<string, object> after = new Dictionary<string, object>(card);

@@ -121,15 +121,14 @@ namespace UnityEngine
 			frameCount++;
 			Time.Advance(deltaTime);
 			Input.BeginFrame();
-			while (true)
+			int queued;
+			lock (mainThread)
+				queued = mainThread.Count;
+			for (; queued > 0; queued--)
 			{
 				Action a;
 				lock (mainThread)
-				{
-					if (mainThread.Count == 0)
-						break;
 					a = mainThread.Dequeue();
-				}
 				Guard(a);
 			}
 			foreach (Behaviour b in Live())

@@ -138,4 +138,27 @@ public class DuelFlowTests
 		Assert.Equal(TestGame.ThisUser.nickName, GameObject.Find("MyName").GetComponent<SysFontText>().Text);
 		TestGame.RunUntil(() => Application.loadedLevelName == "DuelScene", 4f);
 	}
+
+	[Fact]
+	public void LeavingARandomDuelRightAfterTheTutorialAndPlayingAgainStartsAnother()
+	{
+		TestGame.Boot();
+		TestGame.ThisUser.avatarId = "Knight";
+		TestGame.TapNoticeAndLogin();
+		// Where the story and the server stand once the tutorial duel is won and the avatar chosen in this run.
+		InterScene.Instance.questProgress.CurrentProgress = 6;
+		TestGame.ThisUser.playedTutorialLevel = 1;
+		TestGame.Click("SingleplayButton");
+		TestGame.RunUntil(() => Application.loadedLevelName == "DuelScene", 10f);
+		TestGame.Run(2f);
+		TestGame.Click("QuitButton");
+		PhoneActivity.AnswerAlert("Yes");
+		TestGame.RunUntil(() => Application.loadedLevelName == "RewardScene");
+		TestGame.RunUntil(() => GameObject.Find("RewardCaption").GetComponent<SysFontText>().Text.StartsWith("You earned"));
+		TestGame.Click("NextButton");
+		TestGame.Click("ExitButton", 2f);
+		Assert.Equal(InterScene.Instance.LocalizedText.SystemTextWithIndex(23), PhoneActivity.AlertText);
+		PhoneActivity.AnswerAlert("Yes");
+		TestGame.RunUntil(() => Application.loadedLevelName == "UNIScene");
+	}
 }

@@ -45,7 +45,7 @@ public class LoginTests
 		TestGame.RunUntil(() => GameObject.Find("Instruction") != null && GameObject.Find("Instruction").renderer.enabled);
 		Input.Click("");
 		TestGame.RunUntil(() => PhoneActivity.OpenAlert != null);
-		Assert.Equal(InterScene.Instance.LocalizedText.SystemTextWithIndex(20), PhoneActivity.AlertText);
+		Assert.Equal(InterScene.Instance.LocalizedText.SystemTextWithIndex(21), PhoneActivity.AlertText);
 		TestGame.Run(1f);
 		Assert.Equal("NoticeScene", Application.loadedLevelName);
 	}

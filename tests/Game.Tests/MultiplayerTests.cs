@@ -198,11 +198,12 @@ public class MultiplayerTests
 			TestGame.RunUntil(() => DuelSequenceManager.Instance.yourPlayer.nickName == TestGame.Web.State.UserForDevice("other-phone").nickName, 20f, 20);
 			Assert.False(DuelSequenceManager.Instance.networkManager.isOffline);
 
-			// The opponent leaves mid-duel: the one who stays wins.
-			TestGame.RunUntil(() => DuelSequenceManager.Instance.shouldCheckOtherUserDisconnection, 60f, 60);
+			// The opponent leaves while a choice is asked: the one who stays wins and gets the reward.
+			TestGame.RunUntil(() => DuelSequenceManager.Instance.shouldCheckOtherUserDisconnection && DuelSequenceManager.Instance.uiManager.cardSelectionMode != CardSelectionAcceptMode.None, 60f, 60);
 			other.Kill();
 			TestGame.RunUntil(() => TestGame.Requested("w.dof.server.example/rpc/reportWinLose"), 30f, 30);
 			Assert.Equal("0", TestGame.LastRequest["/rpc/reportWinLose"].Form["result"]);
+			TestGame.RunUntil(() => Application.loadedLevelName == "RewardScene", 30f, 30);
 		});
 	}
 }

@@ -49,7 +49,7 @@ public class WebPageTests
 		Assert.Equal(12 + 3, TestGame.ThisUser.deck.Count);
 		TestGame.Click("DiscardButton");
 		Assert.Contains("Discard", PhoneActivity.AlertText);
-		PhoneActivity.AnswerAlert("No");
+		PhoneActivity.AnswerAlert("");
 		TestGame.Run(0.5f);
 		Assert.False(TestGame.Requested("w.dof.server.example/rpc/destroyCard"));
 		TestGame.Click("DiscardButton");
@@ -57,6 +57,7 @@ public class WebPageTests
 		TestGame.RunUntil(() => TestGame.Requested("w.dof.server.example/rpc/destroyCard"));
 		TestGame.RunUntil(() => TestGame.ThisUser.deck.Count == 14);
 		TestGame.RunUntil(() => GameObject.Find("CountText").GetComponent<tk2dTextMesh>().text == "2/3");
+		Assert.Single(TestGame.Requests, r => r == "w.dof.server.example/rpc/destroyCard");
 		TestGame.Click("NextButton");
 		TestGame.Click("FinishButton");
 		TestGame.RunUntil(() => Application.loadedLevelName == "MainScene");
@@ -64,17 +65,18 @@ public class WebPageTests
 	}
 
 	[Theory]
-	[InlineData(4, "The card evolved!")]
-	[InlineData(5, "The fortification failed.")]
-	[InlineData(6, "The fortification failed and the card grew weaker.")]
-	[InlineData(2, "The fortification failed; the card is as weak as it can be.")]
-	[InlineData(7, "The fortification failed and the card was destroyed.")]
-	public void FortifyingACardShowsItsOutcome(int power, string caption)
+	[InlineData(3, 1, "The card evolved!")]
+	[InlineData(3, 2, "The fortification failed.")]
+	[InlineData(3, 0, "The fortification failed and the card grew weaker.")]
+	[InlineData(2, 0, "The fortification failed; the card is as weak as it can be.")]
+	[InlineData(3, 3, "The fortification failed and the card was destroyed.")]
+	public void FortifyingACardShowsItsOutcome(int power, int fortified, string caption)
 	{
 		TestGame.BootToMain();
 		TestGame.ThisUser.deck = Servers.Rpc.StartingDeck();
 		System.Collections.Generic.Dictionary<string, object> card = TestGame.ThisUser.deck[0];
 		card["cardPower"] = power;
+		TestGame.ThisUser.fortifications[(string)card["unique_id"]] = fortified;
 		TestGame.Click("InventoryButton");
 		Page("fortify " + card["unique_id"]);
 		TestGame.RunUntil(() => Application.loadedLevelName == "FortificationScene");

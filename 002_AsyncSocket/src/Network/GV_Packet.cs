@@ -67,9 +67,9 @@ namespace Network
         public const sbyte ACK_EXCEED_DATA_PAY = -10;
 
         /// <summary>
-        /// The ack codes as a type. A reply's byte at offset 4 is also where its parser starts
-        /// reading (the server address text, the BuySeq, the gift record count), so success is the
-        /// byte '1' (0x31) that begins the loopback address "127.0.0.1" and the other replies' data.
+        /// The ack codes as a type. A reply's first data byte, at offset 4, is its ack, and its parser
+        /// also starts reading there (the server address text, the BuySeq, the gift record count):
+        /// success is that byte when it is '1' (0x31).
         /// </summary>
         public enum ACK_TYPE : sbyte
         {
