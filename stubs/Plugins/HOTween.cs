@@ -34,15 +34,12 @@ namespace Holoville.HOTween
 	public enum EaseType
 	{
 		Linear,
-		EaseInSine, EaseOutSine, EaseInOutSine,
+		EaseOutSine,
 		EaseInQuad, EaseOutQuad, EaseInOutQuad,
-		EaseInCubic, EaseOutCubic, EaseInOutCubic,
-		EaseInQuart, EaseOutQuart, EaseInOutQuart,
-		EaseInQuint, EaseOutQuint, EaseInOutQuint,
-		EaseInExpo, EaseOutExpo, EaseInOutExpo,
-		EaseInCirc, EaseOutCirc, EaseInOutCirc,
-		EaseInElastic, EaseOutElastic, EaseInOutElastic,
-		EaseInBack, EaseOutBack, EaseInOutBack
+		EaseOutQuart,
+		EaseOutExpo,
+		EaseInCirc,
+		EaseOutElastic
 	}
 
 	public enum LoopType
@@ -237,37 +234,18 @@ namespace Holoville.HOTween
 
 		static float Evaluate(EaseType ease, float t)
 		{
-			const float c1 = 1.70158f;
 			switch (ease)
 			{
-				case EaseType.Linear: return t;
-				case EaseType.EaseInSine: return 1f - Mathf.Cos(t * Mathf.PI / 2f);
 				case EaseType.EaseOutSine: return Mathf.Sin(t * Mathf.PI / 2f);
-				case EaseType.EaseInOutSine: return -(Mathf.Cos(Mathf.PI * t) - 1f) / 2f;
 				case EaseType.EaseInQuad: return t * t;
 				case EaseType.EaseOutQuad: return 1f - (1f - t) * (1f - t);
 				case EaseType.EaseInOutQuad: return t < 0.5f ? 2f * t * t : 1f - Mathf.Pow(-2f * t + 2f, 2f) / 2f;
-				case EaseType.EaseInCubic: return t * t * t;
-				case EaseType.EaseOutCubic: return 1f - Mathf.Pow(1f - t, 3f);
-				case EaseType.EaseInOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - Mathf.Pow(-2f * t + 2f, 3f) / 2f;
-				case EaseType.EaseInQuart: return Mathf.Pow(t, 4f);
 				case EaseType.EaseOutQuart: return 1f - Mathf.Pow(1f - t, 4f);
-				case EaseType.EaseInOutQuart: return t < 0.5f ? 8f * Mathf.Pow(t, 4f) : 1f - Mathf.Pow(-2f * t + 2f, 4f) / 2f;
-				case EaseType.EaseInQuint: return Mathf.Pow(t, 5f);
-				case EaseType.EaseOutQuint: return 1f - Mathf.Pow(1f - t, 5f);
-				case EaseType.EaseInOutQuint: return t < 0.5f ? 16f * Mathf.Pow(t, 5f) : 1f - Mathf.Pow(-2f * t + 2f, 5f) / 2f;
-				case EaseType.EaseInExpo: return t == 0f ? 0f : Mathf.Pow(2f, 10f * t - 10f);
 				case EaseType.EaseOutExpo: return t == 1f ? 1f : 1f - Mathf.Pow(2f, -10f * t);
-				case EaseType.EaseInOutExpo: return t == 0f || t == 1f ? t : t < 0.5f ? Mathf.Pow(2f, 20f * t - 10f) / 2f : (2f - Mathf.Pow(2f, -20f * t + 10f)) / 2f;
 				case EaseType.EaseInCirc: return 1f - Mathf.Sqrt(1f - t * t);
-				case EaseType.EaseOutCirc: return Mathf.Sqrt(1f - (t - 1f) * (t - 1f));
-				case EaseType.EaseInOutCirc: return t < 0.5f ? (1f - Mathf.Sqrt(1f - 4f * t * t)) / 2f : (Mathf.Sqrt(1f - Mathf.Pow(-2f * t + 2f, 2f)) + 1f) / 2f;
-				case EaseType.EaseInElastic: return t == 0f || t == 1f ? t : -Mathf.Pow(2f, 10f * t - 10f) * Mathf.Sin((t * 10f - 10.75f) * (2f * Mathf.PI / 3f));
 				case EaseType.EaseOutElastic: return t == 0f || t == 1f ? t : Mathf.Pow(2f, -10f * t) * Mathf.Sin((t * 10f - 0.75f) * (2f * Mathf.PI / 3f)) + 1f;
-				case EaseType.EaseInOutElastic: return t < 0.5f ? Evaluate(EaseType.EaseInElastic, 2f * t) / 2f : 0.5f + Evaluate(EaseType.EaseOutElastic, 2f * t - 1f) / 2f;
-				case EaseType.EaseInBack: return (c1 + 1f) * t * t * t - c1 * t * t;
-				case EaseType.EaseOutBack: return 1f + (c1 + 1f) * Mathf.Pow(t - 1f, 3f) + c1 * Mathf.Pow(t - 1f, 2f);
-				default: return t < 0.5f ? Evaluate(EaseType.EaseInBack, 2f * t) / 2f : 0.5f + Evaluate(EaseType.EaseOutBack, 2f * t - 1f) / 2f;
+				case EaseType.Linear:
+				default: return t;
 			}
 		}
 
@@ -349,15 +327,6 @@ namespace Holoville.HOTween
 
 		public void Play()
 		{
-			isPaused = false;
-		}
-
-		public void Restart()
-		{
-			elapsed = 0f;
-			completedLoops = 0;
-			started = false;
-			isComplete = false;
 			isPaused = false;
 		}
 	}

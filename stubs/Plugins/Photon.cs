@@ -69,7 +69,6 @@ public class Room
 	public string name;
 	bool isOpen = true;
 	public bool visible = true;
-	public int maxPlayers;
 	internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
 
 	/// <summary>A closed room takes no one else; online the relay is told.</summary>
@@ -81,11 +80,6 @@ public class Room
 			isOpen = value;
 			PhotonNetwork.SendToRelay(new JsonObject { ["op"] = "room", ["open"] = value });
 		}
-	}
-
-	public int playerCount
-	{
-		get { return players.Count; }
 	}
 }
 
@@ -419,7 +413,6 @@ public static class PhotonNetwork
 
 public class PhotonView : UnityEngine.MonoBehaviour
 {
-	public int viewID;
 
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{
@@ -451,11 +444,6 @@ namespace Photon
 		public PhotonView photonView
 		{
 			get { return GetComponent<PhotonView>(); }
-		}
-
-		public PhotonView networkView
-		{
-			get { return photonView; }
 		}
 	}
 }

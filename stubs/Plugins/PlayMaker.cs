@@ -1,8 +1,7 @@
 /*
  * Stand-in for the PlayMaker plug-in: the component and Fsm.Event the code names. The graph a
- * PlayMakerFSM runs is scene content and is not here; an event sent to it is only recorded.
+ * PlayMakerFSM runs is scene content and is not here; an event sent to it goes nowhere.
  */
-using System.Collections.Generic;
 using UnityEngine;
 
 public class PlayMakerFSM : MonoBehaviour
@@ -19,11 +18,8 @@ namespace HutongGames.PlayMaker
 {
 	public class Fsm
 	{
-		public readonly List<string> events = new List<string>();
-
 		public void Event(string fsmEventName)
 		{
-			events.Add(fsmEventName);
 		}
 	}
 }

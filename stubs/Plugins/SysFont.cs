@@ -1,18 +1,12 @@
 /*
- * Stand-in for the SysFont plug-in (text drawn with the phone's fonts): SysFontText holds its text
- * and style; SysFont measures a text's width from its length and font size.
+ * Stand-in for the SysFont plug-in (text drawn with the phone's fonts): SysFontText holds its text;
+ * SysFont measures a text's width from its length and font size.
  */
 using UnityEngine;
 
 public class SysFontText : MonoBehaviour
 {
 	public string Text = "";
-	public string FontName = "";
-	public int FontSize = 20;
-	public bool IsBold;
-	public bool IsItalic;
-	public Color FontColor = Color.white;
-	public int MaxWidthPixels = 2048;
 }
 
 public static class SysFont

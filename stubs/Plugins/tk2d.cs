@@ -33,16 +33,6 @@ public class tk2dBaseSprite : MonoBehaviour
 		return id;
 	}
 
-	public string CurrentSpriteName
-	{
-		get { return collection != null && spriteId >= 0 && spriteId < collection.spriteNames.Count ? collection.spriteNames[spriteId] : null; }
-	}
-
-	public void SetSprite(string name)
-	{
-		spriteId = GetSpriteIdByName(name);
-	}
-
 	public void Build()
 	{
 	}
@@ -68,7 +58,6 @@ public class tk2dTextMesh : MonoBehaviour
 	public string text = "";
 	public Color color = Color.white;
 	public Vector3 scale = Vector3.one;
-	public int maxChars = 16;
 	public TextAnchor anchor;
 
 	/// <summary>What the last Commit showed.</summary>

@@ -3,11 +3,10 @@
  * Network/GV_Packet*.cs (2-byte length, 2-byte command, body; host byte order). Each gateway port
  * (17080 iOS, 17081 Play, 17082 KT, 17083 LGU, 17084 SKT) answers any request with the server info
  * (265: "127.0.0.1" and the server's port). The server answers a buy request (532) with a BuySeq
- * (533), a buy result (534) with 535, a purchase registration (530) with 531 and a gift request
- * (771) with the gifts (772). A reply's byte at offset 4 is both the ack and the start of its data,
- * so every successful reply has '1' (0x31) there: the address text, a BuySeq whose low byte is
- * 0x31, a gift list of 0x31 records. More than five buy requests a day from one phone number are
- * refused with ACK_EXCEED_BUY_LIMIT_DAY (-7).
+ * (533), a buy result (534) with 535 and a purchase registration (530) with 531. A reply's byte at
+ * offset 4 is both the ack and the start of its data, so every successful reply has '1' (0x31)
+ * there: the address text, a BuySeq whose low byte is 0x31. More than five buy requests a day from
+ * one phone number are refused with ACK_EXCEED_BUY_LIMIT_DAY (-7).
  */
 using System;
 using System.Collections.Generic;
@@ -25,8 +24,6 @@ namespace Servers
 		readonly Dictionary<string, int> buysToday = new Dictionary<string, int>();
 		int nextBuySeq = 0x31;
 		public int ServerPort;
-		/// <summary>Gift points waiting for a phone (or Android id), given at its next gift request.</summary>
-		public readonly Dictionary<string, int> Gifts = new Dictionary<string, int>();
 		/// <summary>What the server was sent, one line a request.</summary>
 		public readonly List<string> Received = new List<string>();
 		/// <summary>The last price each phone number paid or asked for, cleared by a failed buy result (the web stand-in's, which adds the runes).</summary>
@@ -152,18 +149,6 @@ namespace Servers
 							LastPrice[Text(request, 68, 64)] = BitConverter.ToInt32(request, 260);
 						Console.WriteLine("[billing] purchase registered: " + Text(request, 220, 40) + " for " + BitConverter.ToInt32(request, 260));
 						return Reply(GV_Packet.PG_SC_BUY_ITEM_REG_V3, new byte[] { 0x31 });
-					case GV_Packet.PG_CS_REQUEST_GIFT:
-						{
-							string id = Text(request, 4, 64);
-							int points;
-							Gifts.TryGetValue(id, out points);
-							Gifts.Remove(id);
-							// 0x31 records: the first holds the points, the rest are empty.
-							byte[] records = new byte[0x31 * 8];
-							BitConverter.GetBytes(points).CopyTo(records, 4);
-							Console.WriteLine("[billing] gift for " + id + ": " + points);
-							return Reply(GV_Packet.PG_SC_REQUEST_GIFT, new byte[] { 0x31 }, records);
-						}
 				}
 				return Error((short)(command + 1), GV_Packet.ACK_INVALID_DATA);
 			}

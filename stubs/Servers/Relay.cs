@@ -151,9 +151,7 @@ namespace Servers
 			Leave(me);
 			room.players.Add(me);
 			me.room = room;
-			JsonObject joined = Players(room);
-			joined["master"] = room.players[0].actor;
-			Send(me, joined);
+			Send(me, Players(room));
 			foreach (Client p in room.players)
 				if (p != me)
 					Send(p, new JsonObject { ["ev"] = "playerJoined", ["actor"] = me.actor, ["name"] = me.name });

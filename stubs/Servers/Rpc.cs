@@ -189,9 +189,8 @@ namespace Servers
 					return HttpReply.Text(Envelope(0, "", new Dictionary<string, object>
 					{
 						{ "nickName", user.nickName }, { "level", user.level }, { "playedTutorialLevel", user.playedTutorialLevel },
-						{ "wincount", user.wincount }, { "HP", 20 }, { "avatarId", user.avatarId }, { "nationality", "en" },
-						{ "signiture", user.signiture }, { "numberOfUserCards", 0 }, { "numberOfUserPlatinumCards", 0 },
-						{ "runePurchasedEver", false }, { "notification", note }
+						{ "wincount", user.wincount }, { "HP", 20 }, { "avatarId", user.avatarId },
+						{ "signiture", user.signiture }, { "notification", note }
 					}));
 			}
 			return HttpReply.Text(Envelope(9, "unknown rpc " + name, null));
@@ -310,16 +309,12 @@ namespace Servers
 		{
 			string opponentToken;
 			form.TryGetValue("opponentToken", out opponentToken);
-			User opponent;
-			if (string.IsNullOrEmpty(opponentToken) || !state.UsersByToken.TryGetValue(opponentToken, out opponent))
-			{
-				int type;
-				int.TryParse(form.ContainsKey("opponentType") ? form["opponentType"] : "1", out type);
-				opponent = new User { nickName = type >= 10 ? "Teacher " + (type - 9) : "Rival", level = Math.Max(1, type - 9), avatarId = "Witch" };
-			}
-			string battle = Guid.NewGuid().ToString("N");
 			int opponentType;
 			int.TryParse(form.ContainsKey("opponentType") ? form["opponentType"] : "0", out opponentType);
+			User opponent;
+			if (string.IsNullOrEmpty(opponentToken) || !state.UsersByToken.TryGetValue(opponentToken, out opponent))
+				opponent = new User { nickName = opponentType >= 10 ? "Teacher " + (opponentType - 9) : "Rival", level = Math.Max(1, opponentType - 9), avatarId = "Witch" };
+			string battle = Guid.NewGuid().ToString("N");
 			state.Battles[battle] = new Battle { user = user, opponentType = opponentType };
 			return new Dictionary<string, object>
 			{

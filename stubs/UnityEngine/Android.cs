@@ -163,16 +163,6 @@ namespace UnityEngine
 			return Convert<T>(PhoneActivity.Call(methodName, args));
 		}
 
-		public void CallStatic(string methodName, params object[] args)
-		{
-			PhoneActivity.Call(methodName, args);
-		}
-
-		public T CallStatic<T>(string methodName, params object[] args)
-		{
-			return Convert<T>(PhoneActivity.Call(methodName, args));
-		}
-
 		public T GetStatic<T>(string fieldName)
 		{
 			if (typeof(T) == typeof(AndroidJavaObject))

@@ -28,23 +28,11 @@ namespace UnityEngine
 		ReachableViaLocalAreaNetwork
 	}
 
-	public enum ScreenOrientation
-	{
-		Unknown,
-		Portrait,
-		PortraitUpsideDown,
-		LandscapeLeft,
-		LandscapeRight,
-		AutoRotation
-	}
-
 	public static class Application
 	{
 		internal static bool quitRequested;
 
 		public static string loadedLevelName { get; internal set; } = "";
-		public static int targetFrameRate = -1;
-		public static bool runInBackground;
 
 		public static RuntimePlatform platform
 		{
@@ -54,11 +42,6 @@ namespace UnityEngine
 		public static bool isPlaying
 		{
 			get { return true; }
-		}
-
-		public static bool isEditor
-		{
-			get { return false; }
 		}
 
 		public static bool isQuitting
@@ -83,11 +66,6 @@ namespace UnityEngine
 		}
 
 		public static string dataPath
-		{
-			get { return persistentDataPath; }
-		}
-
-		public static string temporaryCachePath
 		{
 			get { return persistentDataPath; }
 		}
@@ -138,19 +116,6 @@ namespace UnityEngine
 		{
 			get { return Size(1, 640); }
 		}
-
-		public static int sleepTimeout;
-		public static ScreenOrientation orientation;
-		public static bool autorotateToPortrait;
-		public static bool autorotateToPortraitUpsideDown;
-		public static bool autorotateToLandscapeLeft;
-		public static bool autorotateToLandscapeRight;
-	}
-
-	public static class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class PlayerPrefs
@@ -189,36 +154,17 @@ namespace UnityEngine
 			return Values.ContainsKey(key) && int.TryParse(Values[key], out v) ? v : defaultValue;
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			float v;
-			return Values.ContainsKey(key) && float.TryParse(Values[key], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : defaultValue;
-		}
-
 		public static string GetString(string key, string defaultValue = "")
 		{
 			return Values.ContainsKey(key) ? Values[key] : defaultValue;
 		}
 
 		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-		public static void SetFloat(string key, float value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, value); }
 
 		static void Set(string key, string value)
 		{
 			Values[key] = value;
-			Save();
-		}
-
-		public static void DeleteKey(string key)
-		{
-			Values.Remove(key);
-			Save();
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
 			Save();
 		}
 
@@ -246,22 +192,6 @@ namespace UnityEngine
 		Mouse0 = 323
 	}
 
-	public enum TouchPhase
-	{
-		Began,
-		Moved,
-		Stationary,
-		Ended,
-		Canceled
-	}
-
-	public struct Touch
-	{
-		public int fingerId;
-		public Vector2 position;
-		public TouchPhase phase;
-	}
-
 	/// <summary>
 	/// "click NAME": the next frame has the mouse down and the frame after it the mouse up, and during
 	/// both a raycast hits only the named object. "key NAME": GetKeyDown, GetKey and GetKeyUp are true
@@ -279,18 +209,6 @@ namespace UnityEngine
 		{
 			get { return new Vector3(Screen.width / 2f, Screen.height / 2f, 0); }
 		}
-
-		public static int touchCount
-		{
-			get { return 0; }
-		}
-
-		public static Touch GetTouch(int index)
-		{
-			return new Touch();
-		}
-
-		public static bool multiTouchEnabled;
 
 		public static void Click(string objectName)
 		{
@@ -335,7 +253,6 @@ namespace UnityEngine
 		}
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && clickPhase == 1; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && clickPhase == 2; }
 		public static bool GetMouseButton(int button) { return button == 0 && clickPhase == 1; }
 		public static bool GetKeyDown(KeyCode code) { return key == code && code != KeyCode.None; }
 		public static bool GetKeyUp(KeyCode code) { return key == code && code != KeyCode.None; }
@@ -352,16 +269,6 @@ namespace UnityEngine
 		public static string deviceModel
 		{
 			get { return Environment.GetEnvironmentVariable("UNITY_DEVICE_MODEL") ?? "Phone"; }
-		}
-
-		public static string deviceName
-		{
-			get { return deviceModel; }
-		}
-
-		public static string operatingSystem
-		{
-			get { return "Android OS"; }
 		}
 	}
 
@@ -385,11 +292,6 @@ namespace UnityEngine
 			Console.WriteLine(message);
 		}
 
-		public static void LogWarning(object message)
-		{
-			Console.WriteLine("Warning: " + message);
-		}
-
 		public static void LogError(object message)
 		{
 			Console.WriteLine("Error: " + message);
@@ -398,14 +300,6 @@ namespace UnityEngine
 		public static void LogException(Exception exception)
 		{
 			Console.WriteLine("Exception: " + exception);
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end, Color color)
-		{
-		}
-
-		public static void Break()
-		{
 		}
 	}
 }

@@ -35,17 +35,7 @@ namespace UnityEngine
 	{
 		public int width;
 		public int height;
-		public FilterMode filterMode;
 		public TextureWrapMode wrapMode;
-		public float mipMapBias;
-		public int anisoLevel;
-	}
-
-	public enum FilterMode
-	{
-		Point,
-		Bilinear,
-		Trilinear
 	}
 
 	public enum TextureWrapMode
@@ -93,10 +83,6 @@ namespace UnityEngine
 		public void Apply()
 		{
 		}
-
-		public void Compress(bool highQuality)
-		{
-		}
 	}
 
 	public class Material : Object
@@ -104,7 +90,6 @@ namespace UnityEngine
 		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		public Shader shader;
-		public int renderQueue;
 
 		public Material(Shader shader)
 		{
@@ -130,17 +115,9 @@ namespace UnityEngine
 			set { SetColor("_Color", value); }
 		}
 
-		public Texture mainTexture
-		{
-			get { return GetTexture("_MainTex"); }
-			set { SetTexture("_MainTex", value); }
-		}
-
 		public void SetTexture(string property, Texture texture) { textures[property] = texture; }
-		public Texture GetTexture(string property) { Texture t; return textures.TryGetValue(property, out t) ? t : null; }
 		public void SetColor(string property, Color color) { colors[property] = color; }
 		public Color GetColor(string property) { Color c; return colors.TryGetValue(property, out c) ? c : Color.white; }
-		public bool HasProperty(string property) { return true; }
 	}
 
 	public class Mesh : Object
@@ -151,31 +128,20 @@ namespace UnityEngine
 		public int[] triangles = new int[0];
 
 		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
-		public void RecalculateBounds() { }
-		public void RecalculateNormals() { }
 	}
 
 	public class MeshFilter : Component
 	{
 		public Mesh mesh = new Mesh();
-		public Mesh sharedMesh;
 	}
 
 	public class Renderer : Component
 	{
 		Material[] mats = { new Material() };
 		public bool enabled = true;
-		public bool castShadows;
-		public bool receiveShadows;
 
 		/// <summary>Like Unity, reading material gives this renderer its own copy to change.</summary>
 		public Material material
-		{
-			get { return mats[0]; }
-			set { mats = new[] { value }; }
-		}
-
-		public Material sharedMaterial
 		{
 			get { return mats[0]; }
 			set { mats = new[] { value }; }
@@ -185,17 +151,6 @@ namespace UnityEngine
 		{
 			get { return mats; }
 			set { mats = value; }
-		}
-
-		public Material[] sharedMaterials
-		{
-			get { return mats; }
-			set { mats = value; }
-		}
-
-		public bool isVisible
-		{
-			get { return enabled && gameObject.active; }
 		}
 	}
 
@@ -213,10 +168,7 @@ namespace UnityEngine
 		float startedAt = -1f;
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake = true;
 
 		public bool isPlaying
 		{
@@ -280,7 +232,6 @@ namespace UnityEngine
 		public AnimationClip clip;
 		public float speed = 1f;
 		public float time;
-		public float weight;
 		public bool enabled;
 		public WrapMode wrapMode;
 		public int layer;
@@ -288,12 +239,6 @@ namespace UnityEngine
 		public float length
 		{
 			get { return clip != null ? clip.length : 1f; }
-		}
-
-		public float normalizedTime
-		{
-			get { return time / length; }
-			set { time = value * length; }
 		}
 	}
 
@@ -306,7 +251,6 @@ namespace UnityEngine
 		float startedAt;
 		public AnimationClip clip;
 		public WrapMode wrapMode;
-		public bool playAutomatically = true;
 
 		public AnimationState this[string name]
 		{
@@ -323,8 +267,6 @@ namespace UnityEngine
 		{
 			return states.Values.ToList().GetEnumerator();
 		}
-
-		public int GetClipCount() { return states.Count; }
 
 		public void AddClip(AnimationClip clip, string name)
 		{
@@ -369,10 +311,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void CrossFade(string name) { Play(name); }
-		public void CrossFade(string name, float fadeLength) { Play(name); }
-		public void CrossFade(string name, float fadeLength, PlayMode mode) { Play(name); }
-
 		public AnimationState PlayQueued(string name) { return PlayQueued(name, QueueMode.CompleteOthers); }
 
 		public AnimationState PlayQueued(string name, QueueMode mode)
@@ -398,8 +336,6 @@ namespace UnityEngine
 			if (playing == name)
 				Stop();
 		}
-
-		public void Sample() { }
 	}
 
 	public enum TransparencySortMode
@@ -409,28 +345,11 @@ namespace UnityEngine
 		Orthographic
 	}
 
-	public enum CameraClearFlags
-	{
-		Skybox = 1,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
-	}
-
 	public class Camera : Behaviour
 	{
 		static Camera current;
-		public float orthographicSize = 5f;
-		public bool orthographic;
-		public float fieldOfView = 60f;
 		public float depth;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-		public int cullingMask = -1;
-		public Color backgroundColor;
-		public CameraClearFlags clearFlags;
 		public TransparencySortMode transparencySortMode;
-		public Rect rect = new Rect(0, 0, 1, 1);
 
 		/// <summary>The enabled camera tagged MainCamera, else the first enabled camera.</summary>
 		public static Camera main
@@ -447,11 +366,6 @@ namespace UnityEngine
 			get { return main; }
 		}
 
-		public static Camera[] allCameras
-		{
-			get { return Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToArray(); }
-		}
-
 		public float aspect
 		{
 			get { return (float)Screen.width / Screen.height; }
@@ -461,26 +375,11 @@ namespace UnityEngine
 		{
 			return new Ray(transform.position, transform.forward);
 		}
-
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			return position;
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			return position;
-		}
 	}
 
 	public enum TextAnchor
 	{
 		UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight
-	}
-
-	public enum TextAlignment
-	{
-		Left, Center, Right
 	}
 
 	public class Font : Object
@@ -492,9 +391,7 @@ namespace UnityEngine
 		public string text = "";
 		public Font font;
 		public int fontSize;
-		public float characterSize = 1f;
 		public TextAnchor anchor;
-		public TextAlignment alignment;
 		public Color color = Color.white;
 	}
 
@@ -507,11 +404,6 @@ namespace UnityEngine
 		{
 			this.origin = origin;
 			this.direction = direction.normalized;
-		}
-
-		public Vector3 GetPoint(float distance)
-		{
-			return origin + direction * distance;
 		}
 	}
 
@@ -530,7 +422,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 
 		/// <summary>
 		/// The object's name, with "#k" when k-1 active objects before it share the name (the first
@@ -558,7 +449,6 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
 		public Vector3 extents
@@ -574,35 +464,6 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		public float radius = 0.5f;
-	}
-
-	public static class Physics
-	{
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-		{
-			return Raycast(ray, out hitInfo, float.PositiveInfinity, -1);
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
-		{
-			return Raycast(ray, out hitInfo, distance, -1);
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
-		{
-			foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
-				if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.Raycast(ray, out hitInfo, distance))
-					return true;
-			hitInfo = new RaycastHit();
-			return false;
-		}
-
-		public static RaycastHit[] RaycastAll(Ray ray)
-		{
-			RaycastHit hit;
-			return Raycast(ray, out hit) ? new[] { hit } : new RaycastHit[0];
-		}
 	}
 
 	public struct LayerMask

@@ -141,11 +141,6 @@ namespace UnityEngine
 
 		public bool useGUILayout = true;
 
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return Run(new Coroutine(this, routine, null));
@@ -183,26 +178,6 @@ namespace UnityEngine
 			if (!c.Step())
 				coroutines.Remove(c);
 			return c;
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine c in coroutines.ToArray())
-				if (c.methodName == methodName)
-					Stop(c);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in coroutines.ToArray())
-				if (c.stack.Contains(routine))
-					Stop(c);
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null)
-				Stop(routine);
 		}
 
 		void Stop(Coroutine c)
@@ -254,11 +229,6 @@ namespace UnityEngine
 		public void CancelInvoke(string methodName)
 		{
 			invocations.RemoveAll(i => i.method == methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return invocations.Any(i => i.method == methodName);
 		}
 
 		internal void StepInvocations()

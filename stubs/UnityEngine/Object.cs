@@ -82,12 +82,6 @@ namespace UnityEngine
 			Destroy(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			if (obj)
-				obj.DestroyNow();
-		}
-
 		internal virtual void DestroyNow()
 		{
 			destroyed = true;
@@ -272,11 +266,6 @@ namespace UnityEngine
 			set { SetActive(value); }
 		}
 
-		public bool activeInHierarchy
-		{
-			get { return active; }
-		}
-
 		public void SetActive(bool value)
 		{
 			if (activeSelf == value)
@@ -427,21 +416,6 @@ namespace UnityEngine
 				if (go.active && go.name == name)
 					return go;
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			return all.FirstOrDefault(go => go.active && go.tag == tag);
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			return FindWithTag(tag);
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return all.Where(go => go.active && go.tag == tag).ToArray();
 		}
 
 		public void SendMessage(string methodName)

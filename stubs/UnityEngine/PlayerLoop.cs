@@ -248,12 +248,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeScale = 1f;
-		public static float fixedDeltaTime = 0.02f;
-
-		public static float timeSinceLevelLoad
-		{
-			get { return time; }
-		}
 
 		public static int frameCount
 		{

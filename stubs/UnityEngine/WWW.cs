@@ -53,7 +53,6 @@ namespace UnityEngine
 		long expected = -1;
 		byte[] body;
 		string failure;
-		Dictionary<string, string> replyHeaders = new Dictionary<string, string>();
 		AssetBundle bundle;
 
 		public WWW(string url) : this(url, null, null)
@@ -100,8 +99,6 @@ namespace UnityEngine
 			{
 				using (HttpResponseMessage reply = await client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead))
 				{
-					foreach (var h in reply.Headers.Concat(reply.Content.Headers))
-						replyHeaders[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
 					expected = reply.Content.Headers.ContentLength ?? -1;
 					using (Stream s = await reply.Content.ReadAsStreamAsync())
 					using (MemoryStream m = new MemoryStream())
@@ -189,11 +186,6 @@ namespace UnityEngine
 			get { return done ? Encoding.UTF8.GetString(body) : ""; }
 		}
 
-		public Dictionary<string, string> responseHeaders
-		{
-			get { return replyHeaders; }
-		}
-
 		public Texture2D texture
 		{
 			get
@@ -212,11 +204,6 @@ namespace UnityEngine
 					bundle = new AssetBundle(body);
 				return bundle;
 			}
-		}
-
-		public void LoadImageIntoTexture(Texture2D tex)
-		{
-			tex.LoadImage(bytes);
 		}
 
 		public void Dispose()

@@ -86,20 +86,19 @@ public class DuelPlayTests
 	}
 
 	[Fact]
-	public void ACardsEffectScriptIsReadWithItsConditions()
+	public void HealAppliesOnlyWhileItsOwnersHPIsFifteenOrLess()
 	{
-		TestGame.Boot();
-		WebEffectData heal = new WebEffectData { resourceName = "Heal", effectPower = 3, name = "Heal" };
-		WebCardData data = new WebCardData { cardName = "Scroll 1", webCardType = WebCardType.TacticsMagic, cardPower = 1 };
-		data.effectsList.Add(heal);
-		ExecutableScript script = DuelCardFactory.MakeCard(data).GetExecutableScript(heal);
-		Assert.Equal(XMLDuelEffectType.Actor, script.targetEffectType);
-		Assert.Equal("Heal", script.targetEffectName);
-		Assert.Equal(XMLDuelActorType.Player, script.targetActorType);
-		Assert.True(script.always);
-		Assert.Equal(15, script.myHpMax);
-		Assert.Equal(int.MinValue, script.myHPMin);
-		Assert.Equal("{0} HP healed.", InterScene.Instance.LocalizedText.EffectTexts.NotificationForEffect("Heal"));
+		ToTutorialDuel();
+		TestGame.RunUntil(() => DuelSequenceManager.Instance.myHand.CardList.Count == 6);
+		DuelSequenceManager duel = DuelSequenceManager.Instance;
+		DuelCard scroll = duel.myDeck.CardList.Concat(duel.myHand.CardList).First(c => c.WebEffectList.Count > 0);
+		DuelEffect heal = new GameObject("Heal").AddComponent<DuelEffect>();
+		heal.duelCard = scroll;
+		heal.webEffect = scroll.WebEffectList[0];
+		duel.myPlayer.HP = 15;
+		Assert.True(EffectScriptExecutor.Instance.ExecuteScriptForCheckingApply(heal, true));
+		duel.myPlayer.HP = 16;
+		Assert.False(EffectScriptExecutor.Instance.ExecuteScriptForCheckingApply(heal, true));
 	}
 }
 

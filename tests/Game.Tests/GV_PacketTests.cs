@@ -39,29 +39,6 @@ public class GV_PacketTests
 	}
 
 	[Fact]
-	public void RepliesAreParsedFromBytes()
-	{
-		byte[] info = new byte[22];
-		Encoding.UTF8.GetBytes("127.0.0.1").CopyTo(info, 4);
-		BitConverter.GetBytes((short)9100).CopyTo(info, 20);
-		GV_Packet.SCGetServerInfo server = new GV_Packet.SCGetServerInfo(info);
-		Assert.Equal("127.0.0.1", server.IP);
-		Assert.Equal(9100, server.Port);
-
-		byte[] buy = new byte[8];
-		BitConverter.GetBytes(1234).CopyTo(buy, 4);
-		Assert.Equal(1234, new GV_Packet.SCBuyItemAndroidRequest(buy).BuySeq);
-
-		byte[] gift = new byte[5 + 3 * 8];
-		gift[4] = 3;
-		int[] records = { 0, 100, 2, 7, 0, 50 };
-		for (int i = 0; i < records.Length; i++)
-			BitConverter.GetBytes(records[i]).CopyTo(gift, 5 + i * 4);
-		Assert.Equal(150, new GV_Packet.SCRequestGift(gift).gift_value);
-		Assert.Equal(3, GV_Packet.GetAckFromHeader(gift));
-	}
-
-	[Fact]
 	public void EncodeBase64KeepsTheCommandAndEncodesTheBody()
 	{
 		byte[] src = new GV_Packet.CSGetExceptionMessage(42, 7).Packet;

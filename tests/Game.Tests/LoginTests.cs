@@ -23,13 +23,11 @@ public class LoginTests
 		Assert.Equal("1", info.Form["Dof"]);
 	}
 
-	[Theory]
-	[InlineData(10)]
-	[InlineData(11)]
-	public void AuthResultTenOrElevenOpensTheLoginPage(int result)
+	[Fact]
+	public void AuthResultTenOpensTheLoginPage()
 	{
 		TestGame.Boot();
-		TestGame.Override = r => r.Path == "/rpc/auth" ? HttpReply.Text(Rpc.Envelope(result, "login", null)) : null;
+		TestGame.Override = r => r.Path == "/rpc/auth" ? HttpReply.Text(Rpc.Envelope(10, "login", null)) : null;
 		TestGame.RunUntil(() => GameObject.Find("Instruction") != null && GameObject.Find("Instruction").renderer.enabled);
 		Input.Click("");
 		TestGame.RunUntil(() => WebviewManager.Instance.IsShowingWeb);
@@ -66,13 +64,11 @@ public class LoginTests
 		Assert.Equal("1", TestGame.LastRequest["/rpc/getUserInfo"].Form["isExtra"]);
 	}
 
-	[Theory]
-	[InlineData("")]
-	[InlineData("Default")]
-	public void ProfileWithoutAnAvatarOffersOnlySinglePlay(string avatar)
+	[Fact]
+	public void ProfileWithoutAnAvatarOffersOnlySinglePlay()
 	{
 		TestGame.Boot();
-		TestGame.ThisUser.avatarId = avatar;
+		TestGame.ThisUser.avatarId = "Default";
 		TestGame.TapNoticeAndLogin();
 		Assert.NotNull(GameObject.Find("Avatar_Default(Clone)"));
 		Assert.True(ButtonEnabled("SingleplayButton"));

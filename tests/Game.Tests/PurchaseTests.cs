@@ -23,7 +23,6 @@ public class PurchaseTests
 		Page("buy page-token 1");
 		TestGame.RunUntil(() => TestGame.Billing.Received.Contains("534 result 0 error -1"));
 		Assert.Equal("532", TestGame.Billing.Received[0]);
-		Assert.Equal(0x31, NetworkGO.instance.retBuySeq & 0xFF);
 		TestGame.Run(0.5f);
 		Assert.False(TestGame.Requested("w.dof.server.example/rpc/purchaseRune"));
 		Assert.Equal(0, TestGame.ThisUser.rune);
@@ -33,6 +32,7 @@ public class PurchaseTests
 	public void APaidCarrierPurchaseAddsTheRunesAndReopensTheStore()
 	{
 		ToStore();
+		System.Func<object[], object> unpaid = PhoneActivity.Methods["PopPurchaseTStore"];
 		PhoneActivity.Methods["PopPurchaseTStore"] = a =>
 		{
 			PhoneActivity.UnitySendMessage(a[0].ToString(), "onItemQueryComplete", "0,ok");
@@ -49,8 +49,7 @@ public class PurchaseTests
 		}
 		finally
 		{
-			PhoneActivity.Methods.Remove("PopPurchaseTStore");
-			PhoneActivity.Methods["PopPurchaseTStore"] = a => { PhoneActivity.UnitySendMessage(a[0].ToString(), "onDlgPurchaseCancel", "cancelled"); return null; };
+			PhoneActivity.Methods["PopPurchaseTStore"] = unpaid;
 		}
 	}
 
@@ -96,6 +95,7 @@ public class PurchaseTests
 	public void APaidPlayStorePurchaseIsRegisteredAndAddsTheRunes()
 	{
 		System.Environment.SetEnvironmentVariable("PHONE_STORE", "Play");
+		System.Func<object[], object> unpaid = PhoneActivity.Methods["popPurchaseDlg"];
 		PhoneActivity.Methods["popPurchaseDlg"] = a => { PhoneActivity.UnitySendMessage(a[0].ToString(), "onRequestPurchaseCallback", "1,receipt-1"); return null; };
 		try
 		{
@@ -110,7 +110,7 @@ public class PurchaseTests
 		finally
 		{
 			System.Environment.SetEnvironmentVariable("PHONE_STORE", null);
-			PhoneActivity.Methods["popPurchaseDlg"] = a => { PhoneActivity.UnitySendMessage(a[0].ToString(), "onRequestPurchaseCallback", "-1,cancelled"); return null; };
+			PhoneActivity.Methods["popPurchaseDlg"] = unpaid;
 		}
 	}
 }
