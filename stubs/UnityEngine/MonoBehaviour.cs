@@ -58,15 +58,13 @@ namespace UnityEngine
 	{
 		internal readonly MonoBehaviour owner;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal readonly string methodName;
 		internal object waitingOn;
 		internal bool done;
 		internal int lastFrame = -1;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
-			this.methodName = methodName;
 			stack.Push(routine);
 		}
 
@@ -143,7 +141,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			return Run(new Coroutine(this, routine, null));
+			return Run(new Coroutine(this, routine));
 		}
 
 		public Coroutine StartCoroutine(string methodName)
@@ -164,7 +162,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started on " + name);
 				return null;
 			}
-			return Run(new Coroutine(this, (IEnumerator)result, methodName));
+			return Run(new Coroutine(this, (IEnumerator)result));
 		}
 
 		Coroutine Run(Coroutine c)
