@@ -11,7 +11,7 @@ public class AutoSize : MonoBehaviour {
 
 		float ratio = screenRatio / originalRatio;
 
-        if (ratio > 1f && shouldIgnoreRatioSmallerThanOriginal)
+        if (ratio < 1f && shouldIgnoreRatioSmallerThanOriginal)
         {
             return;
         }

@@ -129,7 +129,12 @@ public class BundleData : MonoBehaviour
 		yield return www;
 		
 		string[] responses = www.text.Split('\n');
-		revision = int.Parse(responses[0]);
+		if (www.error != null || responses.Length < 2 || !int.TryParse(responses[0], out revision))
+		{
+			// No version to read: the bundle counts as checked, its download fails and it is not kept.
+			CompleteBundleDataInformation(bundleName, bundleVersion * 100);
+			yield break;
+		}
 		url = responses[1];
 		
 		string[] p = url.Split ('/');

@@ -131,6 +131,7 @@ public class BundleLoader : MonoBehaviour {
 			}
 
 			// Remote Bundle
+			if (www != null) www.Dispose();
 			www = WWW.LoadFromCacheOrDownload(bundle.Url, bundle.VersionCode);
 			
 			while (!www.isDone)
@@ -140,7 +141,10 @@ public class BundleLoader : MonoBehaviour {
 			
 			Debug.Log(www.isDone);
 			
-			assetBundles.Add(bundle.Name, www.assetBundle);
+			if (www.error == null && www.assetBundle != null)
+			{
+				assetBundles.Add(bundle.Name, www.assetBundle);
+			}
 			
 			downloadsCompleted++;
 			progress = (float)downloadsCompleted / (float)downloadsAmount;

@@ -14,7 +14,7 @@ public class DuelActorHand : DuelActor {
 
 	public void Empty() {
 		Debug.Log("Empty !");
-		GiveCardsToTarget(new List<DuelCard>(cardList), actorForCardGiveAway);
+		GiveCardsToTarget(new List<DuelCard>(cardList), actorToThrowCardsWhenEmptyCalled);
 	}
 
 	public void MoveMonsterCardToBattleZone() {

@@ -210,7 +210,7 @@ public class DuelAnimation : MonoBehaviour {
 				slot = GetSlotFromCardPosition(CardPosition.CardsHome, visualization);
 			}
 
-			if(isDebug) Debug.Log(slot.transform.parent.name);
+			if(isDebug && slot != null) Debug.Log(slot.transform.parent.name);
 			if ( slot != null) {
 				if(slot.shouldFliped)
 				{

@@ -379,8 +379,11 @@ public class DuelCardVisualization : MonoBehaviour {
 	
 	private void SetText()
 	{
-		cardDescription = duelCard.DescriptionText;
-		cardName = duelCard.CardName;
+		if(duelCard != null)
+		{
+			cardDescription = duelCard.DescriptionText;
+			cardName = duelCard.CardName;
+		}
 		
 		if(cardType == CardType.MonsterCard)
 		{
@@ -492,8 +495,10 @@ public class DuelCardVisualization : MonoBehaviour {
 		
 		yield return new WaitForSeconds(duration + 0.3f);
 		
+		HOTween.Kill(flare.transform);
 		halo.transform.localScale = tmpHalo;
 		flare.transform.localScale = tmpFlare;
+		flare.transform.localRotation = tmpFlareRotation;
 		
 		halo.enabled = false;
 		flare.enabled = false;
@@ -685,7 +690,7 @@ public class DuelCardVisualization : MonoBehaviour {
 			HOTween.To(transform, 0.25f, new TweenParms().Prop("position", new Vector3(0.0f, transform.position.y, transform.position.z)).Prop("localRotation", new Vector3(270.0f, -0.1f, 0.0f)).Ease(EaseType.EaseOutQuad).Delay(startAfter));
 		}
 		
-		StartFlareAndHaloAnimation(0.25f, 2.5f);
+		StartFlareAndHaloAnimation(startAfter + 0.25f, 2.5f);
 	
 		HOTween.To(transform, 0.25f, new TweenParms().Prop("position", transform.position).Prop("localRotation", transform.localRotation).Ease(EaseType.EaseOutQuad).Delay(startAfter + 2.75f));
 	}

@@ -33,7 +33,7 @@ public class DuelEffectCard : DuelEffect
         DuelActor myActor = actor;       
 
         List<DuelCardMonster> myCards = myActor.PossessingMonsterCards;
-        List<DuelCardMonster> yourCards = myActor.player.opponent.battleZoneOfThisActor.PossessingMonsterCards;
+        List<DuelCardMonster> yourCards = myActor.player == null ? null : myActor.player.opponent.battleZoneOfThisActor.PossessingMonsterCards;
 
         if (myCards == null || myCards.Count < 1)
         {

@@ -93,9 +93,10 @@ public class DuelEffectControl : DuelEffect
     public List<int> ReverseRetreatMonster(DuelActor actorToConsider, List<int> selectedByUser)
     {
         List<DuelCardMonster> yourCards = actorToConsider.PossessingMonsterCards;
+        DuelCardMonster other = selectedByUser.Count > 0 ? yourCards.Find((n) => (n.identification != selectedByUser[0])) : null;
 
-        return new List<int>
-        { yourCards.Find((n) => (n.identification != selectedByUser[0])).identification
+        return other == null ? selectedByUser : new List<int>
+        { other.identification
         };        
     }
 
@@ -112,10 +113,7 @@ public class DuelEffectControl : DuelEffect
     {
         List<DuelCardMonster> yourCards = actorToConsider.PossessingMonsterCards;
 
-        return new List<int>
-        { yourCards[0].identification,
-          yourCards[1].identification
-        };
+        return yourCards.Take(2).Select((n) => n.identification).ToList();
     }
 
     public List<int> RandomTacticsCard(DuelActor actorToConsider)

@@ -128,12 +128,12 @@ public class DuelManagerForInterScene : MonoBehaviour {
     
     
     private void OnWebDataReceived(WebUserAndCardData webUserAndCardData) {
+        recentDuelData = webUserAndCardData;
+        battleToken = webUserAndCardData.battleToken;
         isWebInformationAvail = true;
         if (WebInformationAvail != null) {
             WebInformationAvail();
         }
-        recentDuelData = webUserAndCardData;
-        battleToken = webUserAndCardData.battleToken;
         SceneLoader.Instance.MoveToDuelSceneAfterShowingOpponent();
     }
 }

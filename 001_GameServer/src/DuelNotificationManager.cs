@@ -189,8 +189,9 @@ public class DuelNotificationManager : MonoBehaviour {
 				yield return AddString(words, starting, starting + ending);
 				starting = starting + ending + 1;
 				ending = 0;
+			} else {
+				ending += 1;
 			}
-			ending += 1;
 		}
 	}
 	

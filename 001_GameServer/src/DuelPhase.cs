@@ -77,9 +77,9 @@ public class DuelPhase : MonoBehaviour
             while (waiter.EventType != currentEvent) {
                 yield return 1;
             }
+
+            ReleaseEvent();
         }
-        
-        ReleaseEvent();
     }
     
     public void

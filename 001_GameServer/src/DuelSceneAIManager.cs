@@ -231,7 +231,7 @@ public class DuelSceneAIManager : MonoBehaviour {
 							expectValue += 3;
 						}
 						
-						if(tacticsCards.Count >= 2 && execScript.hintShouldBeUsedSolely){
+						if(tacticsCards.Count(n => n != null) >= 2 && execScript.hintShouldBeUsedSolely){
 							expectValue -= 99;
 						}
 						

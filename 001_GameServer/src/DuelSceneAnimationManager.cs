@@ -250,7 +250,7 @@ public class DuelSceneAnimationManager : MonoBehaviour
 				nextSlot = GetSlotFromCardPosition(CardPosition.CardsHome, visual);
 			}
 
-			if (isDebug) {
+			if (isDebug && nextSlot != null) {
 				Debug.Log(nextSlot.transform.parent.name);
 			}
 

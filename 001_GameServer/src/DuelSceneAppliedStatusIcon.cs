@@ -11,7 +11,7 @@ public class DuelSceneAppliedStatusIcon : MonoBehaviour {
     }
 	
 	public void OnDestroy() {
-		Holoville.HOTween.HOTween.Kill();	
+		Holoville.HOTween.HOTween.Kill(sprite);	
 	}
 	
 	public void UpdateIcon(int affectingTurns) {
@@ -46,7 +46,7 @@ public class DuelSceneAppliedStatusIcon : MonoBehaviour {
 	
 	public void StopBlink() {
 		sprite.color = new Color(1f, 1f, 1f, 1f);
-		Holoville.HOTween.HOTween.Pause(sprite);
+		Holoville.HOTween.HOTween.Kill(sprite);
 	}
 	
 	private void OnSpriteUpdate() {

@@ -52,6 +52,7 @@ public class DuelSceneCardEffectImage : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		HOTween.Kill();
+		HOTween.Kill(this.transform);
+		HOTween.Kill(this.transform.renderer.material);
 	}
 }

@@ -43,7 +43,7 @@ public class DuelSceneIndicatorManager : MonoBehaviour {
 	public void ShowBlinkingBattlezoneIndicator()
 	{
 		HideIndicators();
-		StartCoroutine(ShowBlinkingBattlezoneIndicatorCoroutine(1f));
+		StartCoroutine(ShowBlinkingBattlezoneIndicatorCoroutine(blinkingPeriod));
 	}
 
 	private IEnumerator ShowBlinkingBattlezoneIndicatorCoroutine(float period)

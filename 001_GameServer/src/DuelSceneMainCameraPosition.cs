@@ -73,28 +73,28 @@ public class DuelSceneMainCameraPosition : MonoBehaviour {
 	
 	public void ShowMySide ()
 	{
-		MoveRotate ( showingMySide.position, focusForMySide.position, showingBirdViewTime ); 
+		MoveRotate ( showingMySide.position, focusForMySide.position, showingMySideTime ); 
 	}
 	
 	public void ShowMySideSeeingOther () {
-		MoveRotate ( showingMySideForSeeingOther.position, focusForMySideForShowingOther.position, showingBirdViewTime ); 
+		MoveRotate ( showingMySideForSeeingOther.position, focusForMySideForShowingOther.position, showingMySideForSeeingOtherTime ); 
 		
-		MoveRotate ( showingMySide.position, focusForMySide.position, showingBirdViewTime, 1f);
+		MoveRotate ( showingMySide.position, focusForMySide.position, showingMySideTime, 1f);
 	}
 	
 	public void ShowYourSide ()
 	{
-		MoveRotate ( showingYourSide.position, focusForYourSide.position, showingBirdViewTime ); 
+		MoveRotate ( showingYourSide.position, focusForYourSide.position, showingYourSideTime ); 
 	}
 	
 	public void ShowBattleZone ()
 	{
-		MoveRotate ( showingBattleZone.position, focusForBattleZone.position, showingBirdViewTime );
+		MoveRotate ( showingBattleZone.position, focusForBattleZone.position, showingBattleZoneTime );
 	}
 	
 	public void ShowBattleAnimation ()
 	{
-		MoveRotate ( showingBattleAnimation.position, focusForBirdview.position, showingBirdViewTime );
+		MoveRotate ( showingBattleAnimation.position, focusForBattleAnimation.position, showingBattleAnimationTime );
 	}
 	
 	public void OnTweenPosition ( TweenEvent data )

@@ -296,8 +296,8 @@ public class DuelSceneUIManager : MonoBehaviour {
     }
 	
 	public void RetrieveUserInputTacticsCard() {
+        userSelectionTacticsList = new List<DuelCard>();
         if (hand.NumberOfTacticsCards != 0) {
-            userSelectionTacticsList = new List<DuelCard>();
             cardSelectionMode = CardSelectionAcceptMode.TacticsSelect;
             SetGrayFor(CardType.TacticsCard);
 

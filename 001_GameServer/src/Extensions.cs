@@ -38,7 +38,7 @@ public static class Extensions
 
     public static bool AlmostEquals(this UnityEngine.Quaternion target, UnityEngine.Quaternion second, float maxAngle)
     {
-        return UnityEngine.Quaternion.Dot(target, second) < maxAngle;
+        return UnityEngine.Quaternion.Angle(target, second) < maxAngle;
     }
 
     /// <summary>

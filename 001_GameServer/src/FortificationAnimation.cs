@@ -237,7 +237,8 @@ public class FortificationAnimation : MonoBehaviour {
 		lowerInfo.Text = lowertext;
 		
 		foreach(GameObject gameObjectHideOrNot in gameObjectForUpgradeSuccessful){ // this makes infomation gameobject no appear
-			gameObjectHideOrNot.transform.renderer.material.color = new Color(1,1,1,0);
+			if(gameObjectHideOrNot.renderer != null)
+				gameObjectHideOrNot.transform.renderer.material.color = new Color(1,1,1,0);
 		}
 		
 		foreach(GameObject gameObjectHideOrNot in gameObjectForUpgradeSuccessful){ // this makes infomation gameobject appear sequently

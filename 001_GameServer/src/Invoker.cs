@@ -50,12 +50,10 @@ public class Invoker : MonoBehaviour {
 
         lock(work)
         {
-            foreach (Action a in work)
+            while (work.Count > 0)
             {
-                a.Invoke();
+                work.Dequeue().Invoke();
             }
-
-            work.Clear();
         }
     }
 }

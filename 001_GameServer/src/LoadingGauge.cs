@@ -95,7 +95,7 @@ public class LoadingGauge : MonoBehaviour
 		if (0 <= error && error < errorList.Count && currentlyShowingErrorIndex != error)
 		{
 			ShowText(errorList[error], 0);
-			currentlyShowingErrorIndex = -1;
+			currentlyShowingPhaseIndex = -1;
 			currentlyShowingErrorIndex = error;
 		}
 	}

@@ -95,7 +95,7 @@ public class NoticeManager : MonoBehaviour {
 
         yield return www;
 
-        if(www.isDone == true) {
+        if(www.isDone == true && www.error == null) {
             if(www.bytes.Length == 0) {
                 if(InterScene.Instance.settings.showLog) {
                     Debug.Log("No notice");

@@ -108,7 +108,8 @@ public class RPCConnector : MonoBehaviour
     /// </summary>
     private WWW GenerateBaseRequest(string path, WWWForm postForm)
     {
-        postForm.AddField("Dof", 1);
+        if (attemptCount == 0)
+            postForm.AddField("Dof", 1);
 
         Hashtable headers = postForm.headers;
         headers["Content-type"] = "application/x-www-form-urlencoded";

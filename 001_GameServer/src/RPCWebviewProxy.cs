@@ -47,7 +47,7 @@ public class RPCWebviewProxy : RPCTemplate
 			{
 				Debug.Log("Key: " + pair.Key + " Value: " + pair.Value);
 			}
-			form.AddField(pair.Key, pair.Value);
+			form.AddField(pair.Key, WWW.UnEscapeURL(pair.Value));
 		}
 		this.StartRPCCall(path, form);
     }

@@ -80,7 +80,7 @@ public class RankPopupManager : MonoBehaviour
 		if(intervalOfExecution <= this.executionCount){
 			
 			// execution count 초기화
-			PlayerPrefs.SetInt("NumberOfExecutionSinceLastAppearance", 0);
+			PlayerPrefs.SetInt("NumberOfExecutionSinceLastAppearance", this.executionCount = 0);
 			
 			// 팝업이 5번이하로 나타난 경우
 			if(this.numberOfShowingPopup < maxNumberOfShowingPopup){

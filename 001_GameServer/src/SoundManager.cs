@@ -88,7 +88,7 @@ public class SoundManager : MonoBehaviour
 	void PlaySoundDontDoAnythingWhenAlreadySamePlayed(int audioIndex){
 		// 이전에 같은 사운드가 플레이 되고 있는 경우
 		// 더 이상 플레이 하지 않음
-		if(currentIndex == audioIndex){
+		if(currentIndex == audioIndex && audio.isPlaying){
 			return;
 		}
 		

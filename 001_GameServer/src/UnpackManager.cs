@@ -261,9 +261,9 @@ public class UnpackManager : MonoBehaviour {
 	}
 	
 	IEnumerator PlayCardOpenAnimationCoroutine(int i){
-		// With no cards there is nothing to reveal, so only the exit buttons appear.
+		// With no cards there is nothing to reveal or discard, so only the exit button appears.
 		if(recentDuelCardList == null || recentDuelCardList.Count == 0){						
-			ShowExitButton();
+			ShowExitButtonOnly();
 			yield break;
 		}
 						

@@ -29,7 +29,7 @@ public class UserInfoRetrieve : MonoBehaviour {
 
 	void OnApplicationPause(bool pause){
 
-		if(pauseCheckEnabled && InterScene.Instance.isRecentlyHadNetworkError)
+		if(!pause && pauseCheckEnabled && InterScene.Instance.isRecentlyHadNetworkError)
 		{
 			Debug.Log("Network Error happened. Reestrablish it now.");
 			InterScene.Instance.isRecentlyHadNetworkError = false;
@@ -46,6 +46,7 @@ public class UserInfoRetrieve : MonoBehaviour {
 		rpc.UserInfoArrived += OnUserInfoArrive;
 		rpc.UserInfoFailed += OnUserInfoFailed;
 		
+		isRecentlyExtra = false;
 		if(FlurryUser.Instance.ShouldCheckTodaysLog()){
 			isRecentlyExtra = true;
 			rpc.RetrieveUserInfo(true);

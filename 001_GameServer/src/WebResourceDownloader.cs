@@ -82,6 +82,11 @@ public class WebResourceDownloader {
                 }
                 
             }
+            else
+            {
+                response.Close();
+                throw new WebException(response.StatusDescription, WebExceptionStatus.ProtocolError);
+            }
 
             if (CompleteEvent != null)
             {

@@ -304,6 +304,8 @@ public class WebResourceManager : Invoker {
 			Debug.Log ("Unarchiving complete");
 		} catch (Exception e) {
 			Debug.Log (e);
+			PlayerPrefs.SetString (hashValuePath, string.Empty);
+			LoadHashValue ();
 		}
 	}
 
@@ -333,7 +335,7 @@ public class WebResourceManager : Invoker {
 	}
 
 	private void OnProgress(int downloaded, int total) {
-		progress = downloaded * 100 / total;
+		progress = total > 0 ? (int)((long)downloaded * 100 / total) : 0;
 	}
 
 	private void OnComplete() {

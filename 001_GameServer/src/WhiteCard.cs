@@ -15,7 +15,7 @@ public class WhiteCard : MonoBehaviour {
 	}
 
 	private void OnDestroy () {
-		HOTween.Kill();
+		HOTween.Kill(transform.renderer.material);
 	}
 
 	public void StartFadeOut () {

@@ -112,10 +112,7 @@ public class RalratiaADListener : MonoBehaviour, IRalratiaADListener
 		// Convert.ToInt32 throws FormatException on non-numeric text and OverflowException outside
 		// the int range; either way nothing is logged.
 		int iEventCode = Convert.ToInt32( stringList[0] );
-		// Shifts right by 15 bits before logging. For example, "1,65536" logs event 1 and check
-		// code 2, and any code from 0 to 32767 logs 0. The shift is arithmetic, so a negative code
-		// stays negative.
-		int iCheckCode = Convert.ToInt32( stringList[1] ) >> 15;
+		int iCheckCode = Convert.ToInt32( stringList[1] );
 
         Debug.Log( string.Format( "[UNITY] onRequestPurchaseCallback - event : {0}. checkCode : {1}", iEventCode, iCheckCode ) );
 	}

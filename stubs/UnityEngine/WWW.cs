@@ -201,7 +201,7 @@ namespace UnityEngine
 			get
 			{
 				if (bundle == null && done && failure == null)
-					bundle = new AssetBundle(body);
+					try { bundle = new AssetBundle(body); } catch (InvalidDataException) { }
 				return bundle;
 			}
 		}

@@ -57,6 +57,25 @@ public class AsyncSocketClientTests
 	}
 
 	[Fact]
+	public void APeerThatClosesEndsTheReadChain()
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		BlockingCollection<string> events = new BlockingCollection<string>();
+		AsyncSocketClient client = new AsyncSocketClient(9);
+		client.OnConnet += (s, e) => events.Add("connect");
+		client.Connect("aid", "127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+		listener.AcceptSocket().Close();
+		Assert.Equal("connect", Next(events));
+		System.Threading.Thread.Sleep(200);
+		// Reads of 0 bytes posted again and again would keep a core busy.
+		TimeSpan cpu = System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime;
+		System.Threading.Thread.Sleep(1000);
+		Assert.True((System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime - cpu).TotalMilliseconds < 500);
+		listener.Stop();
+	}
+
+	[Fact]
 	public void RefusedConnectIsReportedAsAnError()
 	{
 		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);

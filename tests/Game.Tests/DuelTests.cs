@@ -8,6 +8,8 @@ public class DuelTests
 	public void SinglePlayStoryLeadsIntoTheTutorialDuel()
 	{
 		TestGame.BootToMain();
+		string opponent = null;
+		DuelManagerForInterScene.WebInformationAvail += () => opponent = InterScene.Instance.duelManager.YourUserData.nickName;
 		TestGame.Click("SingleplayButton");
 		Assert.Equal("DialogueScene", Application.loadedLevelName);
 		TestGame.Click("NextButton");
@@ -15,6 +17,7 @@ public class DuelTests
 		TestGame.Click("NextButton");
 		TestGame.RunUntil(() => Application.loadedLevelName == "DuelScene");
 		Assert.Equal("10", TestGame.LastRequest["/rpc/retrieveUserAndCardData"].Form["opponentType"]);
+		Assert.Equal(InterScene.Instance.duelManager.YourUserData.nickName, opponent);
 		TestGame.Run(5f);
 		Assert.Equal(12, DuelSequenceManager.Instance.myDeck.CardList.Count + DuelSequenceManager.Instance.myHand.CardList.Count);
 	}
@@ -99,6 +102,63 @@ public class DuelPlayTests
 		Assert.True(EffectScriptExecutor.Instance.ExecuteScriptForCheckingApply(heal, true));
 		duel.myPlayer.HP = 16;
 		Assert.False(EffectScriptExecutor.Instance.ExecuteScriptForCheckingApply(heal, true));
+	}
+
+	[Fact]
+	public void EffectsOnTooFewMonstersLeaveTheChoiceAndAnEmptiedHandGoesToTheDeadDeck()
+	{
+		ToTutorialDuel();
+		TestGame.RunUntil(() => DuelSequenceManager.Instance.myHand.CardList.Count == 6);
+		DuelSequenceManager duel = DuelSequenceManager.Instance;
+		DuelCardMonster monster = duel.myHand.PossessingMonsterCards[0];
+		Assert.Empty(duel.myBattleZone.CardList);
+		duel.myBattleZone.CardList.Add(monster);
+		DuelEffectControl control = new GameObject("Control").AddComponent<DuelEffectControl>();
+		// Reverse with only the kept monster there, and random with one monster: the choice stands.
+		Assert.Equal(new[] { monster.identification }, control.ReverseRetreatMonster(duel.myBattleZone, new System.Collections.Generic.List<int> { monster.identification }));
+		Assert.Equal(new[] { monster.identification }, control.RandomMonster(duel.myBattleZone));
+		duel.myBattleZone.CardList.Clear();
+		// A card effect on an actor with no player changes nothing.
+		DuelEffectCard effect = new GameObject("Card").AddComponent<DuelEffectCard>();
+		effect.actor = new GameObject("NoPlayer").AddComponent<DuelActorHand>();
+		effect.ApplyEffectWithoutConsideringExecutionAvailability();
+
+		int dead = duel.myDeadDeck.CardList.Count + duel.myHand.CardList.Count;
+		duel.myHand.Empty();
+		Assert.Empty(duel.myHand.CardList);
+		Assert.Equal(dead, duel.myDeadDeck.CardList.Count);
+	}
+
+	[Fact]
+	public void TheBattleCameraLooksAtTheBattleAndACardVisualWithoutACardStillStarts()
+	{
+		ToTutorialDuel();
+		DuelSceneMainCameraPosition camera = Object.FindObjectOfType<DuelSceneMainCameraPosition>();
+		camera.focusForBattleAnimation = new GameObject("BattleFocus").transform;
+		camera.focusForBattleAnimation.position = new Vector3(0f, 3f, 7f);
+		camera.showingBattleAnimationTime = 0.1f;
+		camera.ShowBattleAnimation();
+		TestGame.Run(0.2f);
+		Assert.Equal(new Vector3(0f, 3f, 7f), camera.CurrentFocus);
+
+		DuelCardVisualization visual = ((GameObject)Object.Instantiate(Resources.Load("CardVisualMonster"))).GetComponent<DuelCardVisualization>();
+		TestGame.Run(0.1f);
+		Assert.False(visual.flare.enabled);
+	}
+
+	[Fact]
+	public void AnEventFiredDuringATimedWaitEndsTheEventWaitAfterIt()
+	{
+		TestGame.Boot();
+		TestGame.RunUntil(() => GameObject.Find("InterScene") != null);
+		DuelPhase phase = DuelPhase.New("Phase");
+		phase.AddWaitForSecond(1f);
+		phase.AddWaitCommand(GameServer.ControllerEventType.AnimationFinished);
+		phase.StartCoroutine(phase.ExcuteCommands());
+		TestGame.Run(0.5f);
+		phase.FireEvent(GameServer.ControllerEventType.AnimationFinished);
+		TestGame.Run(1f);
+		Assert.False(phase.IsActive);
 	}
 }
 

@@ -21,6 +21,12 @@ public class LoginTests
 		Assert.Equal("SK", info.Headers["Dof-platform"]);
 		Assert.Equal("en", info.Headers["Dof-localization"]);
 		Assert.Equal("1", info.Form["Dof"]);
+		// The main menu's music, stopped, plays again when asked for.
+		SoundManager bgm = GameObject.Find("BGMSoundManager").GetComponent<SoundManager>();
+		Assert.True(bgm.audio.isPlaying);
+		bgm.StopSound();
+		bgm.PlaySound(0, AudioPlayMode.DontDoAnythingWhenAlreadySamePlayed);
+		Assert.True(bgm.audio.isPlaying);
 	}
 
 	[Fact]
@@ -100,6 +106,9 @@ public class LoginTests
 		TestGame.RunUntil(() => PhoneActivity.OpenAlert != null);
 		Assert.Equal(InterScene.Instance.LocalizedText.SystemTextWithIndex(18), PhoneActivity.AlertText);
 		Assert.Equal(1, PlayerPrefs.GetInt("NumberOfShowingPopup"));
+		// Asked again in the same run, the count starts over.
+		Object.FindObjectOfType<RankPopupManager>().CheckShowingAndShowPopup();
+		Assert.Equal(1, PlayerPrefs.GetInt("NumberOfShowingPopup"));
 		PhoneActivity.AnswerAlert("Yes");
 		TestGame.Run(0.2f);
 		Assert.Equal(1, PlayerPrefs.GetInt("ReviewedFor_1.0.0"));
@@ -172,6 +181,7 @@ public class LoginTests
 		TestGame.TapNoticeAndLogin();
 		int asked = TestGame.Requests.Count(r => r.EndsWith("/rpc/getUserInfo"));
 		PlayerLoop.Pause(true);
+		PlayerLoop.Pause(false);
 		TestGame.RunUntil(() => TestGame.Requests.Count(r => r.EndsWith("/rpc/getUserInfo")) == asked + 1);
 		Assert.False(InterScene.Instance.isRecentlyHadNetworkError);
 	}

@@ -189,6 +189,18 @@ public class MultiplayerTests
 	}
 
 	[Fact]
+	public void TheMatchmakingGaugeShowsItsPhaseAgainAfterAnError()
+	{
+		TestGame.BootToMain();
+		LoadingGauge gauge = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("LoadingGauge"))).GetComponent<LoadingGauge>();
+		gauge.ShowPhase(1, 0, true);
+		Assert.Equal("Connecting", gauge.captionToShow.Text);
+		gauge.ShowError(0);
+		gauge.ShowPhase(1, 0, true);
+		Assert.Equal("Connecting", gauge.captionToShow.Text);
+	}
+
+	[Fact]
 	public void TwoPlayersMeetThroughTheRelayAndTheOneWhoStaysWins()
 	{
 		InANetworkedDuel("wait 90\nquit\n", (other, output) =>

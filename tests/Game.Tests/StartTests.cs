@@ -41,6 +41,12 @@ public class StartTests
 			TestGame.Run(0.1f);
 			Assert.True(Active("logo1iPad"));
 			Assert.False(Active("logo1iPhone"));
+			// A screen narrower than the original ratio leaves an object that ignores it as it is.
+			GameObject sized = new GameObject("Sized");
+			sized.active = false;
+			sized.AddComponent<AutoSize>().shouldIgnoreRatioSmallerThanOriginal = true;
+			sized.active = true;
+			Assert.Equal(Vector3.one, sized.transform.localScale);
 		}
 		finally
 		{
@@ -75,6 +81,21 @@ public class StartTests
 		TestGame.Boot(data);
 		TestGame.RunUntil(() => TestGame.Requested("notice.example/notice_en"));
 		Assert.False(TestGame.Requested("w.dof.server.example/webresource/archive.tar"));
+	}
+
+	[Fact]
+	public void AnArchiveThatIsMissingOrBrokenIsNotTakenAsCurrent()
+	{
+		TestGame.Boot();
+		TestGame.Override = r => r.Path.EndsWith("/archive.tar") ? HttpReply.Bytes(System.Text.Encoding.ASCII.GetBytes(new string('x', 2048))) : null;
+		TestGame.RunUntil(() => TestGame.Requested("notice.example/notice_en"));
+		Assert.Equal("", PlayerPrefs.GetString("System_HashValueForWebResources"));
+
+		TestGame.Override = r => r.Path.EndsWith("/archive.tar") ? HttpReply.NotFound(r.Path) : null;
+		string outcome = null;
+		WebResourceManager.Instance.WebResourceDownload(() => outcome = "available", () => outcome = "not available");
+		TestGame.RunUntil(() => outcome != null);
+		Assert.Equal("not available", outcome);
 	}
 
 	[Fact]
@@ -118,6 +139,13 @@ public class StartTests
 			Assert.Equal(1.2f, BundleLoader.Instance.LoadResource<AudioClip>("Sounds", "Sound_Attack").length);
 			Assert.Equal(512, BundleLoader.Instance.LoadResource<Texture2D>("Effects", "LargeEffect_Bleeding").width);
 			Assert.Equal(new[] { "Sound_Attack", "Sound_Hit" }, BundleLoader.Instance.LoadAll("Sounds").Select(o => o.name).OrderBy(n => n));
+
+			// A bundle whose version can't be read is not kept: its assets come from the app's own resources.
+			TestGame.Boot();
+			TestGame.Override = r => r.Path.StartsWith("/bundle/Sounds/") ? new HttpReply { Status = 500 } : null;
+			TestGame.RunUntil(() => BundleLoader.Instance.IsLoaded);
+			Assert.Null(BundleLoader.Instance.LoadResource<AudioClip>("Sounds", "Sound_Attack"));
+			Assert.Equal(512, BundleLoader.Instance.LoadResource<Texture2D>("Effects", "LargeEffect_Bleeding").width);
 		}
 		finally
 		{

@@ -80,6 +80,9 @@ public class WebPageTests
 		TestGame.Click("InventoryButton");
 		Page("fortify " + card["unique_id"]);
 		TestGame.RunUntil(() => Application.loadedLevelName == "FortificationScene");
+		// An object shown on success that has no renderer of its own.
+		FortificationAnimation animation = Object.FindObjectOfType<FortificationAnimation>();
+		((System.Collections.Generic.List<GameObject>)typeof(FortificationAnimation).GetField("gameObjectForUpgradeSuccessful", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(animation)).Add(new GameObject("Caption"));
 		TestGame.RunUntil(() => GameObject.Find("FortCaption") != null && GameObject.Find("FortCaption").GetComponent<SysFontText>().Text == caption, 10f);
 		TestGame.Click("ExitButton");
 		TestGame.RunUntil(() => Application.loadedLevelName == "MainScene");

@@ -2,7 +2,7 @@
  * Runs one TCP client connection with .NET's Begin/End calls and reports each outcome, tagged with
  * this client's id, through the inherited Connected, Received, Sent, Closed and ErrorOccured
  * members. Connect resolves the host and starts the connect. Its callback stores the socket in
- * conn and starts a read chain in which each finished read posts the next. Send and Close use
+ * conn and starts a read chain in which each read of some bytes posts the next. Send and Close use
  * conn, so they need a completed connect or a socket given to the constructor. Every step catches
  * its own exceptions and reports them through ErrorOccured instead of throwing.
  */
@@ -37,7 +37,7 @@ namespace AsyncSocket
         /// <summary>
         /// Returning true means the connect was only started; the real outcome arrives later as
         /// Connected or ErrorOccured. It returns false only when lookup or socket setup throws, for
-        /// example when the host resolves to no addresses and IPs[0] throws.
+        /// example when the host resolves to no IPv4 address and the endpoint gets none.
         /// </summary>
         public override bool Connect(string aid, string hostAddress, int port)
 		{
@@ -45,8 +45,8 @@ namespace AsyncSocket
             {
                 IPAddress[] IPs = Dns.GetHostAddresses(hostAddress);
 
-                // Only the first resolved address is tried.
-                IPEndPoint ep = new IPEndPoint(IPs[0], port);
+                // Only the first resolved IPv4 address is tried, as the socket is IPv4.
+                IPEndPoint ep = new IPEndPoint(Array.Find(IPs, (a) => a.AddressFamily == AddressFamily.InterNetwork), port);
 
                 Socket client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 
@@ -82,6 +82,7 @@ namespace AsyncSocket
 			}
 			catch(Exception e)
 			{
+				(ar.AsyncState as Socket).Close();
 				AsyncSocketErrorEventArgs args = new AsyncSocketErrorEventArgs( id, e );
 				ErrorOccured( args );
 			}
@@ -110,14 +111,13 @@ namespace AsyncSocket
 
                 AsyncSocketReceiveEventArgs args = new AsyncSocketReceiveEventArgs(id, recv, state.Buffer);
 
-				// A read of 0 bytes raises no Received, but the next read is still posted below,
-				// as after any completion.
+				// A read of 0 bytes means the peer closed: it raises no Received and posts no next read.
 				if(recv > 0)
 				{
 					Received( args );
-                }
 
-                Receive();
+					Receive();
+                }
 			}
 			catch(Exception e)
 			{
@@ -177,6 +177,8 @@ namespace AsyncSocket
 			}
 			catch(Exception e)
 			{
+				if (conn != null)
+					conn.Close();
 				AsyncSocketErrorEventArgs args = new AsyncSocketErrorEventArgs( id, e );
 				ErrorOccured( args );
 			}
