@@ -84,6 +84,7 @@ public class WebPageTests
 		FortificationAnimation animation = Object.FindObjectOfType<FortificationAnimation>();
 		((System.Collections.Generic.List<GameObject>)typeof(FortificationAnimation).GetField("gameObjectForUpgradeSuccessful", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(animation)).Add(new GameObject("Caption"));
 		TestGame.RunUntil(() => GameObject.Find("FortCaption") != null && GameObject.Find("FortCaption").GetComponent<SysFontText>().Text == caption, 10f);
+		TestGame.RunUntil(() => GameObject.Find("ExitButton").renderer.enabled, 10f);
 		TestGame.Click("ExitButton");
 		TestGame.RunUntil(() => Application.loadedLevelName == "MainScene");
 		Assert.Equal("http://w.dof.server.example/rpc/webview/inventory?recent=1", TestGame.WebView.Last());
