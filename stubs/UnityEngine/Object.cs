@@ -489,7 +489,8 @@ namespace UnityEngine
 				return;
 			foreach (Transform child in transform.children.ToArray())
 				child.gameObject.DestroyNow();
-			foreach (Component c in components.ToArray())
+			// Scripts first: their OnDestroy still reaches the object's renderer, collider and the rest.
+			foreach (Component c in components.OrderBy(c => c is MonoBehaviour ? 0 : 1).ToArray())
 				c.DestroyNow();
 			destroyed = true;
 			transform.SetParentQuiet(null);
