@@ -63,7 +63,7 @@ public class DuelSceneMainCameraPosition : MonoBehaviour {
 	}
 	
 	void OnDestroy () {
-		HOTween.Kill ();
+		HOTween.Kill ( this );
 	}
 	
 	public void ShowBirdView ()
