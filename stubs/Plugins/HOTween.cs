@@ -157,7 +157,6 @@ namespace Holoville.HOTween
 
 		public object target { get; private set; }
 		public bool isComplete { get; private set; }
-		public bool isPaused { get; private set; }
 		internal bool killed;
 
 		internal Tweener(object target, float duration, TweenParms parms)
@@ -266,8 +265,6 @@ namespace Holoville.HOTween
 		{
 			if (isComplete || killed || (target is UnityEngine.Object && !(UnityEngine.Object)target))
 				return true;
-			if (isPaused)
-				return false;
 			elapsed += deltaTime;
 			if (elapsed < parms.delay)
 				return false;
@@ -320,15 +317,6 @@ namespace Holoville.HOTween
 			killed = true;
 		}
 
-		public void Pause()
-		{
-			isPaused = true;
-		}
-
-		public void Play()
-		{
-			isPaused = false;
-		}
 	}
 
 	public class HOTween : MonoBehaviour
@@ -405,25 +393,9 @@ namespace Holoville.HOTween
 			return found.Length;
 		}
 
-		public static int Pause(object target)
-		{
-			Tweener[] found = Of(target);
-			foreach (Tweener t in found)
-				t.Pause();
-			return found.Length;
-		}
-
-		public static int Play(object target)
-		{
-			Tweener[] found = Of(target);
-			foreach (Tweener t in found)
-				t.Play();
-			return found.Length;
-		}
-
 		public static bool IsTweening(object target)
 		{
-			return Of(target).Any(t => !t.isPaused && !t.isComplete && !t.killed);
+			return Of(target).Any(t => !t.isComplete && !t.killed);
 		}
 	}
 }
