@@ -84,8 +84,10 @@ public class WebResourceDownloader {
             }
             else
             {
-                response.Close();
-                throw new WebException(response.StatusDescription, WebExceptionStatus.ProtocolError);
+                using (response)
+                {
+                    throw new WebException(response.StatusDescription, WebExceptionStatus.ProtocolError);
+                }
             }
 
             if (CompleteEvent != null)

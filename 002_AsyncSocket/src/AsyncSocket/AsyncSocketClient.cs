@@ -82,7 +82,9 @@ namespace AsyncSocket
 			}
 			catch(Exception e)
 			{
-				(ar.AsyncState as Socket).Close();
+				// A connect that failed closes its socket; one that connected stays open when a handler throws.
+				if (conn != ar.AsyncState)
+					(ar.AsyncState as Socket).Close();
 				AsyncSocketErrorEventArgs args = new AsyncSocketErrorEventArgs( id, e );
 				ErrorOccured( args );
 			}
