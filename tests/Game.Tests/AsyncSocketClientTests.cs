@@ -67,7 +67,10 @@ public class AsyncSocketClientTests
 		client.Connect("aid", "127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
 		listener.AcceptSocket().Close();
 		Assert.Equal("connect", Next(events));
-		System.Threading.Thread.Sleep(200);
+		// A quiet second first, so that the work earlier tests left behind is over.
+		GC.Collect();
+		GC.WaitForPendingFinalizers();
+		System.Threading.Thread.Sleep(1000);
 		// Reads of 0 bytes posted again and again would keep a core busy.
 		TimeSpan cpu = System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime;
 		System.Threading.Thread.Sleep(1000);
