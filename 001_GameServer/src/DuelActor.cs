@@ -74,7 +74,7 @@ public class DuelActor : MonoBehaviour {
 		get {
 			if (cardList == null)
 				return new List<int>();
-			return cardList.Where(n => n is DuelCardTactics).Select(n => n.identification).Cast<int>().ToList();
+			return cardList.Where(n => n is DuelCardTactics).Select(n => n.identification).ToList();
 		}	
 	}
 

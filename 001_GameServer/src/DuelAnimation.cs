@@ -98,8 +98,7 @@ public class DuelAnimation : MonoBehaviour {
 
 	void PlaySound(string path) {
 		if (InterScene.Instance.settings.IsEffect) {
-			AudioClip tmp = (AudioClip)BundleLoader.Instance.LoadResource<AudioClip>("Sounds", path);
-			this.audio.clip = (AudioClip)tmp;
+			this.audio.clip = BundleLoader.Instance.LoadResource<AudioClip>("Sounds", path);
 			this.audio.Play();
 		}
 	}
@@ -109,11 +108,11 @@ public class DuelAnimation : MonoBehaviour {
 		effectImageIcon.GetComponent<WhiteCard>().StartFadeInOut(0.5f, 2.0f);
 
 		if ( shouldShowLargeEffect ) {
-			var tmp = (Texture2D) BundleLoader.Instance.LoadResource<Texture2D>("Effects", "LargeEffect_" + path);
+			var tmp = BundleLoader.Instance.LoadResource<Texture2D>("Effects", "LargeEffect_" + path);
 			if ( tmp != null )
 				whiteCardImageLoader.transform.renderer.material.SetTexture("_MainTex", tmp);
 			else {
-				tmp = (Texture2D) BundleLoader.Instance.LoadResource<Texture2D>("Effects", "LargeEffect_Bleeding");
+				tmp = BundleLoader.Instance.LoadResource<Texture2D>("Effects", "LargeEffect_Bleeding");
 				whiteCardImageLoader.transform.renderer.material.SetTexture("_MainTex", tmp);
 			}
 			whiteCardImageLoader.GetComponent<WhiteCard>().StartFadeOut(1.0f);

@@ -77,17 +77,17 @@ public class DuelCommandWaitForSeconds : DuelCommandWait
 public class DuelCommandFactory
 {
 	public static DuelCommandAction CreateCommand(DuelControllerType target, string method) {
-		DuelCommandAction command = new GameObject(Enum.GetName(typeof(DuelControllerType), target) + "-" + method).AddComponent<DuelCommandAction>() as DuelCommandAction;
+		DuelCommandAction command = new GameObject(Enum.GetName(typeof(DuelControllerType), target) + "-" + method).AddComponent<DuelCommandAction>();
 		return command.SetTarget(target).SetMethod(method);
 	}
 	
 	public static DuelCommandWait CreateWaiter(ControllerEventType type) {
-		DuelCommandWait wait = new GameObject(Enum.GetName(typeof(ControllerEventType), type)).AddComponent<DuelCommandWait>() as DuelCommandWait;
-		return wait.SetEventType(type) as DuelCommandWait;	
+		DuelCommandWait wait = new GameObject(Enum.GetName(typeof(ControllerEventType), type)).AddComponent<DuelCommandWait>();
+		return wait.SetEventType(type);	
 	}
 	
 	public static DuelCommandWaitForSeconds CreateWaiter(ControllerEventType type, float time) {
-		DuelCommandWaitForSeconds wait = new GameObject(Enum.GetName(typeof(ControllerEventType), type)).AddComponent<DuelCommandWaitForSeconds>() as DuelCommandWaitForSeconds;
+		DuelCommandWaitForSeconds wait = new GameObject(Enum.GetName(typeof(ControllerEventType), type)).AddComponent<DuelCommandWaitForSeconds>();
 		return wait.SetTimeToWait(time).SetEventType(type) as DuelCommandWaitForSeconds;	
 	}
 }

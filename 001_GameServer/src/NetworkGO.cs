@@ -245,10 +245,10 @@ public class NetworkGO : MonoBehaviour
 				port = IOS_Port;
 			if(!InterScene.Instance.settings.IsForRalratiaBuild) {
 				UnityEngine.Debug.Log(_appID+":"+Gateway(TestIP)+":"+port);
-				_sock.Connect(_appID, Gateway(TestIP), (Int32)port);
+				_sock.Connect(_appID, Gateway(TestIP), port);
 			} else {
 				UnityEngine.Debug.Log(_appID+":"+Gateway(RealIP)+":"+port);
-				_sock.Connect(_appID, Gateway(RealIP), (Int32)port);
+				_sock.Connect(_appID, Gateway(RealIP), port);
 			}
 		}
 	}
@@ -267,11 +267,11 @@ public class NetworkGO : MonoBehaviour
 	/// </summary>
 	void CreateSocket(Int32 id) {
 		_sock = new AsyncSocketClient(id);
-		((AsyncSocketClass)_sock).OnConnet += new AsyncSocketConnectEventHandler(OnConnet);
-		((AsyncSocketClass)_sock).OnClose += new AsyncSocketCloseEventHandler(OnClose);
-		((AsyncSocketClass)_sock).OnSend += new AsyncSocketSendEventHandler(OnSend);
-		((AsyncSocketClass)_sock).OnReceive += new AsyncSocketReceiveEventHandler(OnReceive);
-		((AsyncSocketClass)_sock).OnError += new AsyncSocketErrorEventHandler(OnError);
+		_sock.OnConnet += new AsyncSocketConnectEventHandler(OnConnet);
+		_sock.OnClose += new AsyncSocketCloseEventHandler(OnClose);
+		_sock.OnSend += new AsyncSocketSendEventHandler(OnSend);
+		_sock.OnReceive += new AsyncSocketReceiveEventHandler(OnReceive);
+		_sock.OnError += new AsyncSocketErrorEventHandler(OnError);
 		_currentSocket = id;
 	}
 	

@@ -60,7 +60,7 @@ public class RPCWebviewProxy : RPCTemplate
 		Regex r = new Regex(re, RegexOptions.ExplicitCapture);
 		Match m = r.Match(queryString);
 			for(int i = 0; i < m.Groups["nv"].Captures.Count; i++) {
-				nvc.Add((string)m.Groups["n"].Captures[i].Value, (string)m.Groups["v"].Captures[i].Value);
+				nvc.Add(m.Groups["n"].Captures[i].Value, m.Groups["v"].Captures[i].Value);
 			}
 		return nvc;
 	}

@@ -68,7 +68,7 @@ public class WebResourceDownloader {
 
                             if (ProgressEvent != null)
                             {
-                                ProgressEvent((int)totalSizeRead, (int)response.ContentLength);
+                                ProgressEvent(totalSizeRead, (int)response.ContentLength);
                             }
 
                             sizeRead = responseStream.Read(buffer, 0, bufferSize);
