@@ -141,8 +141,7 @@ public class DuelActor : MonoBehaviour {
 	}
 
 	public void ThrowAllCards() {
-		List<DuelCard> tmp = new List<DuelCard>(cardList);
-		ThrowCards(tmp);
+		ThrowCards(new List<DuelCard>(cardList));
 	}
 
 	public void ThrowCard(DuelCard cardToThrow) {
@@ -161,10 +160,8 @@ public class DuelActor : MonoBehaviour {
 	}
 
 	void GiveCardsByIdentification(List<int> listofCardId) {
-		int tmpInt;
-		foreach (int idCard in listofCardId) {;
-			tmpInt = idCard;
-			GiveCard(cardList.Find(n => n.identification == tmpInt));
+		foreach (int idCard in listofCardId) {
+			GiveCard(cardList.Find(n => n.identification == idCard));
 		}
 	}
 

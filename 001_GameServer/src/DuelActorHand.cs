@@ -5,8 +5,7 @@ public class DuelActorHand : DuelActor {
 	public DuelActor actorToThrowCardsWhenEmptyCalled;
 
 	public bool AreThereAtLeastTwoMonsterCards() {
-		int numberOfMonsterCards = NumberOfMonsterCards;
-		if (numberOfMonsterCards < 2)
+		if (NumberOfMonsterCards < 2)
 			return false;
 
 		return true;

@@ -30,10 +30,8 @@ public class DuelEffectCard : DuelEffect
 
     private void ApplyCardEffect()
     {
-        DuelActor myActor = actor;       
-
-        List<DuelCardMonster> myCards = myActor.PossessingMonsterCards;
-        List<DuelCardMonster> yourCards = myActor.player == null ? null : myActor.player.opponent.battleZoneOfThisActor.PossessingMonsterCards;
+        List<DuelCardMonster> myCards = actor.PossessingMonsterCards;
+        List<DuelCardMonster> yourCards = actor.player == null ? null : actor.player.opponent.battleZoneOfThisActor.PossessingMonsterCards;
 
         if (myCards == null || myCards.Count < 1)
         {
@@ -58,7 +56,7 @@ public class DuelEffectCard : DuelEffect
             return;
         }
 
-        List<DuelCardTactics> yourTacticsCardsList = myActor.PossessingTacticsCards;
+        List<DuelCardTactics> yourTacticsCardsList = actor.PossessingTacticsCards;
 
         switch (effectType)
         {

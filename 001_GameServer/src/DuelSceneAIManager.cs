@@ -188,8 +188,7 @@ public class DuelSceneAIManager : MonoBehaviour {
 			where Card1 != Card2 && firstPossess.IndexOf(Card1) < firstPossess.IndexOf(Card2)
 			select new List<DuelCardTactics> { Card1, Card2 };
 		
-		IEnumerable<List<DuelCardTactics>> temp = singleUse.Union(doubleUse);
-		return temp.ToList();
+		return singleUse.Union(doubleUse).ToList();
 	}
 	
 	private bool ExpectWinner(DuelCardMonster mySelection, DuelCardMonster userSelection,List<DuelCardTactics> tacticsCards, List<DuelCardTactics> userTacticsCards){
