@@ -19,9 +19,9 @@ public class DOFRalratiaLog : MonoBehaviour {
 
 	private RalratiaLogType logType;
 	
-	public short commandBuyItemAndroidRequest = 532;
-	public short commandBuyItemAndroidResult = 534;
-	public short commandBuyItemReg = 530;
+	public short commandBuyItemAndroidRequest = Network.GV_Packet.PG_CS_BUY_ITEM_ANDROID_REQUEST_V3;
+	public short commandBuyItemAndroidResult = Network.GV_Packet.PG_CS_BUY_ITEM_ANDROID_RESULT_V3;
+	public short commandBuyItemReg = Network.GV_Packet.PG_CS_BUY_ITEM_REG_V3;
 	
 	private byte[] packetToSend;
 	

@@ -115,9 +115,9 @@ DuelControllerLogic : DuelControllerBase
 		controllers.currentTurn++;
 
 		if (1 == controllers.currentTurn) {
-			controllers.notificationManager.AddCaptionComponents (null, null, InterScene.Instance.LocalizedText.SystemTextWithIndex (0));
+			controllers.notificationManager.AddCaptionComponents (null, null, InterScene.Instance.LocalizedText.SystemTextWithIndex ((int)DuelSystemTextType.Start));
 		}
-		controllers.notificationManager.AddCaptionComponents (null, null, InterScene.Instance.LocalizedText.SystemTextWithIndex (1), new string[1]{controllers.currentTurn.ToString ()});
+		controllers.notificationManager.AddCaptionComponents (null, null, InterScene.Instance.LocalizedText.SystemTextWithIndex ((int)DuelSystemTextType.Turn), new string[1]{controllers.currentTurn.ToString ()});
 		controllers.notificationManager.Fire (false);
         
 		controllers.uiController.RefreshStateEffect ();

@@ -21,13 +21,13 @@ public class ExecutableScript {
 
 	public XMLDuelActorType targetActorType = XMLDuelActorType.None;
 
-	public int myHPMin = -2147483648;
+	public int myHPMin = int.MinValue;
 
-	public int myHpMax = 2147483647;
+	public int myHpMax = int.MaxValue;
 
-	public int yourHPMin = -2147483648;
+	public int yourHPMin = int.MinValue;
 
-	public int yourHPMax = 2147483647;
+	public int yourHPMax = int.MaxValue;
 
 	public bool whenWin;
 

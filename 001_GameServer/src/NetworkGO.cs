@@ -427,37 +427,37 @@ public class NetworkGO : MonoBehaviour
 			// A 265 reply leaves the process open so OnClose reconnects to the new server. Unknown
 			// commands leave the socket open.
 			switch (cmd) {
-			case 261 :
+			case GV_Packet.PG_SC_GET_EXCEPTION_MESSAGE :
 				Network.GV_Packet.SCGetExceptionMessage emPacket = new Network.GV_Packet.SCGetExceptionMessage(_packet);
 				_retMessage = emPacket.Message;
 				_currentProcess = Process.Close;
 				_currentSocket = -1;
 				_sock.Close();
 				break;
-			case 265 :
+			case GV_Packet.PG_SC_GET_SERVER_INFO_V1 :
 				Network.GV_Packet.SCGetServerInfo sPacket = new Network.GV_Packet.SCGetServerInfo(_packet);
 				_serverInfo = sPacket;
 				_currentSocket = -1;
 				_sock.Close();			
 				break;
-			case 533 :
+			case GV_Packet.PG_SC_BUY_ITEM_ANDROID_REQUEST_V3 :
 				Network.GV_Packet.SCBuyItemAndroidRequest buyItemRequestPacket = new Network.GV_Packet.SCBuyItemAndroidRequest(_packet);
 				_retBuySeq = buyItemRequestPacket.BuySeq;
 				_currentProcess = Process.Close;
 				_currentSocket = -1;
 				_sock.Close();
 				break;
-			case 535 :
+			case GV_Packet.PG_SC_BUY_ITEM_ANDROID_RESULT_V3 :
 				_currentProcess = Process.Close;
 				_currentSocket = -1;
 				_sock.Close();
 				break;
-			case 531:
+			case GV_Packet.PG_SC_BUY_ITEM_REG_V3:
 				_currentProcess = Process.Close;
 				_currentSocket = -1;
 				_sock.Close();
 				break;
-			case 772:
+			case GV_Packet.PG_SC_REQUEST_GIFT:
 				Network.GV_Packet.SCRequestGift giftPacket = new Network.GV_Packet.SCRequestGift(_packet);
 				_retGiftValue = giftPacket.gift_value;
 				_currentProcess = Process.Close;
