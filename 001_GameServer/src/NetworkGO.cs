@@ -435,8 +435,7 @@ public class NetworkGO : MonoBehaviour
 				_sock.Close();
 				break;
 			case GV_Packet.PG_SC_GET_SERVER_INFO_V1 :
-				Network.GV_Packet.SCGetServerInfo sPacket = new Network.GV_Packet.SCGetServerInfo(_packet);
-				_serverInfo = sPacket;
+				_serverInfo = new Network.GV_Packet.SCGetServerInfo(_packet);
 				_currentSocket = -1;
 				_sock.Close();			
 				break;
