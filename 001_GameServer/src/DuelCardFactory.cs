@@ -8,7 +8,7 @@ public class DuelCardFactory
 	public static List<DuelCard> MakeCardList(List<WebCardData> webCardDataList)
 	{
 		List<DuelCard> tmpList = new List<DuelCard>();
-		foreach(just<WebCardData, int> f in webCardDataList.Select((n, i) => {return new just<WebCardData, int> (n, i); }))
+		foreach(IndexedPair<int, WebCardData> f in webCardDataList.Select((n, i) => {return new IndexedPair<int, WebCardData> (i, n); }))
 		{
 			DuelCard tmpCard = MakeCard(f.Value);
 			tmpList.Add(tmpCard);

@@ -95,16 +95,16 @@ public class DuelMonsterAnimator : MonoBehaviour {
 	private void MoveMonsterAnimationToMonsterPosition ( DuelCardVisualization cardvisual, DuelAnimationPostionSlot positionSlot )
 	{
 		
-		bool isUuendosaara = false;
+		bool hasControlEffect = false;
 		if(cardvisual!=null && cardvisual.duelCard!=null && cardvisual.duelCard.WebEffectList!=null)
 		{
 			foreach(WebEffectData datum in cardvisual.duelCard.WebEffectList)
 			{
-				if(cardvisual.duelCard.GetExecutableScript(datum)!=null && cardvisual.duelCard.GetExecutableScript(datum).targetEffectType == XMLDuelEffectType.Control) isUuendosaara = true;
+				if(cardvisual.duelCard.GetExecutableScript(datum)!=null && cardvisual.duelCard.GetExecutableScript(datum).targetEffectType == XMLDuelEffectType.Control) hasControlEffect = true;
 			}
 		}
 		
-		if ( positionSlot.shouldFliped && !isUuendosaara) {
+		if ( positionSlot.shouldFliped && !hasControlEffect) {
 
 			if(positionSlot.shouldSide) {
 				cardvisual.ShowCardBackwardSide();

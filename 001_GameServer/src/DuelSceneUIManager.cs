@@ -207,7 +207,7 @@ public class DuelSceneUIManager : MonoBehaviour {
         foreach( WebEffectData data in card.WebEffectList ) {
 			string text = InterScene.Instance.LocalizedText.EffectTexts.DescriptionForEffect (data.resourceName);
             if( text == null || text == string.Empty ) {
-				text = InterScene.Instance.EglishTest.EffectTexts.DescriptionForEffect (data.resourceName);
+				text = InterScene.Instance.EnglishText.EffectTexts.DescriptionForEffect (data.resourceName);
             }
             if ( card is DuelCardMonster ) {
                 DuelNotificationManager.Instance.AddCaptionComponents( null, null, text, new string[]{

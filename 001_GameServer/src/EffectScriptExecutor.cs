@@ -40,10 +40,10 @@ public class EffectScriptExecutor : MonoBehaviour {
 	public void ExecuteScriptForAttach (DuelCard card) {
 		this.executionMode = EffectScriptExecutor.ExecutionMode.Adding;
 		this.recentCard = card;
-		foreach (WebEffectData current in card.WebEffectList) {
-			this.recentWebEffect = current;	
+		foreach (WebEffectData effectData in card.WebEffectList) {
+			this.recentWebEffect = effectData;	
 			this.recentEffect = null;
-			ExecutableScript executableScript = card.GetExecutableScript(current);
+			ExecutableScript executableScript = card.GetExecutableScript(effectData);
 			
 			if (executableScript != null) {
 				executableScript.ProcessAdding();
@@ -88,7 +88,7 @@ public class EffectScriptExecutor : MonoBehaviour {
 			string contents = InterScene.Instance.LocalizedText.EffectTexts.NotificationForEffect(effect.webEffect.resourceName);
 
 			if (contents == null || contents == string.Empty) {
-				contents = InterScene.Instance.EglishTest.EffectTexts.NotificationForEffect(effect.webEffect.resourceName);
+				contents = InterScene.Instance.EnglishText.EffectTexts.NotificationForEffect(effect.webEffect.resourceName);
 			}
 
 			if (this.recentEffect.duelCard.GetExecutableScript(effect.webEffect).isSayerReverted == true) {

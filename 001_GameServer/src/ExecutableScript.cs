@@ -122,20 +122,20 @@ public class ExecutableScript {
     }
     
     public void ProcessApplying() {
-            bool flag = true;
+            bool shouldApply = true;
             if (((this.always || (this.forWin && EffectScriptExecutor.Instance.jsDidWin())) || (this.forLose && EffectScriptExecutor.Instance.jsDidLose())) || this.isStatusEffect) {
-                flag = true;
+                shouldApply = true;
             }
             else {
-                flag = false;
+                shouldApply = false;
             }
             if ((EffectScriptExecutor.Instance.jsCardOwnerHP() < this.myHPMin) || (EffectScriptExecutor.Instance.jsCardOwnerHP() > this.myHpMax)) {
-                flag = false;
+                shouldApply = false;
             }
             if ((EffectScriptExecutor.Instance.jsCardOwnerOpponentHP() < this.yourHPMin) || (EffectScriptExecutor.Instance.jsCardOwnerOpponentHP() > this.yourHPMax)) {
-                flag = false;
+                shouldApply = false;
             }
-            EffectScriptExecutor.Instance.jsCardEffectApply(flag);
+            EffectScriptExecutor.Instance.jsCardEffectApply(shouldApply);
     }
 
 	private DuelEffectJudgeType JudgeTypeForAI () {

@@ -102,27 +102,27 @@ public class GaugeSprite : MonoBehaviour {
 
 		this.tkSpriteMesh = base.gameObject.GetComponent<tk2dSprite>().mesh;
 		
-		Vector2[] vertices = new Vector2[tkSpriteMesh.uv.Length];
+		Vector2[] uvs = new Vector2[tkSpriteMesh.uv.Length];
 		for (int i = 0; i < this.tkSpriteMesh.uv.Length; i++) {
 			if (verticalMode) {
 				if (uvsOriginal[i].y != biggerOriginalValue) {
-					vertices[i] = new Vector2 (this.tkSpriteMesh.uv[i].x, smallerOriginalValue);
+					uvs[i] = new Vector2 (this.tkSpriteMesh.uv[i].x, smallerOriginalValue);
 				}
 				else {
-					vertices[i] = new Vector2 (this.tkSpriteMesh.uv[i].x, (biggerOriginalValue - smallerOriginalValue) * valueToSet + smallerOriginalValue);
+					uvs[i] = new Vector2 (this.tkSpriteMesh.uv[i].x, (biggerOriginalValue - smallerOriginalValue) * valueToSet + smallerOriginalValue);
 				}
 			}
 			else {
 				if (uvsOriginal[i].x != biggerOriginalValue) {
-					vertices[i] = new Vector2 (smallerOriginalValue, this.tkSpriteMesh.uv[i].y);
+					uvs[i] = new Vector2 (smallerOriginalValue, this.tkSpriteMesh.uv[i].y);
 				}
 				else {
-					vertices[i] = new Vector2 ((biggerOriginalValue - smallerOriginalValue) * valueToSet + smallerOriginalValue, this.tkSpriteMesh.uv[i].y);
+					uvs[i] = new Vector2 ((biggerOriginalValue - smallerOriginalValue) * valueToSet + smallerOriginalValue, this.tkSpriteMesh.uv[i].y);
 				}
 			}
 		}
 
-		this.tkSpriteMesh.uv = vertices;
+		this.tkSpriteMesh.uv = uvs;
 
 		base.gameObject.transform.localScale = new Vector3 (valueToSet, base.gameObject.transform.localScale.y, base.gameObject.transform.localScale.z);
 		base.gameObject.transform.localPosition = new Vector3 (Mathf.Lerp (this.xFor0, this.xFor1, valueToSet), base.gameObject.transform.localPosition.y, base.gameObject.transform.localPosition.z);

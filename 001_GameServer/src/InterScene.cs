@@ -21,7 +21,7 @@ public class InterScene : MonoBehaviour {
     ///< User and Web related managers
     public HeaderInformationCache headerInformationCache;
     
-    private NotificationDataCacheList localizaedText;
+    private NotificationDataCacheList localizedText;
     private NotificationDataCacheList englishText; ///< Alert message used in application cannot be localized. But we are not that determined on this.
     
     public DOFPurchaseManager purchaseManager;
@@ -63,18 +63,18 @@ public class InterScene : MonoBehaviour {
     
     public NotificationDataCacheList LocalizedText {
         get {
-            if (localizaedText == null) { 
+            if (localizedText == null) { 
                 GameObject obj = Resources.Load("Localization/Language_" + settings.LanguageString) as GameObject;
                 if (obj == null) {
                     obj = Resources.Load("Localization/Language_en") as GameObject; 
                 }
-                localizaedText = obj.GetComponent<NotificationDataCacheList>();
+                localizedText = obj.GetComponent<NotificationDataCacheList>();
             }
-            return localizaedText;
+            return localizedText;
         }
     }
     
-    public NotificationDataCacheList EglishTest {
+    public NotificationDataCacheList EnglishText {
         get {
             if (englishText == null) { 
                 GameObject obj = Resources.Load("Localization/Language_en") as GameObject; 

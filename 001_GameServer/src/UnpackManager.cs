@@ -243,7 +243,7 @@ public class UnpackManager : MonoBehaviour {
 			return;
 		}
 		
-		EtceteraManager.alertButtonClicked -= OnAlertButtonClicked;
+		DOFMessageADManager.alertButtonClickedEvent -= OnAlertButtonClicked;
 		GameObject.Find("EffectSoundManager").GetComponent<SoundManager>().PlaySound("Sound_Button2");
 		
 		if(InterScene.Instance.isFromWebForCardOpen){

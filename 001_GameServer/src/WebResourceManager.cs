@@ -264,8 +264,8 @@ public class WebResourceManager : Invoker {
 
 			using (FileStream stream = File.Open(filePath, FileMode.Open))
 			{
-				System.Security.Cryptography.MD5 sha256 = new MD5CryptoServiceProvider();
-				byte[] hash = sha256.ComputeHash(stream);
+				System.Security.Cryptography.MD5 md5 = new MD5CryptoServiceProvider();
+				byte[] hash = md5.ComputeHash(stream);
 				foreach (byte b in hash)
 				{
 					sb.Append(b.ToString("X2"));

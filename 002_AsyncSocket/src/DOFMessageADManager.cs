@@ -30,14 +30,3 @@ public class DOFMessageADManager : MonoBehaviour
 		}
 	}
 }
-
-/// <summary>
-/// The older name of the alert answer event; it is DOFMessageADManager.alertButtonClickedEvent.
-/// </summary>
-public class EtceteraManager
-{
-	public static event Action<string> alertButtonClicked {
-		add { DOFMessageADManager.alertButtonClickedEvent += value; }
-		remove { DOFMessageADManager.alertButtonClickedEvent -= value; }
-	}
-}
