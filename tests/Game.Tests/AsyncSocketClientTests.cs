@@ -67,14 +67,15 @@ public class AsyncSocketClientTests
 		client.Connect("aid", "127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
 		listener.AcceptSocket().Close();
 		Assert.Equal("connect", Next(events));
-		// A quiet second first, so that the work earlier tests left behind is over.
-		GC.Collect();
-		GC.WaitForPendingFinalizers();
-		System.Threading.Thread.Sleep(1000);
-		// Reads of 0 bytes posted again and again would keep a core busy.
-		TimeSpan cpu = System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime;
-		System.Threading.Thread.Sleep(1000);
-		Assert.True((System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime - cpu).TotalMilliseconds < 500);
+		// Reads of 0 bytes posted again and again would keep a core busy every second; other work
+		// of the test host (the JIT, what earlier tests left behind) may fill a second, not five.
+		double quietest = double.MaxValue;
+		for (int second = 0; second < 5 && quietest >= 500; second++) {
+			TimeSpan cpu = System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime;
+			System.Threading.Thread.Sleep(1000);
+			quietest = Math.Min(quietest, (System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime - cpu).TotalMilliseconds);
+		}
+		Assert.True(quietest < 500);
 		listener.Stop();
 	}
 
