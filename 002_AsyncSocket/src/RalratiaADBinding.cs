@@ -87,7 +87,7 @@ public class RalratiaADBinding
 		if (_platform == RuntimePlatform.Android) {
 			using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
 				using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity")) {
-					return (bool)jo.Call<bool>("GetOfferwallEnabled");
+					return jo.Call<bool>("GetOfferwallEnabled");
 				}
 			}
 		}
@@ -256,7 +256,7 @@ public class RalratiaADBinding
 		if (_platform == RuntimePlatform.Android) {
 			using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
 				using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity")) {
-					return (bool)jo.Call<bool>("isUserAcceptC2dm");
+					return jo.Call<bool>("isUserAcceptC2dm");
 				}
 			}
 		}

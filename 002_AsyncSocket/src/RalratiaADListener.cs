@@ -119,9 +119,7 @@ public class RalratiaADListener : MonoBehaviour, IRalratiaADListener
 
 	public void OnKTResultPurchase(string arg) {
 		// The whole argument is one transaction id; it is not split.
-		String tr_id = arg;
-		
-        Debug.Log( string.Format( "[UNITY] OnKTResultPurchase - trID : {0}", tr_id ) );
+        Debug.Log( string.Format( "[UNITY] OnKTResultPurchase - trID : {0}", arg ) );
 	}
 
 	public void OnKTError(string arg) {

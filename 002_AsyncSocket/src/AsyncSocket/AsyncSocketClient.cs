@@ -74,7 +74,7 @@ namespace AsyncSocket
                 worker.EndConnect(ar);
 
 				// conn must be set before Receive, because Receive builds its state from conn.
-				conn = worker as Socket;
+				conn = worker;
 				Receive();
 
 				AsyncSocketConnectionEventArgs args = new AsyncSocketConnectionEventArgs(id);
@@ -95,7 +95,7 @@ namespace AsyncSocket
 			try
 			{
 				StateObject state = new StateObject(conn);
-                state.Worker.BeginReceive(state.Buffer, 0, state.BufferSize, 0, OnReceiveCallBack, state);
+                state.Worker.BeginReceive(state.Buffer, 0, state.BufferSize, SocketFlags.None, OnReceiveCallBack, state);
 			}
 			catch(Exception e)
 			{
@@ -136,7 +136,7 @@ namespace AsyncSocket
 				// The socket is passed as the state so the callback ends the send on the socket
 				// that started it. A null conn throws here, which is reported and makes Send
 				// return false.
-				client.BeginSend(buffer, 0, buffer.Length, 0, OnSendCallBack, client);
+				client.BeginSend(buffer, 0, buffer.Length, SocketFlags.None, OnSendCallBack, client);
 			}
 			catch(Exception e)
 			{
