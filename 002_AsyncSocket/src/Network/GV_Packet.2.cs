@@ -40,7 +40,7 @@ namespace Network
             {
                 // 2 + 2 + 64 + 4 + 1 = 73 bytes: header, ID field, gameID and saleCode. The length
                 // field stores all 73, header included.
-                short length = sizeof(short) + sizeof(short) + LenUDID + sizeof(int) + 1;
+                short length = sizeof(short) + sizeof(short) + LenUDID + sizeof(int) + sizeof(byte);
                 short cmd = PG_CS_REQUEST_GIFT;
                 int index = 0;
 
@@ -230,8 +230,8 @@ namespace Network
         public class CSBuyItemAndroidRequest
         {
             /// <summary>
-            /// Field widths local to this packet. The identifier fields below use literal widths
-            /// equal to LenUUID, LenPhoneNumber, LenUDID and LenPhoneModel.
+            /// Field widths local to this packet. The identifier fields use LenUUID,
+            /// LenPhoneNumber, LenUDID and LenPhoneModel from GV_Packet.
             /// </summary>
             private const short LenAppVer = 10;
             private const short LenItemName = 40;
@@ -247,7 +247,7 @@ namespace Network
                 // model 196, app version 216, saleCode 226, gameID 227, item name 231, pay code
                 // 271, price 283, stage 287, curSlot 307, lastBuySeq 311. Each term must stay in
                 // step with the writes below.
-                short length = 2 + 2 + 64 + 64 + 64 + 20 + 10 + 1 + 4 + 40 + 12 + 4 + 20 + 4 + 4;
+                short length = HeaderLength + HeaderCommand + LenUUID + LenPhoneNumber + LenUDID + LenPhoneModel + LenAppVer + sizeof(byte) + sizeof(int) + LenItemName + LenItemPaycode + sizeof(int) + LenLvStage + sizeof(int) + sizeof(int);
                 short cmd = PG_CS_BUY_ITEM_ANDROID_REQUEST_V3;
                 int index = 0;
 
@@ -261,23 +261,23 @@ namespace Network
                 byte[] temp = System.Text.Encoding.UTF8.GetBytes(UUID);
                 // Every string field in this packet follows one rule: UTF-8, cut to the field
                 // width in bytes or else zero-padded. A null argument throws.
-                Array.Copy(temp, 0, _packet, index, Math.Min(temp.Length, 64));
-                index += 64;
+                Array.Copy(temp, 0, _packet, index, Math.Min(temp.Length, LenUUID));
+                index += LenUUID;
 
                 // phoneNumber
                 temp = System.Text.Encoding.UTF8.GetBytes(phoneNumber);
-                Array.Copy(temp, 0, _packet, index, Math.Min(temp.Length, 64));
-                index += 64;
+                Array.Copy(temp, 0, _packet, index, Math.Min(temp.Length, LenPhoneNumber));
+                index += LenPhoneNumber;
 
                 // UDID
                 temp = System.Text.Encoding.UTF8.GetBytes(UDID);
-                Array.Copy(temp, 0, _packet, index, Math.Min(temp.Length, 64));
-                index += 64;
+                Array.Copy(temp, 0, _packet, index, Math.Min(temp.Length, LenUDID));
+                index += LenUDID;
 
                 // phoneModel
                 temp = System.Text.Encoding.UTF8.GetBytes(phoneModel);
-                Array.Copy(temp, 0, _packet, index, Math.Min(temp.Length, 20));
-                index += 20;
+                Array.Copy(temp, 0, _packet, index, Math.Min(temp.Length, LenPhoneModel));
+                index += LenPhoneModel;
 
                 // appVer
                 temp = System.Text.Encoding.UTF8.GetBytes(appVer);
@@ -345,7 +345,7 @@ namespace Network
             {
                 // 213 bytes in all. Offsets: UUID 4, phone number 68, UDID 132, gameID 196, buySeq
                 // 200, result 204, errCode 205, subErrCode 209.
-                short length = 2 + 2 + 64 + 64 + 64 + 4 + 4 + 1 + 4 + 4;
+                short length = HeaderLength + HeaderCommand + LenUUID + LenPhoneNumber + LenUDID + sizeof(int) + sizeof(int) + sizeof(byte) + sizeof(int) + sizeof(int);
                 short cmd = PG_CS_BUY_ITEM_ANDROID_RESULT_V3;
                 int index = 0;
 
@@ -357,18 +357,18 @@ namespace Network
 
                 // UUID
                 byte[] temp = System.Text.Encoding.UTF8.GetBytes(UUID);
-                Array.Copy(temp, 0, _packet, index, Math.Min(temp.Length, 64));
-                index += 64;
+                Array.Copy(temp, 0, _packet, index, Math.Min(temp.Length, LenUUID));
+                index += LenUUID;
 
                 // phoneNumber
                 temp = System.Text.Encoding.UTF8.GetBytes(phoneNumber);
-                Array.Copy(temp, 0, _packet, index, Math.Min(temp.Length, 64));
-                index += 64;
+                Array.Copy(temp, 0, _packet, index, Math.Min(temp.Length, LenPhoneNumber));
+                index += LenPhoneNumber;
 
                 // UDID
                 temp = System.Text.Encoding.UTF8.GetBytes(UDID);
-                Array.Copy(temp, 0, _packet, index, Math.Min(temp.Length, 64));
-                index += 64;
+                Array.Copy(temp, 0, _packet, index, Math.Min(temp.Length, LenUDID));
+                index += LenUDID;
 
                 BitConverter.GetBytes(gameID).CopyTo(_packet, index);
                 index += sizeof(int);
@@ -415,7 +415,7 @@ namespace Network
                 // item name 220, price 260, pay code 264, saleCode 276, app ID 277, app version
                 // 297, stage 307, curSlot 327, companyCode 331. The field order differs from
                 // CSBuyItemAndroidRequest.
-                short length = 2 + 2 + 64 + 64 + 64 + 20 + 4 + 40 + 4 + 12 + 1 + 20 + 10 + 20 + 4 + 1;
+                short length = HeaderLength + HeaderCommand + LenUUID + LenPhoneNumber + LenUDID + LenPhoneModel + sizeof(int) + LenItemName + sizeof(int) + LenItemPaycode + sizeof(byte) + LenAppID + LenAppVer + LenLvStage + sizeof(int) + sizeof(byte);
                 short cmd = PG_CS_BUY_ITEM_REG_V3;
                 int index = 0;
 

@@ -89,7 +89,7 @@ namespace Network
 
         public static short GetCommandFromHeader(byte[] packet)
         {
-            return System.BitConverter.ToInt16(packet, 2);
+            return System.BitConverter.ToInt16(packet, HeaderLength);
         }
 
         /// <summary>
@@ -98,7 +98,7 @@ namespace Network
         /// </summary>
         public static sbyte GetAckFromHeader(byte[] packet)
         {
-            return (sbyte)packet[4];
+            return (sbyte)packet[HeaderLength + HeaderCommand];
         }
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace Network
         public static byte[] EncodeBase64(byte[] srcPacket)
         {
             short cmd = GetCommandFromHeader(srcPacket);
-            int srcLength = (int)srcPacket.Length - HeaderLength - HeaderCommand;
+            int srcLength = srcPacket.Length - HeaderLength - HeaderCommand;
             byte[] srcBuf = new byte[srcLength];
             Array.Copy(srcPacket, HeaderLength + HeaderCommand, srcBuf, 0, srcLength);
             byte[] temp = System.Text.Encoding.ASCII.GetBytes(Convert.ToBase64String(srcBuf));
